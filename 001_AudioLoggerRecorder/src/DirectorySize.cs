@@ -1,0 +1,171 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+
+using Galrovel.Common.Logging;
+
+namespace AudioLogger.Recorder {
+	/// <summary>
+	/// Tracks the total byte size of every file under a folder tree, keyed by full path, and raises
+	/// SizeChanged when the total moves.
+	/// </summary>
+	public class DirectorySize :IDisposable {
+		FileSystemWatcher watcher;
+		Dictionary<String, Int64> dictionary = new Dictionary<string, long>();
+		long size;
+		List<FileSystemEventArgs> filesToBeProcessed = new List<FileSystemEventArgs>();
+		Timer timer;
+
+		public DirectorySize(String directoryPath) {
+			DirectoryPath = directoryPath;
+			watcher = new FileSystemWatcher(directoryPath);
+			watcher.IncludeSubdirectories = true;
+			watcher.EnableRaisingEvents = true;
+			// The initial scan runs on the thread pool while the watcher is already live, so a
+			// file seen by both is skipped by the ContainsKey check in InitializeFiles.
+			ThreadPool.QueueUserWorkItem(InitializeFiles);
+			// Change events are batched and applied every 5 seconds, because one write can raise
+			// many Changed events.
+			timer = new Timer(ProcessFileChange, null, 5000, 5000);
+			watcher.Changed += watcher_Changed;
+			watcher.Renamed += watcher_Renamed;
+			watcher.Created += watcher_Created;
+			watcher.Deleted += watcher_Deleted;
+		}
+
+		public long Size {
+			get { return size; }
+		}
+
+		public event EventHandler SizeChanged;
+		protected virtual void OnSizeChanged(EventArgs e) {
+			if(SizeChanged != null)
+				SizeChanged(this, e);
+		}
+
+		void watcher_Created(object sender, FileSystemEventArgs e) {
+			if(!File.Exists(e.FullPath))
+				return;
+
+			try {
+				lock(dictionary) {
+					var info = new FileInfo(e.FullPath);
+					var len = info.Length;
+					// Zero-length files are still recorded so that later Changed events find them
+					// and add their growth.
+					dictionary.Add(e.FullPath, len);
+					if(len == 0)
+						return;
+					Interlocked.Add(ref size, info.Length);
+				}
+				OnSizeChanged(EventArgs.Empty);
+			} catch {
+			}
+		}
+
+		void watcher_Renamed(object sender, RenamedEventArgs e) {
+			if(!File.Exists(e.FullPath))
+				return;
+
+			try {
+				lock(dictionary) {
+					var info = new FileInfo(e.FullPath);
+					// The old entry is removed and a fresh length is read, so a renamed file that
+					// is missing from the dictionary is still added.
+					dictionary.Remove(e.OldFullPath);
+					dictionary.Add(e.FullPath, info.Length);
+				}
+			} catch {
+			}
+		}
+
+		void watcher_Deleted(object sender, FileSystemEventArgs e) {
+			long len;
+			lock(dictionary) {
+				// Files that are missing or of zero length added nothing to size, so nothing is
+				// subtracted for them.
+				if(!dictionary.TryGetValue(e.FullPath, out len) || len == 0)
+					return;
+				Interlocked.Add(ref size, -len);
+				dictionary.Remove(e.FullPath);
+			}
+			OnSizeChanged(EventArgs.Empty);
+		}
+		void watcher_Changed(object sender, FileSystemEventArgs e) {
+			lock(filesToBeProcessed)
+				filesToBeProcessed.Add(e);
+		}
+
+		public string DirectoryPath { get; private set; }
+
+		/// <summary>
+		/// Runs once on a worker thread and adds the length of each file not yet known; a file that
+		/// fails to read is skipped.
+		/// </summary>
+		private void InitializeFiles(object dummy) {
+			var dir = new DirectoryInfo(DirectoryPath);
+			var files = from f in dir.GetFiles("*", SearchOption.AllDirectories)
+							select f;
+			foreach(FileInfo file in files.ToArray()) {
+				try {
+					if(dictionary.ContainsKey(file.FullName)) {
+						continue;
+					}
+					dictionary.Add(file.FullName, file.Length);
+					size += file.Length;
+				} catch {
+				}
+			}
+			OnSizeChanged(EventArgs.Empty);
+		}
+
+		private void ProcessFileChange(object dummy) {
+			FileSystemEventArgs[] events;
+			lock(filesToBeProcessed) {
+				if(filesToBeProcessed.Count == 0)
+					return;
+				events = filesToBeProcessed.ToArray();
+				filesToBeProcessed.Clear();
+			}
+			List<string> processed = new List<string>();
+			long prevSize = size;
+			// Only the first event per path is handled in a batch, since the current length is
+			// read from disk anyway.
+			foreach(var fileArgs in events) {
+				if(processed.Contains(fileArgs.FullPath))
+					continue;
+				processed.Add(fileArgs.FullPath);
+
+				long prevInfo;
+				// Paths not yet in the dictionary are ignored here; Created or the initial scan
+				// adds them.
+				if(!dictionary.TryGetValue(fileArgs.FullPath, out prevInfo) || !File.Exists(fileArgs.FullPath))
+					continue;
+				try {
+					var info = new FileInfo(fileArgs.FullPath);
+					long change = info.Length - prevInfo;
+					if(change == 0)
+						continue;
+					dictionary[fileArgs.FullPath] = info.Length;
+					Interlocked.Add(ref size, change);
+				} catch {
+				}
+			}
+			// Raised only if the batch moved the total, e.g. +1000 then -1000 raises nothing.
+			if(prevSize != size)
+				OnSizeChanged(EventArgs.Empty);
+		}
+
+		public void Dispose() {
+			timer.Dispose();
+			dictionary.Clear();
+			watcher.Changed -= watcher_Changed;
+			watcher.Renamed -= watcher_Renamed;
+			watcher.Created -= watcher_Created;
+			watcher.Deleted -= watcher_Deleted;
+			watcher.Dispose();
+		}
+	}
+}

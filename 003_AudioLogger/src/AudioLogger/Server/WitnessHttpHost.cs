@@ -1,0 +1,321 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Threading;
+using System.IO;
+using AudioLogger.Common;
+using System.Text.RegularExpressions;
+using System.Globalization;
+using DaldaRa;
+using Galrovel.Common;
+using AudioLogger.Server.Rebuild;
+
+namespace AudioLogger.Server
+{
+    public class WitnessHttpHost
+    {
+        HttpListener listener;
+        bool stop = true;
+        private Regex reg = new Regex(@"audiologger_(?<SYear>\d{4})(?<SMonth>\d{2})(?<SDay>\d{2})-(?<SHour>\d{2})(?<SMinute>\d{2})(?<SSecond>\d{2})~(?:(?<EYear>\d{4})(?<EMonth>\d{2})(?<EDay>\d{2})-)?(?<EHour>\d{2})(?<EMinute>\d{2})(?<ESecond>\d{2})(-(?<BitsPerSample>16|24))?(-(?<SampleRate>192000|176400|96000|88200|64000|48000|44100|32000|22050|16000|11025|8000|6000))?(-(?<Mp3BitrateRate>32|40|48|56|64|80|96|112|128|160|192|224|256|320))?\.(?<Format>wav|mp3)", RegexOptions.ExplicitCapture | RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.Singleline);
+        private PersianCalendar persianCalendar = new PersianCalendar();
+
+        public WitnessHttpHost(int port)
+        {
+            listener = new HttpListener();
+            listener.Prefixes.Add("http://+:" + port.ToString() + "/");
+        }
+
+        public void Start()
+        {
+            stop = false;
+            listener.Start();
+            ThreadPool.QueueUserWorkItem(StartListening);
+        }
+
+        public void Stop()
+        {
+            stop = true;
+            listener.Stop();
+        }
+
+        private void StartListening(object obj)
+        {
+            while (true)
+            {
+                HttpListenerContext context = listener.GetContext();
+                if (stop)
+                    return;
+                ThreadPool.QueueUserWorkItem(ProcessRequest,context);
+            }
+        }
+
+        private void ProcessRequest(object cont)
+        {
+
+            HttpListenerContext context = cont as HttpListenerContext;
+            Stream stream = null;
+            try
+            {
+                long byteOffset;
+                long totalBytes;
+                RecordFormat mediaFormat;
+
+                #region Calculate the Audio Stream
+                if (context.Request.Headers["range"] != null)
+                {
+                    //In case of partial request
+                    string[] bytes = context.Request.Headers["range"].Split('-', '=');
+
+                    //bytes[1]=Byte Offset
+                    //bytes[2]=End Byte
+                    byteOffset = long.Parse(bytes[1]);
+                    stream = GetAudioStream(context,byteOffset,out mediaFormat);
+                    if (stream == null)
+                        //A Correponsing Error message is retrieved
+                        return;
+
+                    //Set the total bytes
+                    if (bytes[2] == string.Empty)
+                        totalBytes = stream.Length - byteOffset;
+                    else
+                        totalBytes = Math.Min( long.Parse(bytes[2]),stream.Length)-byteOffset;
+                }
+                else
+                {
+                    byteOffset =0;
+                    stream = GetAudioStream(context,0,out mediaFormat);
+                    if (stream == null)
+                        //A Correponsing Error message is retrieved
+                        return;
+                    
+                    //Set The total Bytes
+                    totalBytes = stream.Length;
+                    
+                }
+                #endregion
+
+                context.Response.ContentLength64 = totalBytes;
+                context.Response.ContentType = "audio/" + (mediaFormat == RecordFormat.NativeWav ? "wav" : "mp3");
+                context.Response.KeepAlive = true;
+
+                //Copy the audio bytes into client request
+                int read = 0;
+                byte[] buffer = new byte[mediaFormat == RecordFormat.NativeWav ? 1024 * 1024 : 1024];
+                long total = 0;
+
+                while (true)
+                {
+                        read = stream.Read(buffer, 0, buffer.Length);
+                        total += read;
+                        if (read == 0)
+                    {
+                        break;
+                    }
+                        context.Response.OutputStream.Write(buffer, 0, read);
+
+
+
+                    if (total == totalBytes)
+                    {
+                        break;
+                    }
+                }
+
+                //After completion of audio copy, response is closed 
+                context.Response.Close();
+            }
+            catch (HttpListenerException)
+            {
+                //ListenerException happens when stream is appended only
+            }
+            catch (Exception ee)
+            {
+                context.Response.StatusCode = 500;
+                context.Response.StatusDescription = "Audio Logger Server Encountered Error:" + ee.GetType().ToString() + "," + ee.Message.Replace("\r\n", " ");
+                context.Response.Abort();
+            }
+            finally
+            {
+                if (stream != null)
+                    stream.Close();
+            }
+        }
+
+        private Stream GetAudioStream(HttpListenerContext context, long byteOffset, out RecordFormat mediaFormat)
+        {
+            mediaFormat = RecordFormat.NativeWav;
+            string[] segs = context.Request.Url.Segments;
+
+            if (segs.Length > 2)
+            {
+                ReturnBadRequest(context, "Invalid Url Segments.");
+                return null;    
+            }
+
+
+            Match mtch = reg.Match(segs[1]);
+            if (!mtch.Success)
+            {
+                ReturnBadRequest(context, "Invalid Url for audio logger server to create audio stream.");
+                return null;
+            }
+
+            DateTime startdate =
+                persianCalendar.ToDateTime(GetIntFromGroup(mtch, "SYear"),
+                GetIntFromGroup(mtch, "SMonth"),
+                GetIntFromGroup(mtch, "SDay"),
+                GetIntFromGroup(mtch, "SHour"),
+                GetIntFromGroup(mtch, "SMinute"),
+                GetIntFromGroup(mtch, "SSecond"), 0);
+
+            DateTime enddate;
+
+            if (mtch.Groups["EYear"].Success)
+            {
+                enddate =
+                    persianCalendar.ToDateTime(GetIntFromGroup(mtch, "EYear"),
+                    GetIntFromGroup(mtch, "EMonth"),
+                    GetIntFromGroup(mtch, "EDay"),
+                    GetIntFromGroup(mtch, "EHour"),
+                    GetIntFromGroup(mtch, "EMinute"),
+                    GetIntFromGroup(mtch, "ESecond"), 0);
+            }
+            else
+            {
+                enddate = startdate.Date.Add(new TimeSpan(
+                    GetIntFromGroup(mtch, "EHour"),
+                    GetIntFromGroup(mtch, "EMinute"),
+                    GetIntFromGroup(mtch, "ESecond")));
+            }
+
+            Recorder recorder = GetRequestedRecorder(context);
+            if (recorder == null)
+                return null;
+
+            string format = mtch.Groups["Format"].Value;
+
+            Timeline timeline = TimelineCache.GetTimeLine(recorder, startdate, enddate, Helpers.GetRebuildStrategy(recorder.Radio,startdate,enddate));
+
+            switch (recorder.Radio.RecordFormat)
+            {
+                case RecordFormat.NativeWav:
+                    //Get Requested Wave Gormat Type
+                    int bytesPerSample;
+                    if (mtch.Groups["BitsPerSample"].Success)
+                        bytesPerSample = int.Parse(mtch.Groups["BitsPerSample"].Value) / 8;
+                    else
+                        bytesPerSample = 3;//default is 24 bit
+
+                    int SampleRate;
+                    if (mtch.Groups["SampleRate"].Success)
+                        SampleRate = int.Parse(mtch.Groups["SampleRate"].Value);
+                    else
+                        SampleRate = 48000;//default is 48kHz
+
+
+                    switch (format)
+                    {
+                        case "wav":
+                            Stream ret = new WitnessWaveStream(timeline,bytesPerSample,recorder.Radio.Stereo);
+
+                                if (SampleRate != 48000)
+                                    ret = new ResampledStreamWrapper(int.Parse(mtch.Groups["SampleRate"].Value), ret);
+
+                                ret.Seek(byteOffset, SeekOrigin.Begin);
+                                mediaFormat = RecordFormat.NativeWav;
+                            return ret;
+                        case "mp3":
+                            WaveFormat waveFormat = new WaveFormat((short)(recorder.Radio.Stereo?2:1), (short)(bytesPerSample*8), SampleRate);
+
+                            Stream returnStream = new TimeLineStream(timeline.Sections, Helpers.GetWavSilenceStream(waveFormat));
+
+                            if(SampleRate!=48000)
+                            {
+                                WaveFormat originalFormat = new WaveFormat(waveFormat.Channels, waveFormat.BitsPerSample, 48000);
+                                returnStream=new ResampledSampleStreamWrapper(originalFormat,waveFormat,returnStream);
+                            }
+
+                            if (bytesPerSample == 2)
+                            {
+                                //Create a 16 bit Wav Stream from 24 bit wav stream
+                                returnStream = new Wav24To16SampleStreamWrapper(returnStream);
+                            }
+
+                            Mp3ConversionSettings settings = new Mp3ConversionSettings();
+                            settings.Bitrate = (Mp3ConversionSettings.Mp3Bitrate)(mtch.Groups["Mp3BitrateRate"].Success ? int.Parse(mtch.Groups["Mp3BitrateRate"].Value) : 128);
+                            settings.CopyRight = true;
+                            settings.EncodeQuality = Mp3ConversionSettings.Mp3EncodeQuality.Normal;
+                            settings.IsOriginal = false;
+                            settings.KeepAllFreq = true;
+                            mediaFormat = RecordFormat.Mp3;
+
+                            return new WavToMp3StreamReader(returnStream, waveFormat, byteOffset, settings);
+                            
+                        default:
+                            return null;
+                    }
+
+                case RecordFormat.Mp3:
+                    switch (format)
+                    {
+                        case "wav":
+                            ReturnBadRequest(context, "The requested radio is recorded in Mp3 format and no Wav can be provided.");
+                            return null;
+                        case "mp3":
+                            //Only native mp3s with native rate are supported.
+                            Stream returnStream = new TimeLineStream(timeline.Sections,new Mp3SilenceStream(recorder.Radio.Mp3Settings,recorder.Radio.Stereo));
+                            returnStream.Seek(byteOffset, SeekOrigin.Begin);
+                            mediaFormat = RecordFormat.Mp3;
+                            return returnStream;
+                        default:
+                            return null;
+                    }
+                default:
+                    return null;
+            }
+
+        }
+
+        private int GetIntFromGroup(Match mtch,string groupName)
+        {
+            return int.Parse(mtch.Groups[groupName].Value);
+        }
+        private static void ReturnBadRequest(HttpListenerContext context, string description)
+        {
+            context.Response.StatusCode = 406;
+            context.Response.StatusDescription = description;
+            context.Response.Close();
+        }
+
+        private Recorder GetRequestedRecorder(HttpListenerContext context)
+        {
+            if (context.Request.QueryString["RadioID"] == null)
+            {
+                ReturnBadRequest(context, "No RadioID was queried.");
+                return null;
+            }
+
+            int radioID;
+            if (!int.TryParse(context.Request.QueryString["RadioID"], out radioID))
+            {
+                ReturnBadRequest(context, "Invalid Id for radio.");
+                return null;
+            }
+
+            Radio r = new RadiosService().GetAllRadios().FirstOrDefault(t => t.ID == radioID);
+            if (r == null)
+            {
+                ReturnBadRequest(context, "No such radio found.");
+                return null;
+            }
+            Recorder recorder = Recorder.GetRecorder(r,false);
+            if (recorder == null)
+            {
+                ReturnBadRequest(context, string.Format("No Recorder is association with the radio:{0} in rinf file.", radioID));
+                return null;
+            }
+
+            return recorder;
+        }
+    }
+}

@@ -1,0 +1,130 @@
+using System;
+using System.Collections.Generic;
+using Witness.Common;
+using Witness.Server.AudioLoggerDataSetTableAdapters;
+
+namespace Witness.Server
+{
+    public class RemoteScheduleProvider : MarshalByRefObject, IRemoteScheduleProvider
+    {
+        AudioLoggerDataSet.WitnessSchedulesDataTable witnessDt;
+        WitnessSchedulesTableAdapter witnessAdapter;
+
+        private int radioID;
+
+        public override object InitializeLifetimeService()
+        {
+            return null;
+        }
+
+        public RemoteScheduleProvider(int radioID)
+        {
+            this.witnessAdapter = new WitnessSchedulesTableAdapter();
+            this.witnessAdapter.Connection.ConnectionString = Program.ConnectionString;
+            this.witnessAdapter.Connection = this.witnessAdapter.Connection;
+
+            this.radioID = radioID;
+        }
+
+        public DbScheduleAppointmentList GetList(DateTime startDate, DateTime endDate)
+        {
+            DbScheduleAppointmentList list = new DbScheduleAppointmentList();
+
+            witnessDt = this.witnessAdapter.GetDataByDateRange(startDate, endDate, this.radioID);
+            DbScheduleAppointment app;
+            foreach (AudioLoggerDataSet.WitnessSchedulesRow row in witnessDt.Rows)
+            {                
+                app = new DbScheduleAppointment();
+                app.AllDay = false;
+                app.StartTime = row.StartDate;
+                app.EndTime = row.EndDate;
+                app.Subject = row.IsTitleNull() ? string.Empty : row.Title;
+                app.Reminder = false;
+                app.Content = row.OriginalProgramID.ToString();
+                app.UniqueID = row.ID;
+                app.ExportMP3 = row.IsExportMP3Null() ? false : row.ExportMP3;
+                app.ExportWav = row.IsExportWavNull() ? true : row.ExportWav;
+                app.SampleRate = row.IsSampleRateNull() ? 48000 : row.SampleRate;
+                app.BitsPerSample = row.IsBitsPerSampleNull() ? 24 : row.BitsPerSample;
+                app.Mp3Bitrate = row.IsMp3BitrateNull() ? 128 : row.Mp3Bitrate;
+                app.AutoExported = row.AutoExported;
+                app.AutoExportedFilePath = row.IsLastAutoExportPathNull() ? null : row.LastAutoExportPath;
+                app.MarkerValue = app.AutoExported ? (int)MarkerType.Done : (int)MarkerType.Marked;
+                app.LabelValue = (int)LabelType.NotRequired;
+                app.Dirty = false;
+                list.Add(app);
+            }
+
+            return list;
+        }
+
+        public int[] Synchronize(DbScheduleAppointmentList dirties, DbScheduleAppointmentList deleteList)
+        {
+            AudioLoggerDataSet.WitnessSchedulesDataTable tempDt = new AudioLoggerDataSet.WitnessSchedulesDataTable();
+            AudioLoggerDataSet.WitnessSchedulesRow newRow;
+            long originalProgramID;
+            int result;
+            List<int> sresult = new List<int>();
+
+            foreach (DbScheduleAppointment d in dirties)
+            {
+                if (d.UniqueID > 0)
+                {
+                    result = (int)this.witnessAdapter.Update2(
+                        d.Subject,
+                        d.StartTime, d.EndTime,
+                        d.SampleRate,
+                        d.BitsPerSample,
+                        d.ExportMP3, d.ExportWav,
+                        d.Mp3Bitrate,
+                        d.AutoExported,
+                        d.UniqueID);
+                    if (result == 0)
+                        sresult.Add(-1);
+                    else
+                        sresult.Add(d.UniqueID);
+                }
+                else
+                {
+                    if (!long.TryParse(d.Content, out originalProgramID))
+                    {
+                        originalProgramID = -1;
+                    }
+                    
+                    newRow = tempDt.NewWitnessSchedulesRow();
+                    newRow.Title = d.Subject;
+                    newRow.StartDate = d.StartTime;
+                    newRow.EndDate = d.EndTime;
+                    newRow.OriginalProgramID = originalProgramID;
+                    newRow.RadioID = this.radioID;                    
+                    newRow.BitsPerSample = d.BitsPerSample;
+                    newRow.ExportWav = d.ExportWav;
+                    newRow.ExportMP3 = d.ExportMP3;
+                    newRow.SampleRate = d.SampleRate;
+                    newRow.Mp3Bitrate = d.Mp3Bitrate;
+                    tempDt.Rows.Add(newRow);
+                    result = (int)this.witnessAdapter.Update(newRow);
+                    if (result == 0)
+                        sresult.Add(-1);
+                    else
+                        sresult.Add(newRow.ID);
+                }
+            }
+
+            foreach (DbScheduleAppointment del in deleteList)
+            {
+                if (del.UniqueID >= 1)
+                {
+                    this.witnessAdapter.Delete(del.UniqueID);
+                }
+            }
+
+            return sresult.ToArray();
+        }
+
+        public int RadioID
+        {
+            get { return this.radioID; }
+        }
+    }
+}

@@ -1,0 +1,117 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Witness.Common;
+using System.Threading;
+
+namespace Witness.Server
+{
+    /// <summary>
+    /// Timelines are reused only while younger than TimeoutMilliseconds; a background thread prunes
+    /// older entries from the shared list.
+    /// </summary>
+    public static class TimelineCache
+    {
+        private static List<CachedItem> cachedItems = new List<CachedItem>();
+        private static Thread cleanerThread = new Thread(new ThreadStart(ClearExpiredItems));
+
+        public static int TimeoutMilliseconds { get; set; }
+
+        static TimelineCache()
+        {
+            TimeoutMilliseconds = Properties.Settings.Default.TimelineCacheExpirationDuration;
+
+            cleanerThread.IsBackground = true;
+            cleanerThread.Start();
+        }
+        
+        private static void ClearExpiredItems()
+        {
+            while (true)
+            {
+                // The sweep runs once per timeout period, so an expired entry can stay in the list
+                // for up to about twice the timeout before removal.
+                System.Threading.Thread.Sleep(TimeoutMilliseconds);
+                lock (cachedItems)
+                {
+                    var now = DateTime.Now;
+                    // ToArray snapshots the matches so removing from the list does not break the
+                    // enumeration.
+                    var expiredItems = cachedItems.Where(item => now.Subtract(item.DateCached).TotalMilliseconds >= TimeoutMilliseconds).ToArray();
+                    foreach (var item in expiredItems)
+                    {
+                        cachedItems.Remove(item);
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// A hit needs the same set of directories in any order, the same start and end dates and
+        /// the same section sample count.
+        /// </summary>
+        public static TimeLine GetTimeLine(DirectoryPath[] sourceDirectoryPaths, DateTime startDate, DateTime endDate, uint sectionSampleCount)
+        {
+            lock (cachedItems)
+            {
+                foreach (var item in cachedItems)
+                {
+                    DateTime now = DateTime.Now;
+                    TimeSpan diffSpan = now.Subtract(item.DateCached);
+                    if (diffSpan.TotalMilliseconds > TimeoutMilliseconds)
+                    {
+                        continue;
+                    }
+
+                    TimeLine timeline = item.Item;
+
+                    if (timeline.SourceDirectoryPaths.Length != sourceDirectoryPaths.Length)
+                    {
+                        continue;
+                    }
+
+                    // Lengths are already equal, so the membership check in one direction is
+                    // enough when the paths have no duplicates.
+                    if (!timeline.SourceDirectoryPaths.All(s => Array.IndexOf(sourceDirectoryPaths, s) > -1))
+                    {
+                        continue;
+                    }
+
+                    if (timeline.StartDate != startDate || timeline.EndDate != endDate || timeline.SectionSampleCount != sectionSampleCount)
+                    {
+                        continue;
+                    }
+                    // A cached timeline is rechecked on every hit so sections removed since it was
+                    // built are not handed out.
+                    timeline.RecheckSectionsTobeStillAvailable();
+                    return timeline ;
+                }
+            }
+            // The timeline is built outside the lock, so concurrent misses for the same key can
+            // each add their own entry.
+            TimeLine tl = new TimeLine(sourceDirectoryPaths, startDate, endDate, sectionSampleCount);
+            CachedItem cachedItem = new CachedItem();
+            cachedItem.DateCached = DateTime.Now;
+            cachedItem.Item = tl;
+            lock (cachedItems)
+            {
+                cachedItems.Add(cachedItem);
+            }
+            return tl;            
+        }
+
+        public static void ClearCache()
+        {
+            lock (cachedItems)
+            {
+                cachedItems.Clear();
+            }
+        }
+
+        private struct CachedItem
+        {
+            public TimeLine Item;
+            public DateTime DateCached;
+        }
+    }
+}

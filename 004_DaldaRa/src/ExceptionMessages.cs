@@ -1,0 +1,30 @@
+using System;
+
+namespace DaldaRa
+{
+    /// <summary>
+    /// Thrown when the audio manager is used before it has been initialized.
+    /// </summary>
+    public class NotInitializedException : ApplicationException
+    {
+        public NotInitializedException()
+            : base("Audio Managed not yet initialized.")
+        {
+
+        }
+    }
+
+    /// <summary>
+    /// Thrown for media whose format cannot be read or is damaged.
+    /// </summary>
+    public class BadWaveFormatException : ApplicationException
+    {
+        public BadWaveFormatException()
+            : base("Media has invalid format or media is corrupt")
+        { }
+
+        public BadWaveFormatException(string message)
+            : base(message)
+        { }
+    }
+}

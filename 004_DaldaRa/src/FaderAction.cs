@@ -1,0 +1,10 @@
+namespace DaldaRa
+{
+    /// <summary>
+    /// Represents the delegate that is used to handle <see cref="FaderChangedEventArgs"/> generated
+    /// by <see cref="Fader"/>s.
+    /// </summary>
+    /// <param name="sender">The source of the event.</param>
+    /// <param name="e">Event data.</param>
+    public delegate void FaderChangedHandler(object sender, FaderChangedEventArgs e);
+}

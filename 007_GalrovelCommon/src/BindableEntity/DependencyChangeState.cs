@@ -1,0 +1,9 @@
+namespace Galrovel.Common.BindableEntity
+{
+	public enum DependencyChangeState
+	{
+		None,
+		Deleted,
+		Added
+	}
+}

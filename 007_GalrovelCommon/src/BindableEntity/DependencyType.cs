@@ -1,0 +1,9 @@
+namespace Galrovel.Common.BindableEntity
+{
+	public enum DependencyType
+	{
+		OneToOne,
+		ManyToOne,
+		ManyContainerToOne
+	}
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Galrovel.Common.BindableEntity
+{
+    /// <summary>
+    /// Marker with no members; only properties may carry it.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Property)]
+    public class IgnoreDirtyAttribute : Attribute
+    {}
+}

@@ -1,0 +1,5 @@
+namespace Galrovel.Common.Remoting
+{
+	public enum ServerUnavailableAction { Cancel, Retry, DoNothing, ReplaceReturnMessage, ReplaceRecoveredProxyAndRetry };
+
+}

@@ -1,0 +1,9 @@
+namespace Galrovel.Common.WindowsControls
+{
+	public enum LedStatus
+	{
+		Off,
+		Red,
+		Green,
+	}
+}
