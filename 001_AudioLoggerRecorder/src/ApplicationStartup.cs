@@ -154,7 +154,7 @@ public class ApplicationStartup : MarshalByRefObject, IFirstInstance
             IFirstInstance firstInstance = (IFirstInstance)Activator.GetObject(
                typeof(IFirstInstance),
                String.Format("ipc://{0}/ServerObject.rem",
-               Assembly.GetEntryAssembly().Location));
+               Assembly.GetEntryAssembly().Location.Replace('/', '_')));
 
             FirstInstanceDetectedEventArgs args = new FirstInstanceDetectedEventArgs();
             this.OnFirstInstanceDetected(args);
@@ -214,11 +214,13 @@ public class ApplicationStartup : MarshalByRefObject, IFirstInstance
    {
       try
       {
-         RemotingConfiguration.RegisterWellKnownServiceType(typeof(IFirstInstance), "ServerObject.rem",
+         // Mono refuses a second registration of the URI that Marshal below registers.
+         if (Type.GetType("Mono.Runtime") == null) RemotingConfiguration.RegisterWellKnownServiceType(typeof(IFirstInstance), "ServerObject.rem",
              WellKnownObjectMode.Singleton);
          RemotingServices.Marshal(this, "ServerObject.rem", typeof(IFirstInstance));
          IDictionary channelProperties = new Hashtable();
-         channelProperties["portName"] = Assembly.GetEntryAssembly().Location;
+         // Mono makes the port a socket file in the temp folder, so the name holds no '/'.
+         channelProperties["portName"] = Assembly.GetEntryAssembly().Location.Replace('/', '_');
          channelProperties["authorizedGroup"] = WindowsIdentity.GetCurrent().Name;
          channelProperties["exclusiveAddressUse"] = true;
          BinaryServerFormatterSinkProvider serverProvider = new BinaryServerFormatterSinkProvider();
@@ -245,7 +247,7 @@ public class ApplicationStartup : MarshalByRefObject, IFirstInstance
                   {
                      // Restore it to its previous size/position
                      formToBringToTop.WindowState = FormWindowState.Normal;
-                     SetWindowPlacement(formToBringToTop.Handle, wpParam);
+                     if (Type.GetType("Mono.Runtime") == null) SetWindowPlacement(formToBringToTop.Handle, wpParam);
 
                      formToBringToTop.TopMost = true;
                      formToBringToTop.TopMost = false;

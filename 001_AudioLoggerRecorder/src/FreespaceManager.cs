@@ -11,7 +11,6 @@ using Galrovel.Common.Logging;
 
 using AudioLogger.Common.Data.Entities;
 using AudioLogger.Common.Data.DomainModel;
-using AudioLogger.Recorder.Logging;
 using AudioLogger.Recorder.Setting;
 
 namespace AudioLogger.Recorder {

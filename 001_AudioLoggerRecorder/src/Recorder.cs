@@ -8,6 +8,8 @@ using System.Globalization;
 using System.Windows.Forms;
 using Quartz;
 using Quartz.Impl;
+using Quartz.Impl.Triggers;
+using Quartz.Impl.Matchers;
 using TimeSpan = System.TimeSpan;
 
 namespace AudioLogger.Recorder
@@ -22,7 +24,8 @@ namespace AudioLogger.Recorder
 
 
 		private const int _splitMinuteLength = 5;
-		private ISchedulerFactory _schedFact = new StdSchedulerFactory();
+		// Each recorder has a scheduler of its own, so disposing one (Shutdown) leaves the others running.
+		private ISchedulerFactory _schedFact = new StdSchedulerFactory(new System.Collections.Specialized.NameValueCollection { { "quartz.scheduler.instanceName", Guid.NewGuid().ToString() } });
 		private IScheduler _scheduler;
 		private string _triggerGroupName;
 		/// <summary>
@@ -101,7 +104,7 @@ namespace AudioLogger.Recorder
 				if (_recorderSetting.TimeTable.IsLogicallyTwentyFourHour())
 					return DateTime.MinValue;
 				else
-					return _scheduler.GetTriggersOfJob("startJob", _triggerGroupName).Select(n => n.GetNextFireTimeUtc().Value).Min().ToLocalTime();
+					return _scheduler.GetTriggersOfJob(new JobKey("startJob", _triggerGroupName)).Result.Select(n => n.GetNextFireTimeUtc().Value).Min().LocalDateTime;
 			}
 		}
 
@@ -112,7 +115,7 @@ namespace AudioLogger.Recorder
 				if (_recorderSetting.TimeTable.IsLogicallyTwentyFourHour())
 					return DateTime.MaxValue;
 				else
-					return _scheduler.GetTriggersOfJob("endJob", _triggerGroupName).Select(n => n.GetNextFireTimeUtc().Value).Min().ToLocalTime();
+					return _scheduler.GetTriggersOfJob(new JobKey("endJob", _triggerGroupName)).Result.Select(n => n.GetNextFireTimeUtc().Value).Min().LocalDateTime;
 			}
 		}
 
@@ -153,7 +156,7 @@ namespace AudioLogger.Recorder
 
 		public bool IsRecording
 		{
-			get { return _internalRecorder != null && _internalRecorder.Status == AudioUnitStatus.Started; }
+			get { return _internalRecorder != null && _internalRecorder.Status == AudioUnitStatus.Recording; }
 		}
 
 		public DaldaRa.Recorder InternalRecorder
@@ -402,14 +405,14 @@ namespace AudioLogger.Recorder
 
 			if (_appliedSettings.NeedCriticalApply(_recorderSetting))
 			{
-				_scheduler.PauseAll();
-				if (_internalRecorder != null && _internalRecorder.Status == AudioUnitStatus.Started)
+				_scheduler.PauseAll().Wait();
+				if (_internalRecorder != null && _internalRecorder.Status == AudioUnitStatus.Recording)
 				{
 					StopRecording();
 					_internalRecorder.MonitorEnabled = false;
 				}
 				ApplyCriticalSettings();
-				_scheduler.ResumeAll();
+				_scheduler.ResumeAll().Wait();
 			}
 			// Application.OpenForms[0] has to exist here. The monitor output is bound to the first
 			// open form's window handle.
@@ -541,7 +544,7 @@ namespace AudioLogger.Recorder
 		/// </summary>
 		private void ApplyCriticalSettings()
 		{
-			if (_internalRecorder != null && _internalRecorder.Status == AudioUnitStatus.Started)
+			if (_internalRecorder != null && _internalRecorder.Status == AudioUnitStatus.Recording)
 				throw new InvalidOperationException("Cannot Apply critical settings while recorder is recording.");
 			// recreate Input
 			if (_internalRecorder == null || !_internalRecorder.Channel.Equals(_recorderSetting.RecordChannel))
@@ -569,13 +572,13 @@ namespace AudioLogger.Recorder
 		{
 			if (_scheduler == null)
 			{
-				_scheduler = _schedFact.GetScheduler();
-				JobDetail startJob = new JobDetail("startJob", _triggerGroupName, typeof(StartJob));
-				JobDetail endJob = new JobDetail("endJob", _triggerGroupName, typeof(EndJob));
+				_scheduler = _schedFact.GetScheduler().Result;
+				JobDetailImpl startJob = new JobDetailImpl("startJob", _triggerGroupName, typeof(StartJob));
+				JobDetailImpl endJob = new JobDetailImpl("endJob", _triggerGroupName, typeof(EndJob));
 				startJob.Durable = endJob.Durable = true;
 				startJob.JobDataMap["Recorder"] = endJob.JobDataMap["Recorder"] = this;
-				_scheduler.AddJob(endJob, false);
-				_scheduler.AddJob(startJob, false);
+				_scheduler.AddJob(endJob, false).Wait();
+				_scheduler.AddJob(startJob, false).Wait();
 			}
 			else
 			{
@@ -586,12 +589,12 @@ namespace AudioLogger.Recorder
 			var triggerCounter = 1;
 			foreach (var ti in _recorderSetting.TimeTable.Items.Where(p => p.Days.Any(q => q)))
 			{
-				var startTrigger = new CronTrigger("startTrigger" + triggerCounter, _triggerGroupName, "startJob", _triggerGroupName,
-				                                   GetCronByTimeSpan(ti.Start, ti.AllWeekDays ? null : ti.Days), TimeZone.CurrentTimeZone);
+				var startTrigger = new CronTriggerImpl("startTrigger" + triggerCounter, _triggerGroupName, "startJob", _triggerGroupName,
+				                                   GetCronByTimeSpan(ti.Start, ti.AllWeekDays ? null : ti.Days), TimeZoneInfo.Local);
 				// A start time missed while the scheduler was paused is not replayed.
 				// StartRecordingIfMidTime covers starting mid-slot.
 				startTrigger.MisfireInstruction = MisfireInstruction.CronTrigger.DoNothing;
-				_scheduler.ScheduleJob(startTrigger);
+				_scheduler.ScheduleJob(startTrigger).Wait();
 				bool[] notDays = null;
 				// When Start equals End, the end trigger fires only on days not flagged. Flagged
 				// days then run continuously into each other.
@@ -601,13 +604,13 @@ namespace AudioLogger.Recorder
 				}
 				if (notDays == null || !_recorderSetting.TimeTable.IsLogicallyTwentyFourHour())
 				{
-					var endTrigger = new CronTrigger("EndTrigger" + triggerCounter, _triggerGroupName, "endJob", _triggerGroupName,
+					var endTrigger = new CronTriggerImpl("EndTrigger" + triggerCounter, _triggerGroupName, "endJob", _triggerGroupName,
 													 GetCronByTimeSpan(ti.End, notDays));
-					_scheduler.ScheduleJob(endTrigger);
+					_scheduler.ScheduleJob(endTrigger).Wait();
 				}
 				++triggerCounter;
 			}
-			_scheduler.Start();
+			_scheduler.Start().Wait();
 		}
 
 		/// <summary>
@@ -632,15 +635,15 @@ namespace AudioLogger.Recorder
 
 		private void DeleteQuartzTriggers()
 		{
-			foreach (var name in _scheduler.GetTriggerNames(_triggerGroupName))
-				_scheduler.UnscheduleJob(name, _triggerGroupName);
+			foreach (var name in _scheduler.GetTriggerKeys(GroupMatcher<TriggerKey>.GroupEquals(_triggerGroupName)).Result)
+				_scheduler.UnscheduleJob(name).Wait();
 		}
 
 		private void StartRecordingIfMidTime()
 		{
 			// Starting is skipped when there is no device, it is already running, the state is
 			// Dead, or no output stream exists.
-			if (_internalRecorder == null || _internalRecorder.Status == AudioUnitStatus.Started || StateLevel == RecorderStateLevel.Dead || (_mp3Stream == null && _wavStream == null))
+			if (_internalRecorder == null || _internalRecorder.Status == AudioUnitStatus.Recording || StateLevel == RecorderStateLevel.Dead || (_mp3Stream == null && _wavStream == null))
 				return;
 			if (IsInRecordingScheduleTimeSpan())
 				StartRecording();
@@ -788,7 +791,7 @@ namespace AudioLogger.Recorder
 			if (_scheduler != null)
 			{
 				DeleteQuartzTriggers();
-				_scheduler.Shutdown();
+				_scheduler.Shutdown().Wait();
 			}
 
 			if (_internalRecorder != null)
@@ -846,10 +849,11 @@ namespace AudioLogger.Recorder
 		{
 			#region IJob Members
 
-			public void Execute(JobExecutionContext context)
+			public System.Threading.Tasks.Task Execute(IJobExecutionContext context)
 			{
 				var rec = (Recorder)context.JobDetail.JobDataMap["Recorder"];
 				rec.StartRecording();
+				return System.Threading.Tasks.Task.CompletedTask;
 			}
 
 			#endregion
@@ -859,10 +863,11 @@ namespace AudioLogger.Recorder
 		{
 			#region IJob Members
 
-			public void Execute(JobExecutionContext context)
+			public System.Threading.Tasks.Task Execute(IJobExecutionContext context)
 			{
 				var rec = (Recorder)context.JobDetail.JobDataMap["Recorder"];
 				rec.StopRecording();
+				return System.Threading.Tasks.Task.CompletedTask;
 			}
 
 			#endregion

@@ -233,7 +233,7 @@ namespace AudioLogger.Recorder
             // A linked radio fixes the format, so only that format's settings stay editable;
             // "None" leaves both open.
             chkEnableMp3.Enabled = pnlMp3Settings.Enabled = radio.ID == -1 || radio.RecordFormat == RecordFormat.Mp3;
-            chkEnableWav.Enabled = pnlWavSettings.Enabled = radio.ID == -1 || radio.RecordFormat == RecordFormat.Wav;
+            chkEnableWav.Enabled = pnlWavSettings.Enabled = radio.ID == -1 || radio.RecordFormat == RecordFormat.NativeWav;
             lblRebuildBy.Text = radio.ID == -1 ? "No Rebuild" : Enum.GetName(typeof(RecordFormat), radio.RecordFormat);
         }
 
@@ -277,7 +277,9 @@ namespace AudioLogger.Recorder
         {
             // The recorder is bound after the constructor has filled the combo boxes, so bound
             // selections can match list items.
-            var recorderEdit = new RecorderEditUI(settings) {_recorder = recorder, bsRecorder = {DataSource = recorder}};
+            // Mono's chained BindingSource does not follow a member that is no list, so the two
+            // child sources take the recorder's objects directly.
+            var recorderEdit = new RecorderEditUI(settings) {_recorder = recorder, bsMp3Settings = {DataMember = "", DataSource = recorder.Mp3Settings}, bsTimeTable = {DataMember = "", DataSource = recorder.TimeTable}, bsRecorder = {DataSource = recorder}};
             recorderEdit.ShowDialog(owner);
         }
 

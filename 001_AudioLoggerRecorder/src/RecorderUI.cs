@@ -434,14 +434,20 @@ namespace AudioLogger.Recorder
                 leftMeter.Enabled = rightMeter.Enabled = false;
                 leftMeter.UnInitialize();
                 rightMeter.UnInitialize();
-                _recorder.StopRecording();
                 _recorder.InternalRecorderChanged -= new EventHandler(_recorder_InternalRecorderChanged);
                 _recorder.IsRecordingChanged -= new EventHandler(_recorder_IsRecordingChanged);
                 _recorder.PflEnabledChanged -= new EventHandler(_recorder_PflEnabledChanged);
                 _recorder.StateDetailsChanged -= new EventHandler(_recorder_StateDetailsChanged);
                 _recorder.StateLevelChanged -= new EventHandler(_recorder_StateLevelChanged);
                 _recorder.SettingsChanged -= new EventHandler(_recorder_SettingsChanged);
+                // Stopped after unsubscribing: a stop reported at once would reach this disposed control.
+                _recorder.StopRecording();
                 _recorder = null;
+                // The folder watchers would otherwise go on reporting sizes to the disposed control.
+                if (_wavDirectorySize != null)
+                    _wavDirectorySize.Dispose();
+                if (_mp3DirectorySize != null)
+                    _mp3DirectorySize.Dispose();
             }
         }
 

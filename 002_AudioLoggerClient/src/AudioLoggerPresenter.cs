@@ -439,16 +439,16 @@ namespace AudioLogger.Client {
       SetParametersToPlayer();
       // Viewers get no context menu and are asked before changes are saved on close; other roles
       // save without a prompt.
-      scheduleControl1.ShowContextMenu = userType != UserType.Viewer;
-      if (userType != UserType.Viewer)
+      scheduleControl1.ShowContextMenu = userType != UserType.PublicUser;
+      if (userType != UserType.PublicUser)
         scheduleControl1.DataSource.SaveOnCloseBehaviorAction = SaveOnCloseBehavior.SaveWithoutPrompting;
       else
         scheduleControl1.DataSource.SaveOnCloseBehaviorAction = SaveOnCloseBehavior.PromptBeforeSave;
-      mnuSettings.Enabled = userType == UserType.Administrator;
-      mnuUserManagement.Enabled = userType == UserType.Manager || userType == UserType.Administrator;
+      mnuSettings.Enabled = userType == UserType.SystemUser;
+      mnuUserManagement.Enabled = userType == UserType.PlayManager || userType == UserType.SystemUser;
       mnuRebuild.Enabled = true;
-      toolStrMnuServerLog.Visible = userType == UserType.Administrator;
-      mnuServerConfig.Visible = userType == UserType.Administrator;
+      toolStrMnuServerLog.Visible = userType == UserType.SystemUser;
+      mnuServerConfig.Visible = userType == UserType.SystemUser;
     }
 
     private void SetParametersToPlayer() {
@@ -457,10 +457,10 @@ namespace AudioLogger.Client {
       // Administrator only for the fourth.
       ProgramExporter exporter = new ProgramExporter(Settings.Current.ServerName, radio, scheduleControl1.Culture, ServiceLocator.Locator.AutoExportService.GetAutoExportWaveFolder(radio.ID));
       Player.SetParameters(radio, Settings.Current.ServerName, Settings.Current.WorkingFolder,
-        userType != UserType.Viewer,
-        userType == UserType.Administrator || userType == UserType.Manager,
-        userType != UserType.Viewer,
-        userType == UserType.Administrator,
+        userType != UserType.PublicUser,
+        userType == UserType.SystemUser || userType == UserType.PlayManager,
+        userType != UserType.PublicUser,
+        userType == UserType.SystemUser,
         exporter);
     }
 

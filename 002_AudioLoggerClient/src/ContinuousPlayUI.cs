@@ -321,6 +321,8 @@ namespace AudioLogger.Client
             // 
             this.kryptonGroupBox2.CaptionStyle = LabelStyle.BoldControl;
             this.kryptonGroupBox2.Controls.Add(this.kryptonGroupBox2.Panel);
+            this.kryptonGroupBox2.Panel.Controls.Add(this.kryptonLabel2);
+            this.kryptonGroupBox2.Panel.Controls.Add(this.cmbRadio);
             resources.ApplyResources(this.kryptonGroupBox2, "kryptonGroupBox2");
             this.kryptonGroupBox2.Name = "kryptonGroupBox2";
             this.kryptonGroupBox2.Values.Description = resources.GetString("kryptonGroupBox2.Values.Description");
@@ -343,6 +345,9 @@ namespace AudioLogger.Client
             // kryptonGroupBox1
             // 
             this.kryptonGroupBox1.Controls.Add(this.kryptonGroupBox1.Panel);
+            this.kryptonGroupBox1.Panel.Controls.Add(this.rdoLive);
+            this.kryptonGroupBox1.Panel.Controls.Add(this.rdoContinuous);
+            this.kryptonGroupBox1.Panel.Controls.Add(this.dpkStartDate);
             resources.ApplyResources(this.kryptonGroupBox1, "kryptonGroupBox1");
             this.kryptonGroupBox1.Name = "kryptonGroupBox1";
             this.kryptonGroupBox1.Values.Heading = resources.GetString("kryptonGroupBox1.Values.Heading");
@@ -485,6 +490,8 @@ namespace AudioLogger.Client
             this.shapedContainer1.Controls.Add(this.lblDate);
             this.shapedContainer1.Controls.Add(this.lMeter);
             this.shapedContainer1.Controls.Add(this.rMeter);
+            this.shapedContainer1.Controls.Add(this.kryptonLabel1);
+            this.shapedContainer1.Controls.Add(this.kryptonLabel3);
             this.shapedContainer1.HorizontalPincushion = 0F;
             this.shapedContainer1.Name = "shapedContainer1";
             this.shapedContainer1.ShapePadding = new Padding(10);

@@ -902,27 +902,27 @@ namespace AudioLogger.Client
             {
                 // A skipped or cancelled item stops the whole run. Cancel is reported here as a
                 // result, not through the worker's cancellation.
-                case ProgramExportResultState.Skiped:
+                case ProgramExportResultState.DeclinedByUser:
                 case ProgramExportResultState.Cancelled:
                     stop = true;
                     rebuildTask.BypassedItems++;
                     break;
-                case ProgramExportResultState.DiskFull:
+                case ProgramExportResultState.InsufficientDiskSpace:
                     KryptonMessageBox.Show(this, ml.ml_string(231,"فضاي كافي روي ديسك براي ادامه بازسازي وجود ندارد."), ml.ml_string(230,"توقف بازسازي"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                     stop = true;
                     rebuildTask.BypassedItems++;
                     break;
-                case ProgramExportResultState.NoSourceFound:
+                case ProgramExportResultState.NoWitnessAvailable:
                     KryptonMessageBox.Show(this, ml.ml_string(128,"ضبط شاهدي براي اين راديو وجود ندارد."), ml.ml_string(26,"عدم امكان"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                     stop = true;
                     rebuildTask.BypassedItems++;
                     break;
-                case ProgramExportResultState.Error:
+                case ProgramExportResultState.UnknownError:
                     if (KryptonMessageBox.Show(this, ml.ml_string(129," خطا در هنگام بازسازي برنامه") + ml.ml_string(134,". آيا تمايل به ادامه فرايند داريد؟"), ml.ml_string(132,"بروز خطا"), MessageBoxButtons.YesNo, MessageBoxIcon.Hand) == DialogResult.No)
                         stop = true;
                     rebuildTask.BypassedItems++;
                     break;
-                case ProgramExportResultState.AutoExportFileNotReachable:
+                case ProgramExportResultState.AutoExportFileNotFound:
                     if (KryptonMessageBox.Show(this, ml.ml_string(415,"فايل بازسازي خودكار اين برنامه از دسترس خارج شده است. در صورت امكان مي توانيد از ضبط كننده به عنوان منبع استفاده كنيد.\r\n آيا تمايل به ادامه بازسازي موارد بعدي داريد؟"), ml.ml_string(384,"اشكال در بازسازي"), MessageBoxButtons.YesNo, MessageBoxIcon.Hand) == DialogResult.No)
                         stop = true;
                     rebuildTask.BypassedItems++;

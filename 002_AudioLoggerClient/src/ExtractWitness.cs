@@ -112,13 +112,13 @@ namespace AudioLogger.Client
                 // last ProgramExportResult in th List
                 switch (lastResults[lastResults.Count - 1].State)
                 {
-                    case ProgramExportResultState.ErrorNotEnoughSpaceIsAvailable:
+                    case ProgramExportResultState.InsufficientDiskSpace:
                         KryptonMessageBox.Show(this, ml.ml_string(231, "فضاي كافي روي ديسك براي ادامه بازسازي وجود ندارد."), ml.ml_string(230, "توقف بازسازي"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                         break;
-                    case ProgramExportResultState.WrongRadioInfo:
+                    case ProgramExportResultState.NoWitnessAvailable:
                         KryptonMessageBox.Show(this, ml.ml_string(128, "ضبط شاهدي براي اين راديو وجود ندارد."), ml.ml_string(26, "عدم امكان"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                         break;
-                    case ProgramExportResultState.ErrorInternal:
+                    case ProgramExportResultState.UnknownError:
                         KryptonMessageBox.Show(this, ml.ml_string(129, " خطا در هنگام بازسازي برنامه") + ml. ml_string(134, ". آيا تمايل به ادامه فرايند داريد؟"), ml.ml_string(132, "بروز خطا"), MessageBoxButtons.YesNo, MessageBoxIcon.Error);
                         break;
                 }

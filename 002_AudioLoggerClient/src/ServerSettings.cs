@@ -56,11 +56,11 @@ namespace AudioLogger.Client
             foreach (var item in (radios as IDirtySupport).PerformDependencyDirtyCheck(false))
             {
                 AudioLogger.Client.UIEntities.Radio radio = (AudioLogger.Client.UIEntities.Radio)item.Object;
-                if (item.DependancyChangedState == DependencyChangeState.RemoteDelete)
+                if (item.DependancyChangedState == DependencyChangeState.Deleted)
                     ServiceLocator.Locator.RadiosService.RemoveRadio(radio.ID);
-                else if (item.DependancyChangedState == DependencyChangeState.RemoteNew)
+                else if (item.DependancyChangedState == DependencyChangeState.Added)
                     ServiceLocator.Locator.RadiosService.AddRadio((AudioLogger.Common.Radio)radio);
-                else if (item.Object.ObjectState == ObjectState.Dirty)
+                else if (item.Object.ObjectState == ObjectState.Modified)
                     ServiceLocator.Locator.RadiosService.UpdateRadio((AudioLogger.Common.Radio)radio);
             }
 
@@ -68,7 +68,7 @@ namespace AudioLogger.Client
             // an UpdateRadio.
             foreach (IDirtySupport radio in radios)
             {
-                if (radio.ObjectState == ObjectState.Clean)
+                if (radio.ObjectState == ObjectState.NonDirty)
                 {
                     if (radio.PerformDependencyDirtyCheck(true).Count > 0)
                         ServiceLocator.Locator.RadiosService.UpdateRadio((AudioLogger.Common.Radio)(AudioLogger.Client.UIEntities.Radio)radio);
@@ -114,7 +114,7 @@ namespace AudioLogger.Client
                 // Any format other than Wav greys the WAV folder cell. The edit block above
                 // applies only to Mp3.
                 this.grdAutoExport.Rows[index].Cells[this.destinationWAVFolderDataGridViewTextBoxColumn.Index].Style.BackColor =
-                    (config != null && config.Radio.RecordFormat != AudioLogger.Common.RecordFormat.Wav) ? SystemColors.InactiveCaption : Color.White;
+                    (config != null && config.Radio.RecordFormat != AudioLogger.Common.RecordFormat.NativeWav) ? SystemColors.InactiveCaption : Color.White;
             }
         }
 
@@ -171,7 +171,7 @@ namespace AudioLogger.Client
                 AudioLogger.Client.UIEntities.Radio radio = (AudioLogger.Client.UIEntities.Radio)this.dataGridView1.Rows[e.RowIndex].DataBoundItem;
                 if (radio != null)
                 {
-                    if (radio.RecordFormat == AudioLogger.Common.RecordFormat.Wav)
+                    if (radio.RecordFormat == AudioLogger.Common.RecordFormat.NativeWav)
                     {
                         // Example: a stereo Wav radio shows "Wav-Stereo".
                         e.Value = "Wav-" + (radio.Stereo ? "Stereo" : "Mono");
@@ -191,7 +191,7 @@ namespace AudioLogger.Client
             {
                 // The file is written from the server's list. Unsaved local edits would be
                 // missing, so export is refused while the list is dirty.
-                if ((radios as IDirtySupport).ObjectState == ObjectState.Dirty)
+                if ((radios as IDirtySupport).ObjectState == ObjectState.Modified)
                     return;
 
                 if (this.saveFileDialog1.ShowDialog(this) == DialogResult.Cancel)

@@ -52,14 +52,14 @@ namespace AudioLogger.Client
             List<Item<UserType>> roles = new List<Item<UserType>>(3);
             // SuperUser is offered only when the default admin is logged on, and Admin only when a
             // SuperUser is logged on. Each role is offered only if the server enables it.
-            if (User.IsDefaultAdmin(AudioLoggerPresenter.LoggedOnUser.UserName) && Array.IndexOf(enabled, UserType.SuperUser) > -1)
-                roles.Add(new Item<UserType>(UserType.SuperUser, ml.ml_string(163, "مدير سيستم")));
-            if (AudioLoggerPresenter.LoggedOnUser.Type == UserType.SuperUser && Array.IndexOf(enabled, UserType.Admin) > -1)
-                roles.Add(new Item<UserType>(UserType.Admin, ml.ml_string(32, "مدير")));
-            if (Array.IndexOf(enabled, UserType.Contributor) > -1)
-                roles.Add(new Item<UserType>(UserType.Contributor, ml.ml_string(33, "اپراتور")));
-            if (Array.IndexOf(enabled, UserType.Regular) > -1)
-                roles.Add(new Item<UserType>(UserType.Regular, ml.ml_string(71, "عادي")));
+            if (User.IsDefaultAdmin(AudioLoggerPresenter.LoggedOnUser.UserName) && Array.IndexOf(enabled, UserType.SystemUser) > -1)
+                roles.Add(new Item<UserType>(UserType.SystemUser, ml.ml_string(163, "مدير سيستم")));
+            if (AudioLoggerPresenter.LoggedOnUser.Type == UserType.SystemUser && Array.IndexOf(enabled, UserType.PlayManager) > -1)
+                roles.Add(new Item<UserType>(UserType.PlayManager, ml.ml_string(32, "مدير")));
+            if (Array.IndexOf(enabled, UserType.ArchiveManager) > -1)
+                roles.Add(new Item<UserType>(UserType.ArchiveManager, ml.ml_string(33, "اپراتور")));
+            if (Array.IndexOf(enabled, UserType.PublicUser) > -1)
+                roles.Add(new Item<UserType>(UserType.PublicUser, ml.ml_string(71, "عادي")));
             cmbRole.DisplayMember = "Display";
             cmbRole.ValueMember = "Value";
             cmbRole.DataSource = roles;
@@ -134,16 +134,16 @@ namespace AudioLogger.Client
                 return;
             switch ((UserType)this.cmbRole.SelectedValue)
             {
-                case UserType.Regular:
+                case UserType.PublicUser:
                     this.lblRoleInfo.Text = ml.ml_string(225, "دسترسي به پيش‌شنوايي برنامه‌هاي ايجاد شده. محدود به راديو‌هاي اختصاص داده شده.امكان بازسازي بازه تاريخي.");
                     break;
-                case UserType.Contributor:
+                case UserType.ArchiveManager:
                     this.lblRoleInfo.Text = ml.ml_string(224, "دسترسي به ايجاد، ويرايش، پيش‌شنوايي و بازسازي فايل صوتي برنامه‌هاي ايجاد شده. بازسازي بازه تاريخي. محدود به راديو‌هاي اختصاص داده شده.");
                     break;
-                case UserType.Admin:
+                case UserType.PlayManager:
                     this.lblRoleInfo.Text = ml.ml_string(223, "دسترسي به ايجاد، ويرايش، پيش‌شنوايي و بازسازي برنامه‌ها. بازسازي بازه تاريخي. دسترسي به ايجاد كاربران سطح پايين‌تر. محدود به راديو‌هاي اختصاص داده شده.");
                     break;
-                case UserType.SuperUser:
+                case UserType.SystemUser:
                     this.lblRoleInfo.Text = ml.ml_string(222, "كليه دسترسي‌هاي سطح مدير. دسترسي  به تنظيمات بازسازي خودكار مربوط به راديو‌هاي اختصاص داده شده.");
                     break;
                 default:
@@ -188,7 +188,7 @@ namespace AudioLogger.Client
                     return null;
                 }
 
-                if (result == UpdateUserResult.OK)
+                if (result == UpdateUserResult.Success)
                     return newUser;
 
                 DisplayMessageByResult(result);
@@ -209,7 +209,7 @@ namespace AudioLogger.Client
 
                     long userID;
                     InsertUserResult result = ServiceLocator.Locator.UserManagementService.InsertUser(user, out userID);
-                    if (result == InsertUserResult.OK)
+                    if (result == InsertUserResult.Success)
                     {
                         // The server's new ID is copied only on success.
                         user.UserID = userID;
@@ -240,7 +240,7 @@ namespace AudioLogger.Client
         {
             switch (result)
             {
-                case UpdateUserResult.UserNameExists:
+                case UpdateUserResult.DuplicateUserName:
                     KryptonMessageBox.Show(ml.ml_string(97, "نام كاربري وارد شده قبلاً به كاربر ديگري اختصاص داده شده است"), ml.ml_string(98, "نام كاربري تكراري"),
                         MessageBoxButtons.OK, MessageBoxIcon.Error);
                     break;

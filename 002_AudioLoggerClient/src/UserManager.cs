@@ -110,13 +110,13 @@ namespace AudioLogger.Client
 		{
 			string watiginExcelSheet;
 			switch (userType) {
-				case UserType.Operator:
+				case UserType.ArchiveManager:
 					watiginExcelSheet = ml.ml_string(33, "اپراتور");
 					break;
-				case UserType.SiteAdmin:
+				case UserType.PlayManager:
 					watiginExcelSheet = ml.ml_string(32, "مدير");
 					break;
-				case UserType.SystemAdmin:
+				case UserType.SystemUser:
 					watiginExcelSheet = ml.ml_string(163, "مدير سيستم");
 					break;
 				default:
@@ -227,7 +227,7 @@ namespace AudioLogger.Client
 
 			switch (result)			
 			{
-				case UserDeleteResult.Succeed:
+				case UserDeleteResult.Success:
 					// Take the index before removing the row. Deleting row 3 selects row 2, and
 					// deleting row 0 selects the new row 0.
 					int previousIndex = lstUsers.SelectedIndices[0] - 1;
@@ -235,10 +235,10 @@ namespace AudioLogger.Client
 					lstUsers.SelectedIndices.Clear();
 					lstUsers.SelectedIndices.Add(Math.Max(previousIndex, 0));
 					break;
-				case UserDeleteResult.NotFound:
+				case UserDeleteResult.UserNotFound:
 					KryptonMessageBox.Show(this, ml.ml_string(100, "كاربر انتخاب شده وجود ندارد."), ml.ml_string(101, "كاربر يافت نشد"), MessageBoxButtons.OK, MessageBoxIcon.Stop);
 					break;
-				case UserDeleteResult.IsUsing:
+				case UserDeleteResult.UserIsLoggedIn:
 					KryptonMessageBox.Show(this, ml.ml_string(106, "كاربر قبلاً به سيستم ديگري (يا سيستم جاري( وارد شده است. \r\n امكان حذف كاربر انتخاب شده وجود ندارد."), ml.ml_string(107, "كاربر فعال"), MessageBoxButtons.OK, MessageBoxIcon.Stop);
 					break;
 			}
@@ -249,15 +249,15 @@ namespace AudioLogger.Client
 			if (KryptonMessageBox.Show(this, ml.ml_string(108, "آيا از تغيير وضعيت كاربر انتخاب شده اطمينان داريد؟"), ml.ml_string(109, "وضعيت كاربر"), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
 				return;
 			ListViewItem selectedItem = lstUsers.SelectedItems[0];
-			User selectedUser = (User)selectedItem.Tag;
+			User selectedUser = (User)(AudioLogger.Common.User)selectedItem.Tag;
 			// The flag is flipped on the object held in Tag before the call, because UpdateUser
 			// sends the whole user.
 			selectedUser.Enabled = !selectedUser.Enabled;
 			try
 			{
 				AudioLogger.Common.UpdateUserResult result = ServiceLocator.Locator.UserManagementService.UpdateUser(selectedUser);
-				// Any result other than Succeed leaves the row text unchanged.
-				if (result != UpdateUserResult.Succeed)
+				// Any result other than Success leaves the row text unchanged.
+				if (result != UpdateUserResult.Success)
 				{
 					KryptonMessageBox.Show(this, ml.ml_string(110, "به دليل اشكال نامشخص، تغيير وضعيت كاربر امكانپذير نمي باشد."), ml.ml_string(111, "خطا"), MessageBoxButtons.OK, MessageBoxIcon.Stop);
 					return;

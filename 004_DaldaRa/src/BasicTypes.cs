@@ -1518,10 +1518,10 @@ namespace DaldaRa
                         // Sample is positive
                         for (int j = i + bytesPerSample - 1; j >= i; j--)
                         {
-                            // Each byte is scaled on its own, not the whole sample, so the result
-                            // differs from scaling the full value.
-                            sum = sum * 256 + (int)(volumeFactor * internalBuffer[j]);
+                            sum = sum * 256 + internalBuffer[j];
                         }
+                        // The whole sample is scaled, as in the negative branch.
+                        sum = (int)(sum * volumeFactor);
 
                         for (int j = i; j < i + bytesPerSample; j++)
                         {

@@ -28,3 +28,26 @@ namespace DaldaRa
         { }
     }
 }
+
+namespace DaldaRa
+{
+    /// <summary>
+    /// Thrown when a device or media does not accept the wave format given to it.
+    /// </summary>
+    public class InvalidWaveFormatException : BadWaveFormatException
+    {
+        public InvalidWaveFormatException(string message)
+            : base(message)
+        { }
+    }
+
+    /// <summary>
+    /// Thrown when the media at a <see cref="MediaURI"/> cannot be reached (missing file, no access).
+    /// </summary>
+    public class ReachMediaFailedException : Exception
+    {
+        public ReachMediaFailedException(string message, Exception innerException)
+            : base(message, innerException)
+        { }
+    }
+}

@@ -8,3 +8,19 @@ namespace DaldaRa
     /// <param name="e">Event data.</param>
     public delegate void FaderChangedHandler(object sender, FaderChangedEventArgs e);
 }
+
+namespace DaldaRa
+{
+    /// <summary>
+    /// Data of a <see cref="FaderChangedHandler"/> event: the action the fader asks for.
+    /// </summary>
+    public class FaderChangedEventArgs : System.EventArgs
+    {
+        public FaderChangedEventArgs(FaderAction action)
+        {
+            Action = action;
+        }
+
+        public FaderAction Action { get; private set; }
+    }
+}

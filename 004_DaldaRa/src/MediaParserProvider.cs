@@ -6,7 +6,7 @@ using System.Xml.Serialization;
 namespace DaldaRa
 {
     /// <summary>
-    /// Chooses a media reader per file extension; only "wav" is registered at start.
+    /// Chooses a media reader per file extension; "wav" and "mp3" are registered at start.
     /// </summary>
     public static class MediaParserProvider
     {
@@ -16,6 +16,7 @@ namespace DaldaRa
         {
             parsers = new Dictionary<string, Type>();
             RegisterParser("wav", typeof(WaveParser));
+            RegisterParser("mp3", typeof(Mp3Parser));
         }
 
         /// <summary>
@@ -40,20 +41,25 @@ namespace DaldaRa
                 case "wav":
                     WaveParser wp = new WaveParser();
                     ProcessMediaState res = wp.ParseMedia(uri);
-                    // A wave file that will not parse still gets a WaveParser; only parsed files
-                    // in unsupported formats go to DirectShow.
+                    if (wp.MediaStream != null)
+                    {
+                        wp.MediaStream.Close();
+                    }
+                    // A wave file that will not parse still gets a WaveParser. Parsed files in
+                    // formats the native path does not take went to DirectShow, which cannot be
+                    // had here: they are played in their own format.
                     if (res != ProcessMediaState.Ok || !ShouldProcessUsingDirectShow(wp.MediaFormat))
                     {
                         return new WaveParser();
                     }
                     else
                     {
-                        return new DirectShowParser();
+                        return new WaveParser();
                     }
             }
 
-            // Every extension other than wav goes to DirectShow, whatever is registered.
-            return new DirectShowParser();
+            // Every extension other than wav goes to its registered parser (null if none).
+            return GetParser(extension);
         }
 
         private static bool ShouldProcessUsingDirectShow(WaveFormatInfo f)

@@ -1,6 +1,5 @@
 using System;
 using System.Threading;
-using DaldaRa.ManagedAsio;
 
 namespace DaldaRa
 {
@@ -218,8 +217,7 @@ namespace DaldaRa
 							value = value * 256;
 						}
 
-						// This scales the full magnitude; the positive branch below scales each
-						// byte on its own.
+						// This scales the full magnitude, as the positive branch below does.
 						sum = value - (int)((value - sum) * volumeFactor);
 
 						for (int j = iWrite; j < iWrite + bytesPerSample; j++)
@@ -232,8 +230,9 @@ namespace DaldaRa
 					{
 						for (int j = iWrite + bytesPerSample - 1; j >= iWrite; j--)
 						{
-							sum = sum * 256 + (int)(this.volumeFactor * this.internalBuffer[j]);
+							sum = sum * 256 + this.internalBuffer[j];
 						}
+						sum = (int)(sum * this.volumeFactor);
 
 						for (int j = iWrite; j < iWrite + bytesPerSample; j++)
 						{

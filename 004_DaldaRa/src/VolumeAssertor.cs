@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 
-using DaldaRa.ManagedAsio;
 using DaldaRa.ManagedWM;
 
 namespace DaldaRa

@@ -81,7 +81,7 @@ namespace DaldaRa
         /// <param name="bufferFillBlockSize">Size of the buffer fill block.</param>
         /// <param name="bufferFillBlockCount">Count of the buffer fill block</param>
         public WMPlayer(int bufferFillBlockSize, int bufferFillBlockCount)
-            : this(bufferFillBlockSize, bufferFillBlockCount, null)
+            : this(bufferFillBlockSize, bufferFillBlockCount, (ISynchronizeInvoke)null)
         { }
 
         /// <summary>

@@ -351,7 +351,7 @@ namespace LanroTia
                     pathGBrush.InterpolationColors = blend;
 
                     //Draw non-progress part of the section
-                    e.Graphics.FillPath(pathGBrush, clipPath);
+                    FillSection(e.Graphics);
 
                     //For drawing progress part, restore backup
                     rect = ProgressSections[p].Bound;
@@ -369,7 +369,7 @@ namespace LanroTia
                 // Index 2 follows index 1 so the centre band has no colour step.
                 this.blend.Colors[2] = this.blend.Colors[1]; //The end of color blend should be invisible
                 pathGBrush.InterpolationColors = blend;
-                e.Graphics.FillPath(pathGBrush, clipPath);
+                FillSection(e.Graphics);
             }
             // The border is drawn after all sections, with the clip reset, so no section bound
             // cuts it. The inset pen keeps the stroke inside the outline.
@@ -378,6 +378,23 @@ namespace LanroTia
                 e.Graphics.SetClip(e.ClipRectangle, CombineMode.Replace);
                 e.Graphics.DrawPath(borderDrawPen, clipPath);
             }
+        }
+
+        private static readonly bool runsOnMono = Type.GetType("Mono.Runtime") != null;
+
+        /// <summary>
+        /// Mono's GDI+ paints a path gradient only as a dot at its centre, so there the section is
+        /// filled with its plain colour.
+        /// </summary>
+        private void FillSection(Graphics g)
+        {
+            if (!runsOnMono)
+            {
+                g.FillPath(pathGBrush, clipPath);
+                return;
+            }
+            using (SolidBrush brush = new SolidBrush(blend.Colors[1]))
+                g.FillPath(brush, clipPath);
         }
 
         private void ColorProgressBar_Resize(object sender, EventArgs e)

@@ -8,7 +8,6 @@ using System.Security;
 using System.Security.Authentication;
 using System.Security.Permissions;
 using System.Security.AccessControl;
-using GSD;
 using System.Media;
 
 namespace LanroTia
@@ -381,6 +380,7 @@ namespace LanroTia
          if (this.DesignMode)
             return;
 
+#if ASIO // DaldaRa's build leaves ASIO out (no program uses it), so no ASIO channel reaches here
          var asioChannel = channel as AsioChannel;
          // An ASIO driver must be started once before use. A channel without a driver name cannot
          // start it.
@@ -390,6 +390,7 @@ namespace LanroTia
                throw new ArgumentException("An invariant asio driver name channel was passed to player, while no asio driver is already initialized. either initialize Asio or pass appropriate Asio Channel.", "channel");
             AsioAudioManager.InitializeAudioDriver(asioChannel.DriverName);
          }
+#endif
 
          this.internalPlayer = DaldaRa.Player.CreatePlayer(61440, 10, channel, this);
 
@@ -655,7 +656,7 @@ namespace LanroTia
       {
          switch (e.CurrentStatus)
          {
-            case DaldaRa.AudioUnitStatus.Ready:
+            case DaldaRa.AudioUnitStatus.Paused:
                this.cpbPlaying.AllowUserClick = true;
                this.timer1.Enabled = false;
                this.lblPlay.Visible = true;
@@ -726,7 +727,7 @@ namespace LanroTia
 
       private void cpbPlaying_ValueChangeRequested(object sender, ValueChangeRequestedEventArgs e)
       {
-         var seekTime = SamplePosToTimeSpan(e.RequestedValue);
+         var seekTime = SamplePosToTimeSpan(e.NewValue);
          if (this.MarkInOutMode == PlayerMarkInOutMode.ApplyMode)
          {
             // In ApplyMode a click on or outside the marks is ignored.
@@ -739,7 +740,7 @@ namespace LanroTia
          if (seekTime >= this.MarkOut || seekTime <= this.MarkIn)
             this.playItem.ClearMarkinOut();
 
-         this.internalPlayer.Seek(e.RequestedValue);
+         this.internalPlayer.Seek(e.NewValue);
       }
 
       /// <summary>

@@ -23,6 +23,14 @@ namespace Galrovel.Common
             uint bytesPerSector;
             uint numberOfFreeClusters;
             uint totalNumberOfClusters;
+            // kernel32 is missing on Mono: the drive holding the folder gives the byte counts there
+            // (cluster data stays 0), and a missing folder yields null as a failed call would.
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+            {
+                if (!System.IO.Directory.Exists(sharedPath)) return null;
+                var drive = new System.IO.DriveInfo(System.IO.Path.GetFullPath(sharedPath));
+                return new SharedPathInfo() { SharedPath = sharedPath, TotalFreeSpace = (ulong)drive.TotalFreeSpace, TotalNumberOfBytes = (ulong)drive.TotalSize, FreeBytesAvailable = (ulong)drive.AvailableFreeSpace };
+            }
             // Both Win32 calls must succeed; either failing yields null rather than an exception,
             // so callers must check for null. The cause is left in the last Win32 error.
             if (!GetDiskFreeSpace(sharedPath, out sectorsPerCluster, out bytesPerSector, out numberOfFreeClusters, out totalNumberOfClusters))

@@ -1,4 +1,4 @@
-namespace Witness.Recorder
+namespace AudioLogger.Recorder
 {
     /// <summary>
     /// Chooses which calendar is used to show dates; the default value is Persian.

@@ -225,12 +225,12 @@ namespace Witness.Recorder
 
             // While the dead-space blink is on (under 20 MB free) no recording starts.
             // UpdateFreeSpace runs first so that flag reflects the current space.
-            if (!tmrDeadBlink.Enabled && internalRecorder.Status == AudioUnitStatus.Empty)
+            if (!tmrDeadBlink.Enabled && internalRecorder.Status == AudioUnitStatus.Stopped)
             {
                 // 24-bit, 48 kHz, one or two channels. This must match the header built in
                 // CreateSplitterStream.
                 internalRecorder.BeginRecordSampleStream(destinationStream, new WaveFormat((short)(recorderSetting.Stereo ? 2 : 1), 24, 48000));
-                led1.Status = LedStatus.On;
+                led1.Status = LedStatus.Green;
                 leftMeter.Enabled = rightMeter.Enabled = true;
                 rightMeter.MeterOutput.Enabled = true;
                 // In mono the left meter is uninitialized, so its output can be null.
@@ -242,7 +242,7 @@ namespace Witness.Recorder
         }
         public void StopRecording()
         {
-            if (internalRecorder.Status != AudioUnitStatus.Empty)
+            if (internalRecorder.Status != AudioUnitStatus.Stopped)
             {
                 internalRecorder.Stop();
                 led1.Status = LedStatus.Off;
@@ -482,7 +482,7 @@ namespace Witness.Recorder
             const string endFormat = "Next Stop: {0:dddd d MMMM, HH:mm:ss}";
             DateTime nextAction;
             // While idle the label shows the next start; otherwise it shows the next stop.
-            if (internalRecorder.Status == AudioUnitStatus.Empty)
+            if (internalRecorder.Status == AudioUnitStatus.Stopped)
             {
                 DateTime next =
                     scheduler.GetTriggersOfJob("startJob", this.triggerGroupName)
@@ -655,7 +655,7 @@ namespace Witness.Recorder
 
         private void StopRecorderIfRequired()
         {
-            if (internalRecorder == null || internalRecorder.Status == AudioUnitStatus.Empty)
+            if (internalRecorder == null || internalRecorder.Status == AudioUnitStatus.Stopped)
             {
                 return;
             }
@@ -797,8 +797,8 @@ namespace Witness.Recorder
             bc.OriginatorReference = " ";
             bc.Version = 1;
             byte[] bcBytes = bc.CreateChunk();
-            byte[] dataChunkheader = DaldaRa.Wave.CreateDataChunkPreamble(sampleLength);
-            byte[] riffAndFormat = DaldaRa.Wave.CreateRiffAndFormatChunks(sampleLength, bc.TotalChunkByteSize, 48000, (short)channels, (short)bitsPerSample);
+            byte[] dataChunkheader = DaldaRa.WaveHelper.CreateDataChunkPreamble(sampleLength);
+            byte[] riffAndFormat = DaldaRa.WaveHelper.CreateRiffAndFormatChunks(sampleLength, bc.ChunkSize, 48000, (short)channels, (short)bitsPerSample);
             return CreateHeaderFromChunks(riffAndFormat, bcBytes, dataChunkheader);
         }
 
@@ -1000,7 +1000,7 @@ namespace Witness.Recorder
         /// </summary>
         void internalRecorder_StatusChanged(object sender, EventArgs e)
         {
-            if (internalRecorder.Status == AudioUnitStatus.Empty)
+            if (internalRecorder.Status == AudioUnitStatus.Stopped)
             {
                 destinationStream.Close();
                 StopRecording();

@@ -2,7 +2,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using Galrovel.Common;
 
-namespace Witness.Recorder
+namespace AudioLogger.Recorder
 {
     /// <summary>
     /// Colours, fonts and hatch settings for TimeTableDrawer; the drawer rebuilds its brush or

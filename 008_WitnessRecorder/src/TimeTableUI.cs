@@ -3,9 +3,9 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Drawing.Drawing2D;
-using Witness.Recorder.Setting;
+using AudioLogger.Recorder.Setting;
 
-namespace Witness.Recorder
+namespace AudioLogger.Recorder
 {
     public class TimeTableUI : UserControl
     {

@@ -1,4 +1,4 @@
-namespace Witness.Recorder
+namespace AudioLogger.Recorder
 {
     /// <summary>
     /// Sets what the timetable control shows while it is open in the designer.

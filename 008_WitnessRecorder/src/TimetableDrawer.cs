@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Witness.Recorder.Setting;
+using AudioLogger.Recorder.Setting;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.ComponentModel;
 
-namespace Witness.Recorder
+namespace AudioLogger.Recorder
 {
     public class TimeTableDrawer
     {
@@ -142,8 +142,8 @@ namespace Witness.Recorder
 
                     TimeTableItem item = t.Items[j];
 
-                    g.DrawString(item.Start.ToString("HH:mm"), Style.CellFont, br, currentRow.Start, sf);
-                    g.DrawString(item.End.ToString("HH:mm"), Style.CellFont, br, currentRow.End, sf);
+                    g.DrawString(ExtendedMethods.ToString(item.Start, "HH:mm"), Style.CellFont, br, currentRow.Start, sf);
+                    g.DrawString(ExtendedMethods.ToString(item.End, "HH:mm"), Style.CellFont, br, currentRow.End, sf);
 
                     for (int i = 0; i < 7; i++)
                     {

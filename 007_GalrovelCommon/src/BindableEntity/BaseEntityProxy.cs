@@ -76,7 +76,7 @@ namespace Galrovel.Common.BindableEntity
                     // Only an Unchanged entity becomes Modified, so other states are kept.
                     // Properties carrying IgnoreDirtyAttribute, including inherited ones, never
                     // mark the entity dirty.
-                    if (_obj.ObjectState == ObjectState.Unchanged && pInfo.GetCustomAttributes(typeof(IgnoreDirtyAttribute), true).Length == 0)
+                    if (_obj.ObjectState == ObjectState.NonDirty && pInfo.GetCustomAttributes(typeof(IgnoreDirtyAttribute), true).Length == 0)
                         _obj.SetState(ObjectState.Modified);
 
                     Notify(propertyName, oldValue, newValue);
@@ -329,7 +329,8 @@ namespace Galrovel.Common.BindableEntity
         #region IEnumerable
         public IEnumerator GetEnumerator()
         {
-            return null;
+            // The one item the list holds (Mono's binding enumerates it to learn the item type).
+            return new object[] { _obj.BindableEntity }.GetEnumerator();
         }
         #endregion
 

@@ -29,8 +29,9 @@ namespace Galrovel.Common.DynamicExpression
 
             Dictionary<string, string> providerOptions = new Dictionary<string, string>();
             // ImageRuntimeVersion has the form "v4.0.30319", so characters 1 to 3 give "4.0",
-            // which becomes the CompilerVersion "v4.0".
-            string currentRuntimeVersion = Assembly.GetEntryAssembly().ImageRuntimeVersion.Substring(1, 3);
+            // which becomes the CompilerVersion "v4.0". A host without an entry assembly (a test
+            // runner) takes this library's runtime version.
+            string currentRuntimeVersion = (Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly()).ImageRuntimeVersion.Substring(1, 3);
             // InvariantCulture keeps "4.0" parsing as four even where the decimal separator is a
             // comma.
             if (float.Parse(currentRuntimeVersion, CultureInfo.InvariantCulture) < 3.5f) { currentRuntimeVersion = "3.5"; } //当前实现中，如果低于 3.5 似乎会出现问题。保险起见，还是统一使用支持编译器语言规范的 3.5。

@@ -87,7 +87,7 @@ namespace Galrovel.Common.Remoting
                     {
                         if (_callEvents != null) _callEvents.RaiseServiceNotAvailable(e);
                     }
-                    else if (retMessage.Exception is System.Net.Sockets.SocketException)
+                    else if (retMessage.Exception is System.Net.Sockets.SocketException || IsMonoSocketFailure(retMessage.Exception))
                     {
                         ActivatorHelper.RaiseServerUnavailable(e);
                         if (_callEvents != null) _callEvents.RaiseServerUnavailable(e);
@@ -131,6 +131,15 @@ namespace Galrovel.Common.Remoting
                 break;
             }
             return retMessage;
+        }
+
+        /// <summary>
+        /// Mono's TCP channel reports a socket failure (refused, reset or closed connection) as a
+        /// RemotingException raised in its client transport sink.
+        /// </summary>
+        private static bool IsMonoSocketFailure(Exception ex)
+        {
+            return ex is RemotingException && ex.StackTrace != null && ex.StackTrace.Contains("TcpClientTransportSink");
         }
 
         private static MethodInfo messageMemberwiseClone;

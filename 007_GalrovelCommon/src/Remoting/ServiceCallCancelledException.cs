@@ -1,8 +1,13 @@
 using System;
 using System.Reflection;
+using System.Runtime.Serialization;
 
 namespace Galrovel.Common.Remoting
 {
+    /// <summary>
+    /// Serializable: Mono copies an exception that a proxy's return message carries.
+    /// </summary>
+    [Serializable]
     public class ServiceCallCancelledException : ApplicationException
     {
         public Type ServiceType { get; private set; }
@@ -25,6 +30,22 @@ namespace Galrovel.Common.Remoting
             ServiceType = serviceType;
             Method = method;
             UserData = userData;
+        }
+
+        protected ServiceCallCancelledException(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+            ServiceType = (Type)info.GetValue("ServiceType", typeof(Type));
+            Method = (MethodBase)info.GetValue("Method", typeof(MethodBase));
+            UserData = info.GetValue("UserData", typeof(object));
+        }
+
+        public override void GetObjectData(SerializationInfo info, StreamingContext context)
+        {
+            base.GetObjectData(info, context);
+            info.AddValue("ServiceType", ServiceType);
+            info.AddValue("Method", Method);
+            info.AddValue("UserData", UserData);
         }
     }
 }

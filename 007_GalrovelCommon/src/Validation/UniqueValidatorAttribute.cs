@@ -13,7 +13,7 @@ namespace Galrovel.Common.Validation
 
         protected override Validator DoCreateValidator(Type targetType)
         {
-            if (!targetType.IsAssignableFrom(typeof(IEnumerator)))
+            if (!typeof(IEnumerable).IsAssignableFrom(targetType))
                 throw new InvalidOperationException("UniqueValidator cannot be applied to this property of type:" + targetType.ToString());
             Type genericValidatorType = typeof(UniqueValidator<>).MakeGenericType(new[] { targetType });
             // Commas and semicolons both separate names and empty entries are dropped, but spaces

@@ -8,6 +8,7 @@ using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
 using Microsoft.Practices.EnterpriseLibrary.Common.Configuration.ContainerModel;
 using Microsoft.Practices.EnterpriseLibrary.Common.Configuration.ContainerModel.Unity;
 using Microsoft.Practices.Unity;
+using Microsoft.Practices.EnterpriseLibrary.Validation.Integration;
 
 namespace Galrovel.Common.Validation
 {
@@ -116,7 +117,7 @@ namespace Galrovel.Common.Validation
                 // scanned on this call.
                 if (_configurationFindProcessedAssemblies.Contains(type.Assembly)) return;
                 StackTrace st = new StackTrace();
-                var assemblies = st.GetFrames().Select(sf => new { sf, ass = sf.GetMethod().DeclaringType.Assembly })
+                var assemblies = st.GetFrames().Select(sf => new { sf, ass = sf.GetMethod()?.DeclaringType?.Assembly }).Where(a => a.ass != null)
                     .Select(a => new { a.ass, att = a.ass.GetCustomAttributes(typeof(AssemblyCompanyAttribute), false) }).Where
                         (a => !_configurationFindProcessedAssemblies.Contains(a.ass)
                             && (a.att.Length == 0 || !((AssemblyCompanyAttribute)a.att[0]).Company.StartsWith("Microsoft")))

@@ -266,7 +266,9 @@ namespace Galrovel.Common.Validation
 
             // Only failing results are kept. Controls with CausesValidation false are skipped
             // here, though they still validate on their own events.
-            var allErrors = _controls.Where(c => c.CausesValidation)
+            // A snapshot: showing an error may add controls (Mono's ErrorProvider adds its icon as
+            // a control), which ControlAdded would put into _controls while it is read.
+            var allErrors = _controls.ToList().Where(c => c.CausesValidation)
                 .Select(c => new {c, r = ValidateControl(c)}).Where(a => !a.r.IsValid)
                 .Select(a => new ControlValidationResults(a.r, a.c))
                 .Concat(this._createdCustomValidators.Select(cv => new { cv, cvVal = cv.ForceValidate() })

@@ -1,4 +1,4 @@
-namespace Witness.Recorder.Setting
+namespace AudioLogger.Recorder.Setting
 {
     /// <summary>
     /// Sets whether the network name comes from the machine name or from a custom value.

@@ -1,4 +1,4 @@
-namespace Witness.Recorder.Setting
+namespace AudioLogger.Recorder.Setting
 {
     using ComponentFactory.Krypton.Toolkit;
     using DaldaRa;
@@ -15,13 +15,13 @@ namespace Witness.Recorder.Setting
     using System.Windows.Forms;
     using System.Xml;
     using System.Xml.Serialization;
-    using Witness.Common;
-    using Witness.Recorder.Properties;
+    using AudioLogger.Common;
+    using AudioLogger.Recorder.Properties;
 
     [Serializable]
     public class Setting : BaseEntity<Setting>
     {
-        private List<Recorder> recorders;
+        private List<RecorderSetting> recorders;
         private Channel monitorChannel;
         private Radio[] radioList;
         private int warningLevelMB;
@@ -30,6 +30,7 @@ namespace Witness.Recorder.Setting
         private NetworkReferenceType networkReferenceType;
         private string customNetworkReference;
         private bool enableShareMechanism;
+        private bool enableAutoCleanup;
 
         private static Setting current;
         private static DESCryptoServiceProvider cryptoProvider = new DESCryptoServiceProvider();
@@ -46,13 +47,19 @@ namespace Witness.Recorder.Setting
         {
         }
 
+        public bool EnableAutoCleanup
+        {
+            get { return enableAutoCleanup; }
+            set { enableAutoCleanup = value; }
+        }
+
         public bool EnableShareMechanism
         {
             get { return enableShareMechanism; }
             set { enableShareMechanism = value; }
         }
 
-        public List<Recorder> Recorders
+        public List<RecorderSetting> Recorders
         {
             get { return recorders; }
             set { recorders = value; }
@@ -171,7 +178,7 @@ namespace Witness.Recorder.Setting
             {
                 foreach (var r2 in Current.Recorders)
                 {
-                    if (r2.IsAssignedRadioID)
+                    if (r2.IsAssignedRadio)
                     {
                         if (!IsDirectoryShared(r2))
                         {
@@ -184,7 +191,7 @@ namespace Witness.Recorder.Setting
             {
                 foreach (var r2 in Current.Recorders)
                 {
-                    if (r2.IsAssignedRadioID)
+                    if (r2.IsAssignedRadio)
                     {
                         UnsharePath(GetShareNameForRecorder(r2));
                     }
@@ -207,7 +214,7 @@ namespace Witness.Recorder.Setting
                 {
                     foreach (var r2 in Current.Recorders)
                     {
-                        if (r2.IsAssignedRadioID)
+                        if (r2.IsAssignedRadio)
                         {
                             UnsharePath(GetShareNameForRecorder(r2));
                         }
@@ -219,7 +226,7 @@ namespace Witness.Recorder.Setting
                     var performAction = true;
                     foreach (var r2 in Current.Recorders)
                     {
-                        if (r2.IsAssignedRadioID)
+                        if (r2.IsAssignedRadio)
                         {
                             performAction = true;
                             var expectedShareName = GetShareNameForRecorder(r2);
@@ -300,7 +307,7 @@ namespace Witness.Recorder.Setting
 
             foreach (var r in current.Recorders)
             {
-                if (r.IsAssignedRadioID)
+                if (r.IsAssignedRadio)
                 {
                     recorder = doc.CreateElement("Recorder");
                     recorder.Attributes.Append(priority);
@@ -358,7 +365,7 @@ namespace Witness.Recorder.Setting
             }
         }
 
-        private static string GetSharedPath(Recorder r2)
+        private static string GetSharedPath(RecorderSetting r2)
         {
             if (!Directory.Exists(r2.DestinationDirectory))
             {
@@ -385,7 +392,7 @@ namespace Witness.Recorder.Setting
             return string.Format(@"\\{0}\{1}", networkAddress, shareName);
         }
 
-        private static bool SharePath(Recorder r2, string shareName)
+        private static bool SharePath(RecorderSetting r2, string shareName)
         {
             var inClass = WMIShare.GetMethodParameters("Create");
 
@@ -423,12 +430,12 @@ namespace Witness.Recorder.Setting
             return false;
         }
 
-        private static string GetShareNameForRecorder(Recorder r2)
+        private static string GetShareNameForRecorder(RecorderSetting r2)
         {
             return "ALRecord(" + r2.RadioID + ")";
         }
 
-        private static bool IsDirectoryShared(Recorder r2)
+        private static bool IsDirectoryShared(RecorderSetting r2)
         {
             var expectedShareName = GetShareNameForRecorder(r2);
 

@@ -1,4 +1,4 @@
-namespace Witness.Recorder.Setting
+namespace AudioLogger.Recorder.Setting
 {
     using Galrovel.Common;
     using System;

@@ -5,6 +5,8 @@ using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 using AudioLogger.Common;
 using Quartz;
+using Quartz.Impl;
+using Quartz.Impl.Triggers;
 
 namespace AudioLogger.Server
 {
@@ -81,20 +83,20 @@ namespace AudioLogger.Server
             AutoExportConfig aeconfig = LoadConfig();
             if (aeconfig == null)
                 return;
-            sched = schedFact.GetScheduler();
+            sched = schedFact.GetScheduler().Result;
             foreach (RadioAutoExportConfig config in aeconfig.Radios.Values)
             {
                 if (!config.Enabled)
                     continue;
-                Trigger trigger = TriggerUtils.MakeHourlyTrigger(config.ScheduleHour);
+                SimpleTriggerImpl trigger = new SimpleTriggerImpl { RepeatCount = SimpleTriggerImpl.RepeatIndefinitely, RepeatInterval = TimeSpan.FromHours(config.ScheduleHour) };
                 trigger.Name = config.Radio.ID.ToString();
                 trigger.JobDataMap["config"] = config;
-                sched.UnscheduleJob(config.Radio.ID.ToString(), null);
+                sched.UnscheduleJob(new TriggerKey(config.Radio.ID.ToString())).Wait();
                 trigger.StartTimeUtc = DateTime.Today.AddHours(config.ScheduleHour).ToUniversalTime();
-                JobDetail job = new JobDetail(config.Radio.ID.ToString(), null, typeof(ExportJob));
-                sched.ScheduleJob(job, trigger);
+                JobDetailImpl job = new JobDetailImpl(config.Radio.ID.ToString(), null, typeof(ExportJob));
+                sched.ScheduleJob(job, trigger).Wait();
             }
-            sched.Start();
+            sched.Start().Wait();
         }
     }
 
@@ -126,10 +128,11 @@ namespace AudioLogger.Server
             Program.Log(String.Format("Auto export operation encountered error. RadioID:{0}\r\n{1}", e.WorkItem.Radio.ID, e.Exception), ConsoleColor.Red);
         }
 
-        public void Execute(JobExecutionContext context)
+        public System.Threading.Tasks.Task Execute(IJobExecutionContext context)
         {
             RadioAutoExportConfig config = (RadioAutoExportConfig)context.MergedJobDataMap["config"];
             QueueExportOperation(config);
+            return System.Threading.Tasks.Task.CompletedTask;
         }
 
         public static void QueueExportOperation(RadioAutoExportConfig config)
@@ -150,7 +153,7 @@ namespace AudioLogger.Server
 
             bool createMP3Files = false;
 
-            if (!DirectoryPath.DirectoryExists(autoExpConfig.DestinationWAVDirectoryPath) && radio.RecordFormat == RecordFormat.Wav)
+            if (!DirectoryPath.DirectoryExists(autoExpConfig.DestinationWAVDirectoryPath) && radio.RecordFormat == RecordFormat.NativeWav)
             {
                 try
                 {
@@ -168,7 +171,7 @@ namespace AudioLogger.Server
                 {
                     if (!DirectoryPath.DirectoryExists(autoExpConfig.DestinationMP3DirectoryPath))
                         Directory.CreateDirectory(autoExpConfig.DestinationMP3Folder);
-                    createMP3Files = radio.RecordFormat == RecordFormat.Wav;
+                    createMP3Files = radio.RecordFormat == RecordFormat.NativeWav;
                 }
                 catch
                 {
@@ -221,7 +224,7 @@ namespace AudioLogger.Server
                         DateTime exportEnd = (new[] { item.EndDate, item.StartDate.AddHours(4) }).Min();
                         var rebuildStrategy = Rebuild.Helpers.GetRebuildStrategy(radio, item.StartDate, exportEnd);
                         timeline = Rebuild.TimelineCache.GetTimeLine(recorder, item.StartDate, exportEnd, rebuildStrategy);
-                        string fileName = String.Format(timeline.DominantCulture, @"{2:yyyy_MM}\{2:dd}\{1}-{2:yyMMdd_HHmmss}-{3:HHmmss}-{0}", item.ID, item.Title, item.StartDate, item.EndDate);
+                        string fileName = String.Format(timeline.DominantCulture, @"{2:yyyy_MM}/{2:dd}/{1}-{2:yyMMdd_HHmmss}-{3:HHmmss}-{0}", item.ID, item.Title, item.StartDate, item.EndDate);
                         dest = Path.Combine(autoExpConfig.DestinationWAVFolder, fileName);
                         var silenceRanges = timeline.GetSilenceRanges();
                         if (timeline.Sections.Length == 1 && silenceRanges.Length == 1 || !autoExpConfig.ExportSilenceRanges && silenceRanges.Length > 0)
@@ -236,7 +239,7 @@ namespace AudioLogger.Server
                         tmpExt = "." + rebuildStrategy.FileExtension.Substring(0, 2) + "_";
                         using (fileStream = File.Create(dest + tmpExt))
                         {
-                            if (radio.RecordFormat == RecordFormat.Wav)
+                            if (radio.RecordFormat == RecordFormat.NativeWav)
                             {
                                 rawSource = new WitnessWaveStream(timeline, item.BitsPerSample / 8, radio.Stereo);
                                 if (item.SampleRate != 48000)
@@ -266,7 +269,7 @@ namespace AudioLogger.Server
                         adapter.RegisterAutoExport(fileName, item.ID);
                         if (createMP3Files && Directory.Exists(autoExpConfig.DestinationMP3Folder))
                         {
-                            string newMp3Path = (new[] { String.Format(timeline.DominantCulture, @"{0:yyyy_MM}\{0:dd}\", item.StartDate), Path.GetFileName(dest) + ".mp3" })
+                            string newMp3Path = (new[] { String.Format(timeline.DominantCulture, @"{0:yyyy_MM}/{0:dd}/", item.StartDate), Path.GetFileName(dest) + ".mp3" })
                                 .Aggregate(autoExpConfig.DestinationMP3Folder, (r, p) => Path.Combine(r, p));
                             mp3Processor.QueueWorkItem(new Mp3WorkItem() { Source = dest + ".wav", Destination = newMp3Path });
                         }
@@ -348,7 +351,7 @@ namespace AudioLogger.Server
                 }
             }
             startInfo.Arguments = "\"" + item.Source + "\"" + " " + "\"" + tempFile + "\"";
-            startInfo.FileName = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\Wav2Mp3.bat";
+            startInfo.FileName = Path.Combine(Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location), Path.DirectorySeparatorChar == '\\' ? "Wav2Mp3.bat" : "Wav2Mp3.sh");
             startInfo.UseShellExecute = false;
             startInfo.CreateNoWindow = true;
             startInfo.RedirectStandardOutput = true;

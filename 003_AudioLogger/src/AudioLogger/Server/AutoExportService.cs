@@ -31,7 +31,7 @@ namespace AudioLogger.Server
             AutoExportConfig config = AutoExport.LoadConfig();
             User user = userManagementService.GetUserByID(userID);
             var rslt = new List<RadioAutoExportConfig>();
-            if (user == null || user.Type != UserType.AudioLogger) return rslt;
+            if (user == null || user.Type != UserType.SystemUser) return rslt;
             IList<Radio> radios;
             if (User.IsDefaultAdmin(user))
                 radios = radioService.GetAllRadios();

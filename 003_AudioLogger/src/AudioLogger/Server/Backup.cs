@@ -6,6 +6,8 @@ using AudioLogger.Common;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Text.RegularExpressions;
 using Quartz;
+using Quartz.Impl;
+using Quartz.Impl.Triggers;
 
 namespace AudioLogger.Server
 {
@@ -25,7 +27,7 @@ namespace AudioLogger.Server
         private static BinaryFormatter formatter = new BinaryFormatter();
         private static string backupSettingsFilePath;
         private static FileSystemWatcher watcher;
-        private static Regex dayDirectoryRegex = new Regex(@".*?\\\d{4}-\d{2}-\d{2}", RegexOptions.Singleline | RegexOptions.IgnoreCase | RegexOptions.Compiled);
+        private static Regex dayDirectoryRegex = new Regex(@".*?[\\/]\d{4}-\d{2}-\d{2}", RegexOptions.Singleline | RegexOptions.IgnoreCase | RegexOptions.Compiled);
         private static ISchedulerFactory schedFact = new Quartz.Impl.StdSchedulerFactory();
         private static IScheduler sched;
 
@@ -81,20 +83,20 @@ namespace AudioLogger.Server
             BackupConfig backupConfig = LoadConfig();
             if (backupConfig == null)
                 return;
-            sched = schedFact.GetScheduler();
+            sched = schedFact.GetScheduler().Result;
             foreach (RecorderBackupConfig config in backupConfig.Recorders)
             {
                 if (!config.Enabled)
                     continue;
-                Trigger trigger = TriggerUtils.MakeHourlyTrigger(config.ScheduleHour);
+                SimpleTriggerImpl trigger = new SimpleTriggerImpl { RepeatCount = SimpleTriggerImpl.RepeatIndefinitely, RepeatInterval = TimeSpan.FromHours(config.ScheduleHour) };
                 trigger.Name = "backup" +  config.RadioID;
                 trigger.JobDataMap["backupconfig"] = config;
-                sched.UnscheduleJob("backup" + config.RadioID, null);
+                sched.UnscheduleJob(new TriggerKey("backup" + config.RadioID)).Wait();
                 trigger.StartTimeUtc = DateTime.Today.AddHours(config.ScheduleHour).ToUniversalTime();
-                JobDetail job = new JobDetail("backup" + config.RadioID, null, typeof(BackupJob));
-                sched.ScheduleJob(job, trigger);
+                JobDetailImpl job = new JobDetailImpl("backup" + config.RadioID, null, typeof(BackupJob));
+                sched.ScheduleJob(job, trigger).Wait();
             }
-            sched.Start();
+            sched.Start().Wait();
         }
 
         public static bool PerformCleanupForComputer(string computerName)

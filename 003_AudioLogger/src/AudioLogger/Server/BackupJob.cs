@@ -16,7 +16,7 @@ namespace AudioLogger.Server
         private static WorkItemProcessor<RecorderBackupConfig> workItemProcessor;
         
         // '2009-01-02'
-        private static Regex dayDirectoryRegex = new Regex(@".*?\\\d{4}-\d{2}-\d{2}",
+        private static Regex dayDirectoryRegex = new Regex(@".*?[\\/]\d{4}-\d{2}-\d{2}",
                 RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.Singleline);
         
         // this is the buffer used in stream copy, to speed up the copy operation
@@ -39,10 +39,11 @@ namespace AudioLogger.Server
         /// <summary>
         /// Periodically, as configured by crontab, enqueues a backup item for the worker to get working on it. 
         /// </summary>
-        public void Execute(JobExecutionContext context)
+        public System.Threading.Tasks.Task Execute(IJobExecutionContext context)
         {
             // get the backup config objects, and enqueue them
             workItemProcessor.QueueWorkItem((RecorderBackupConfig)context.MergedJobDataMap["backupconfig"]);
+            return System.Threading.Tasks.Task.CompletedTask;
         }
 
         #endregion
@@ -84,7 +85,7 @@ namespace AudioLogger.Server
             // cleanup
             CheckQuota(backupConfig);
 
-            while ((ulong)(Properties.Settings.Default.BackupMinimumSpaceMB * 1024L * 1024L) >= info.FreeBytesAvailable)
+            while ((ulong)(Properties.Settings.Default.BackupMinimumSpaceMB * 1024L * 1024L) >= (info = SharedPathInfo.GetInfo(backupConfig.BackupFolder)).FreeBytesAvailable)
                 if (!Backup.PerformCleanupForComputer(backupConfig.BackupFolderDirectoryPath.GetComputerName()))
                 {
                     Program.Log(string.Format("Warning.Minimum {2}MB disk space not satisfied. RadioID:{0} on Computer:{1}.",

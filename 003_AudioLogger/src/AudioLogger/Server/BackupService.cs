@@ -24,7 +24,7 @@ namespace AudioLogger.Server
             User u = this.userManagementService.GetUserByID(userID);
             List<RecorderBackupConfig> returnValue = new List<RecorderBackupConfig>();
 
-            if (u == null || u.Type != UserType.Admin) return returnValue;
+            if (u == null || u.Type != UserType.SystemUser) return returnValue;
 
             IList<Radio> radioList;
             if (User.IsDefaultAdmin(u))

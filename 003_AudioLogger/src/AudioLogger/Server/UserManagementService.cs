@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Data;
-using System.Data.SqlClient;
+using SqlClient;
 using AudioLogger.Common;
 using System.Data.Common;
 
@@ -49,6 +49,7 @@ namespace AudioLogger.Server
                         }
                     }
                 }
+                command.CommandText += " ORDER BY c.id";
 
                 DbDataReader reader = command.ExecuteReader();
 

@@ -42,7 +42,18 @@ namespace AudioLogger.Server
         {
             while (true)
             {
-                HttpListenerContext context = listener.GetContext();
+                HttpListenerContext context;
+                try
+                {
+                    context = listener.GetContext();
+                }
+                catch (Exception)
+                {
+                    // Stop closes the listener under a waiting GetContext.
+                    if (stop)
+                        return;
+                    throw;
+                }
                 if (stop)
                     return;
                 ThreadPool.QueueUserWorkItem(ProcessRequest,context);
@@ -78,7 +89,7 @@ namespace AudioLogger.Server
                     if (bytes[2] == string.Empty)
                         totalBytes = stream.Length - byteOffset;
                     else
-                        totalBytes = Math.Min( long.Parse(bytes[2]),stream.Length)-byteOffset;
+                        totalBytes = Math.Min( long.Parse(bytes[2]) + 1,stream.Length)-byteOffset;
                 }
                 else
                 {
@@ -105,7 +116,7 @@ namespace AudioLogger.Server
 
                 while (true)
                 {
-                        read = stream.Read(buffer, 0, buffer.Length);
+                        read = stream.Read(buffer, 0, (int)Math.Min(buffer.Length, totalBytes - total));
                         total += read;
                         if (read == 0)
                     {
@@ -231,8 +242,8 @@ namespace AudioLogger.Server
 
                             if(SampleRate!=48000)
                             {
-                                WaveFormat originalFormat = new WaveFormat(waveFormat.Channels, waveFormat.BitsPerSample, 48000);
-                                returnStream=new ResampledSampleStreamWrapper(originalFormat,waveFormat,returnStream);
+                                WaveFormat originalFormat = new WaveFormat(waveFormat.Channels, 24, 48000);
+                                returnStream=new ResampledSampleStreamWrapper(originalFormat,new WaveFormat(waveFormat.Channels, 24, SampleRate),returnStream);
                             }
 
                             if (bytesPerSample == 2)

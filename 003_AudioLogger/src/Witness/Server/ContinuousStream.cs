@@ -3,12 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.IO;
-using Witness.Common;
+using AudioLogger.Common;
 using System.Globalization;
 using DaldaRa;
 using Galrovel.Common;
 
-namespace Witness.Server
+namespace AudioLogger.Server
 {
     /// <summary>
     /// Provides stream interface for access to wave files.
@@ -38,7 +38,7 @@ namespace Witness.Server
 
             // A start within LiveOffset seconds of now is stored as DateTime.MinValue, and
             // GetNextFile treats that value as the signal for live playback.
-            if (startDate > DateTime.Now.AddSeconds(-Witness.Server.Properties.Settings.Default.LiveOffset))
+            if (startDate > DateTime.Now.AddSeconds(-Properties.Settings.Default.LiveOffset))
             {
                 this.startDate = DateTime.MinValue;
             }
@@ -395,10 +395,9 @@ namespace Witness.Server
                                     ret.FilePath = foundFilePath;
                                     ret.DayPath = dayDir;
                                     ret.HourPath = hourDir;
-                                    // Skips whole seconds only; the sub-second part of dif is
-                                    // dropped from the offset but still subtracted from the sample
+                                    // Skips the same milliseconds as are subtracted from the sample
                                     // count.
-                                    ret.ByteOffsetToFirstSample = (uint)(wi.FirstSamplePosInStream + wi.BlockAlign * (long)(uint)dif.TotalSeconds * wi.SamplesPerSecond);
+                                    ret.ByteOffsetToFirstSample = (uint)(wi.FirstSamplePosInStream + wi.BlockAlign * ((long)dif.TotalMilliseconds * wi.SamplesPerSecond / 1000));
                                     ret.Format = wi.MediaFormat;
                                     ret.SamplesToRequestAfterFirstSample = (uint)sampleToRead;
                                     ret.Source = this.sourceDirectories[i];
@@ -614,7 +613,7 @@ namespace Witness.Server
             // Still MinValue here only when the constructor marked the start as live.
             if (this.foundUptoDate.Equals(DateTime.MinValue))
             {
-                this.foundUptoDate = DateTime.Now.AddSeconds(-Witness.Server.Properties.Settings.Default.LiveOffset);
+                this.foundUptoDate = DateTime.Now.AddSeconds(-Properties.Settings.Default.LiveOffset);
                 this.isLive = true;
             }
 

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
-using Witness.Common;
-using Witness.Server.AudioLoggerDataSetTableAdapters;
+using AudioLogger.Common;
+using AudioLogger.Server.AudioLoggerDataSetTableAdapters;
 
-namespace Witness.Server
+namespace AudioLogger.Server
 {
     public class RemoteScheduleProvider : MarshalByRefObject, IRemoteScheduleProvider
     {
@@ -48,7 +48,7 @@ namespace Witness.Server
                 app.BitsPerSample = row.IsBitsPerSampleNull() ? 24 : row.BitsPerSample;
                 app.Mp3Bitrate = row.IsMp3BitrateNull() ? 128 : row.Mp3Bitrate;
                 app.AutoExported = row.AutoExported;
-                app.AutoExportedFilePath = row.IsLastAutoExportPathNull() ? null : row.LastAutoExportPath;
+                app.RelativeAutoExportedFileName = row.IsLastAutoExportPathNull() ? null : row.LastAutoExportPath;
                 app.MarkerValue = app.AutoExported ? (int)MarkerType.Done : (int)MarkerType.Marked;
                 app.LabelValue = (int)LabelType.NotRequired;
                 app.Dirty = false;
@@ -120,6 +120,28 @@ namespace Witness.Server
             }
 
             return sresult.ToArray();
+        }
+
+        /// <summary>
+        /// The radio's programmes of the days from startDate to endDate (both included) whose start
+        /// and end times of day lie in the windows given and whose title holds the text given, each
+        /// with its stretches not recorded; completeData keeps only those recorded whole (true) or
+        /// only those not (false). What is given as null does not filter.
+        /// </summary>
+        public DbScheduleAppointmentList GetListAndProcessSilence(int radioID, DateTime startDate, DateTime endDate, TimeSpan? startFrom, TimeSpan? startTo, TimeSpan? endFrom, TimeSpan? endTo, string title, bool? completeData)
+        {
+            DbScheduleAppointmentList list = new DbScheduleAppointmentList();
+            RadiosService radiosService = new RadiosService();
+            foreach (DbScheduleAppointment app in new RemoteScheduleProvider(radioID).GetList(startDate.Date, endDate.Date.AddDays(1)))
+            {
+                if (startFrom > app.StartTime.TimeOfDay || startTo < app.StartTime.TimeOfDay || endFrom > app.EndTime.TimeOfDay || endTo < app.EndTime.TimeOfDay
+                    || title != null && app.Subject.IndexOf(title, StringComparison.CurrentCultureIgnoreCase) < 0)
+                    continue;
+                app.SilenceRanges = radiosService.GetSilencesForTimeRange(radioID, app.StartTime, app.EndTime);
+                if (completeData == null || completeData == (app.SilenceRanges.Length == 0))
+                    list.Add(app);
+            }
+            return list;
         }
 
         public int RadioID

@@ -1,16 +1,16 @@
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System;
-using Witness.Common;
-using DaldaRa;
+using AudioLogger.Common;
 using System.Globalization;
 using Galrovel.Common;
 
-namespace Witness.Server
+namespace AudioLogger.Server.Rebuild
 {
-	public class TimeLine
+	public class Timeline
 	{
 		struct SourceDirectory
 		{
@@ -31,7 +31,7 @@ namespace Witness.Server
 			public string HourPath;
 			public uint ByteOffsetToFirstSample;
 			public uint SamplesToRequestAfterFirstSample;
-			public WaveFormat Format;
+			public RecordedFileInfo Format;
 			public DateTime TimeSectionStart;
 		}
 
@@ -47,16 +47,18 @@ namespace Witness.Server
 		DateTime startDate;
 		DateTime endDate;
 		DirectoryPath[] sourceDirectoryPaths;
+		uint totalSamples;
+		TimeSectionInfo[] sections;
 
-		public TimeLine(DirectoryPath[] sourceDirectoryPaths, DateTime startDate, DateTime endDate, uint sectionSampleCount)
+		public Timeline(DirectoryPath[] sourceDirectoryPaths, DateTime startDate, DateTime endDate, RebuildStrategy strategy)
 		{
 			samplePosTimeline = new Dictionary<uint, InternalTimeSectionInfo>();
 			sourceDirectories = new List<SourceDirectory>();
-			fileNameRegex = new Regex(@".+-(?<Min>\d{2})-(?<Sec>\d{2})\.wav$", RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.Singleline);
+			fileNameRegex = new Regex(@".+-(?<Min>\d{2})-(?<Sec>\d{2})\." + strategy.FileExtension + "$", RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.Singleline);
 			this.startDate = startDate;
 			this.endDate = endDate;
 			this.sourceDirectoryPaths = sourceDirectoryPaths;
-			SectionSampleCount = sectionSampleCount;
+			Strategy = strategy;
 
 			cultures = new CultureInfo[] { CultureInfo.GetCultureInfo("en-US"), new PersianCulture("fa-IR", false) };
 			foreach (var item in sourceDirectoryPaths)
@@ -67,7 +69,7 @@ namespace Witness.Server
 
 			// Only the milliseconds are cast to uint before multiplying by 48; a range of about
 			// 24.8 hours or more overflows the product and wraps.
-			var totalSamples = (uint)(endDate.Subtract(startDate)).TotalMilliseconds * 48;
+			totalSamples = (uint)(endDate.Subtract(startDate)).TotalMilliseconds * 48;
 			var lastSection = new InternalTimeSectionInfo();
 			string found = null;
 			for (uint i = 0; i < totalSamples; )
@@ -165,7 +167,7 @@ namespace Witness.Server
 
 					if (found != null)
 					{
-						var waveFile = WaveInfo.OpenWave(new MediaURI(found));
+						var waveFile = Strategy.OpenFile(found);
 
 						if (waveFile.IsFormatCorrupt)
 						{
@@ -174,9 +176,9 @@ namespace Witness.Server
 						}
 
 						lastSection.FilePath = found;
-						// Integer division by BlockAlign yields whole sample frames; a header-only
-						// or empty file gives zero and is skipped.
-						double samplesToRequest = ((new FileInfo(lastSection.FilePath).Length - waveFile.FirstSamplePosInStream) / waveFile.BlockAlign);
+						// Whole sample frames only; a header-only or empty file gives zero and is
+						// skipped.
+						double samplesToRequest = waveFile.GetSampleCount(new FileInfo(lastSection.FilePath).Length - waveFile.FirstSamplePosInStream);
 						if (samplesToRequest <= 0)
 						{
 							lastSection.FilePath = null;
@@ -206,10 +208,22 @@ namespace Witness.Server
 			}
 		}
 
-		public uint SectionSampleCount
+		public RebuildStrategy Strategy
 		{
 			get;
 			private set;
+		}
+
+		/// <summary>
+		/// The sections in order, the last cut at the end of the range, each with its bytes in the
+		/// strategy's format (silence where FilePath is null).
+		/// </summary>
+		public TimeSectionInfo[] Sections
+		{
+			get
+			{
+				return sections;
+			}
 		}
 
 		public DateTime EndDate
@@ -273,7 +287,7 @@ namespace Witness.Server
 			TimeSectionInfo info = new TimeSectionInfo()
 			{
 				FilePath = nearestSectionInfo.FilePath,
-				ByteOffsetToRequestedSample = (uint)(nearestSectionInfo.ByteOffsetToFirstSample + offsetInSection * nearestSectionInfo.Format.BlockAlign),
+				ByteOffsetToRequestedSample = (uint)(nearestSectionInfo.ByteOffsetToFirstSample + nearestSectionInfo.Format.GetByteCount(offsetInSection)),
 				SampleCountToRequest = (nearestSectionInfo.SamplesToRequestAfterFirstSample - offsetInSection),
 			};
 			return info;
@@ -283,7 +297,7 @@ namespace Witness.Server
 		{
 			// Entries with a null FilePath are silence; adjacent ones are merged when one ends
 			// exactly where the next begins.
-			IList<SilenceDescriptor> silenceInfo = timeLineResult.Keys.Where(i => timeLineResult[i].FilePath == null).Select(i => new SilenceDescriptor(i, i + timeLineResult[i].SampleCountToRequest)).ToList();
+			IList<SilenceDescriptor> silenceInfo = timeLineResult.Keys.Where(i => timeLineResult[i].FilePath == null).Select(i => new SilenceDescriptor(TimeSpan.FromTicks(i * 625L / 3), TimeSpan.FromTicks((i + timeLineResult[i].SampleCountToRequest) * 625L / 3))).ToList();
 			if (silenceInfo.Count == 0)
 				return new SilenceDescriptor[0];
 
@@ -350,6 +364,16 @@ namespace Witness.Server
 				tempLineResult.Add(item, newItem);
 			}
 			timeLineResult = new ReadOnlyDictionary<uint, TimeSectionInfo>(tempLineResult);
+
+			var tempSections = new List<TimeSectionInfo>();
+			foreach (uint item in tempLineResult.Keys.OrderBy(k => k).Where(k => k < totalSamples))
+			{
+				var section = tempLineResult[item];
+				section.SampleCountToRequest = Math.Min(section.SampleCountToRequest, totalSamples - item);
+				section.ByteCountToRequest = (section.FilePath == null ? Strategy.SilenceFormat : samplePosTimeline[item].Format).GetByteCount(section.SampleCountToRequest);
+				tempSections.Add(section);
+			}
+			sections = tempSections.ToArray();
 		}
 
 		/// <summary>
@@ -390,7 +414,7 @@ namespace Witness.Server
 
 						if (Directory.Exists(hour2))
 						{
-							candidates = Directory.GetFiles(hour2, "*.wav", SearchOption.TopDirectoryOnly)
+							candidates = Directory.GetFiles(hour2, "*." + Strategy.FileExtension, SearchOption.TopDirectoryOnly)
 								.Where(p => fileNameRegex.IsMatch(p))
 								.OrderBy(p => p)
 								.ToArray();
@@ -422,7 +446,7 @@ namespace Witness.Server
 
 						if (found == null && Directory.Exists(hour))
 						{
-							candidates = Directory.GetFiles(hour, "*.wav", SearchOption.TopDirectoryOnly)
+							candidates = Directory.GetFiles(hour, "*." + Strategy.FileExtension, SearchOption.TopDirectoryOnly)
 								.Where(p => fileNameRegex.IsMatch(p))
 								.OrderByDescending(p => p)
 								.ToArray();
@@ -454,24 +478,23 @@ namespace Witness.Server
 						if (found != null)
 						{
 							result = new InternalTimeSectionInfo();
-							var waveFile = WaveInfo.OpenWave(new MediaURI(found));
+							var waveFile = Strategy.OpenFile(found);
 
 							if (!waveFile.IsFormatCorrupt)
 							{
 								// Samples left after skipping into the file by the time offset,
 								// using the fixed 48-per-millisecond rate.
-								double samplesToRequest = ((new FileInfo(found).Length - waveFile.FirstSamplePosInStream) / waveFile.BlockAlign) - diff.TotalMilliseconds * 48;
+								double samplesToRequest = waveFile.GetSampleCount(new FileInfo(found).Length - waveFile.FirstSamplePosInStream) - diff.TotalMilliseconds * 48;
 								if (samplesToRequest > 0)
 								{
 									result.SamplesToRequestAfterFirstSample = (uint)samplesToRequest;
 									result.FilePath = found;
 									result.DayPath = day;
 									result.HourPath = hour;
-									// The byte offset uses whole seconds and the file's own sample
-									// rate, while the sample count above uses milliseconds at 48
-									// kHz, so the two can differ by part of a second.
-									result.ByteOffsetToFirstSample = (uint)(waveFile.FirstSamplePosInStream + waveFile.BlockAlign * (uint)diff.TotalSeconds * (uint)waveFile.SamplesPerSecond);
-									result.Format = waveFile.MediaFormat;
+									// The byte offset skips the same milliseconds at 48 kHz as the
+									// sample count above.
+									result.ByteOffsetToFirstSample = (uint)(waveFile.FirstSamplePosInStream + waveFile.GetByteCount((long)diff.TotalMilliseconds * 48));
+									result.Format = waveFile;
 									result.Source = sourceDirectories[i];
 									result.TimeSectionStart = time;
 
@@ -512,7 +535,7 @@ namespace Witness.Server
 			TimeSpan diff;
 			int min, sec;
 			DateTime foundTime;
-			var foundStamp = new { Source = default(SourceDirectory), FilePath = string.Empty, TimeStamp = DateTime.MaxValue, WaveInf = (WaveInfo)null, SamplesAvailable = 0d };
+			var foundStamp = new { Source = default(SourceDirectory), FilePath = string.Empty, TimeStamp = DateTime.MaxValue, WaveInf = default(RecordedFileInfo), SamplesAvailable = 0d };
 
 			while (time < upperLimit)
 			{
@@ -533,7 +556,7 @@ namespace Witness.Server
 
 							if (Directory.Exists(hour))
 							{
-								candidates = Directory.GetFiles(hour, "*.wav", SearchOption.TopDirectoryOnly)
+								candidates = Directory.GetFiles(hour, "*." + Strategy.FileExtension, SearchOption.TopDirectoryOnly)
 									.Where(p => fileNameRegex.IsMatch(p))
 									.ToArray();
 
@@ -555,11 +578,11 @@ namespace Witness.Server
 										if (foundTime >= upperLimit || foundTime >= foundStamp.TimeStamp)
 											break;
 
-										var waveFile = WaveInfo.OpenWave(new MediaURI(item));
+										var waveFile = Strategy.OpenFile(item);
 										if (waveFile.IsFormatCorrupt)
 											break;
 
-										double samplesUntillEnd = (new FileInfo(item).Length - waveFile.FirstSamplePosInStream) / waveFile.BlockAlign;
+										double samplesUntillEnd = waveFile.GetSampleCount(new FileInfo(item).Length - waveFile.FirstSamplePosInStream);
 										if (samplesUntillEnd <= 0)
 											break;
 
@@ -581,7 +604,7 @@ namespace Witness.Server
 					result.DayPath = Path.GetDirectoryName(result.HourPath);
 					var wav =foundStamp.WaveInf;
 					result.ByteOffsetToFirstSample = wav.FirstSamplePosInStream;
-					result.Format = wav.MediaFormat;
+					result.Format = wav;
 					result.SamplesToRequestAfterFirstSample = (uint)foundStamp.SamplesAvailable;
 					result.Source = foundStamp.Source;
 					result.TimeSectionStart = foundStamp.TimeStamp;

@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Witness.Common;
+using AudioLogger.Common;
 using System.Threading;
 
-namespace Witness.Server
+namespace AudioLogger.Server.Rebuild
 {
     /// <summary>
     /// Timelines are reused only while younger than TimeoutMilliseconds; a background thread prunes
@@ -47,11 +47,12 @@ namespace Witness.Server
         }
 
         /// <summary>
-        /// A hit needs the same set of directories in any order, the same start and end dates and
-        /// the same section sample count.
+        /// A hit needs the same set of directories (the recorder's and their backups) in any order,
+        /// the same start and end dates and the same strategy.
         /// </summary>
-        public static TimeLine GetTimeLine(DirectoryPath[] sourceDirectoryPaths, DateTime startDate, DateTime endDate, uint sectionSampleCount)
+        public static Timeline GetTimeLine(Recorder recorder, DateTime startDate, DateTime endDate, RebuildStrategy strategy)
         {
+            DirectoryPath[] sourceDirectoryPaths = recorder.DestinationDirectoriesAndBackups;
             lock (cachedItems)
             {
                 foreach (var item in cachedItems)
@@ -63,7 +64,7 @@ namespace Witness.Server
                         continue;
                     }
 
-                    TimeLine timeline = item.Item;
+                    Timeline timeline = item.Item;
 
                     if (timeline.SourceDirectoryPaths.Length != sourceDirectoryPaths.Length)
                     {
@@ -77,7 +78,7 @@ namespace Witness.Server
                         continue;
                     }
 
-                    if (timeline.StartDate != startDate || timeline.EndDate != endDate || timeline.SectionSampleCount != sectionSampleCount)
+                    if (timeline.StartDate != startDate || timeline.EndDate != endDate || !timeline.Strategy.Equals(strategy))
                     {
                         continue;
                     }
@@ -89,7 +90,7 @@ namespace Witness.Server
             }
             // The timeline is built outside the lock, so concurrent misses for the same key can
             // each add their own entry.
-            TimeLine tl = new TimeLine(sourceDirectoryPaths, startDate, endDate, sectionSampleCount);
+            Timeline tl = new Timeline(sourceDirectoryPaths, startDate, endDate, strategy);
             CachedItem cachedItem = new CachedItem();
             cachedItem.DateCached = DateTime.Now;
             cachedItem.Item = tl;
@@ -110,7 +111,7 @@ namespace Witness.Server
 
         private struct CachedItem
         {
-            public TimeLine Item;
+            public Timeline Item;
             public DateTime DateCached;
         }
     }

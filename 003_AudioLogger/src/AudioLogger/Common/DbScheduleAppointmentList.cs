@@ -1,0 +1,10 @@
+using System;
+using Syncfusion.Schedule;
+
+namespace AudioLogger.Common
+{
+    [Serializable]
+    public class DbScheduleAppointmentList : ScheduleAppointmentList
+    {
+    }
+}

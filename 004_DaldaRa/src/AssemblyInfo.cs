@@ -1,0 +1,4 @@
+using System.Runtime.CompilerServices;
+
+// The tests build meters and process play items the way the engine does.
+[assembly: InternalsVisibleTo("AudioLogger.Tests")]
