@@ -20,6 +20,13 @@ namespace AudioLogger.Recorder {
 
 		public DirectorySize(String directoryPath) {
 			DirectoryPath = directoryPath;
+			// A destination that cannot be made (its problem shows on the panel) is not watched;
+			// its size stays 0.
+			if(!Directory.Exists(directoryPath)) {
+				watcher = new FileSystemWatcher();
+				timer = new Timer(ProcessFileChange);
+				return;
+			}
 			watcher = new FileSystemWatcher(directoryPath);
 			watcher.IncludeSubdirectories = true;
 			watcher.EnableRaisingEvents = true;

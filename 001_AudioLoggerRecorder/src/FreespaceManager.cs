@@ -40,7 +40,7 @@ namespace AudioLogger.Recorder {
 		readonly Regex _regDayDirectory = new Regex(@"(?<Y>\d{4})-(?<M>\d{2})-(?<D>\d{2})", RegexOptions.IgnoreCase);
 		readonly Regex _regHourDirectory = new Regex(@"\d{2}", RegexOptions.IgnoreCase);
 		readonly Regex _dayDirectoryNameRegex = new Regex(@"\d{4}-\d{2}-\d{2}$", RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.Singleline);
-		readonly Regex _fileNameRegex = new Regex(@"\\(?<Year>\d{4})-(?<Month>\d{2})-(?<Day>\d{2})\\(?<Hour>\d{2})\\.+-(?<Min>\d{2})-(?<Sec>\d{2})\.(wav|mp3)$", RegexOptions.IgnoreCase | RegexOptions.ExplicitCapture | RegexOptions.Compiled | RegexOptions.Singleline);
+		readonly Regex _fileNameRegex = new Regex(@"[\\/](?<Year>\d{4})-(?<Month>\d{2})-(?<Day>\d{2})[\\/](?<Hour>\d{2})[\\/].+-(?<Min>\d{2})-(?<Sec>\d{2})\.(wav|mp3)$", RegexOptions.IgnoreCase | RegexOptions.ExplicitCapture | RegexOptions.Compiled | RegexOptions.Singleline);
 		readonly Dictionary<string, DriveState> _driveStates = new Dictionary<string, DriveState>();
 		/// <summary>
 		/// Matches on the drive letter only, case-insensitively; drives with no stored state count
@@ -127,7 +127,7 @@ namespace AudioLogger.Recorder {
 					}
 					if(recorderSetting.Mp3DailyQuota != null && recorderSetting.Mp3DailyQuota >= 1 &&
 						Directory.Exists(recorderSetting.Mp3DestinationDirectory)) {
-						PerformDailyQuotaCleanup(recorderSetting.Mp3DestinationDirectory, recorderSetting.Mp3DailyQuota.Value, "Mp3");
+						PerformDailyQuotaCleanup(recorderSetting.Mp3DestinationDirectory, recorderSetting.Mp3DailyQuota.Value, "mp3");
 					}
 				}
 			}
@@ -143,10 +143,10 @@ namespace AudioLogger.Recorder {
 			_dailyQuotaInProgressDirectories.Add(directoryPath);
 			try {
 				var allDirs = Directory.GetDirectories(directoryPath);
-				var dayDirs = allDirs.Where(d => _dayDirectoryNameRegex.IsMatch(d)).ToList();
+				var dayDirs = allDirs.Where(d => _dayDirectoryNameRegex.IsMatch(d)).OrderBy(d => d).ToList();
 				if(dayDirs.Count < 1) return;
-				// dayDirs is used in the order GetDirectories returns, with index 0 treated as the
-				// oldest day.
+				// dayDirs is sorted by name (Linux lists folders unsorted), so index 0 is the oldest
+				// day.
 				var dirDate = GetDateFromDirectory(dayDirs[0]);
 				var currentDate = DateTime.Today;
 				// The cast truncates whole days; a day directory dated after today gives a
@@ -163,17 +163,17 @@ namespace AudioLogger.Recorder {
 				if(dayDirs.Count <= dailyQuota) return;
 				// The newest file in the last hour folder of the latest day is the reference point
 				// for the quota.
-				var hourDir = Directory.GetDirectories(dayDirs.Last()).Reverse().Where(dHour => Regex.IsMatch(dHour, @"\\\d{2}$")).FirstOrDefault();
+				var hourDir = Directory.GetDirectories(dayDirs.Last()).OrderBy(d => d).Reverse().Where(dHour => Regex.IsMatch(dHour, @"[\\/]\d{2}$")).FirstOrDefault();
 				if(hourDir == null) return;
 
 				var lastestDay =
-					Directory.GetFiles(hourDir, "*." + fileExtension).Reverse().Select(f => new { fPath = f, fDate = GetDateFromFile(f) }).Where(c => c.fDate != DateTime.MinValue).Select(c => c.fDate).FirstOrDefault();
+					Directory.GetFiles(hourDir, "*." + fileExtension).OrderBy(f => f).Reverse().Select(f => new { fPath = f, fDate = GetDateFromFile(f) }).Where(c => c.fDate != DateTime.MinValue).Select(c => c.fDate).FirstOrDefault();
 				if(lastestDay == DateTime.MinValue)
 					return;
-				var dirs = Directory.GetDirectories(dayDirs[0]);
+				var dirs = Directory.GetDirectories(dayDirs[0]).OrderBy(d => d);
 				var quotaReached = false;
 				foreach(var d in dirs) {
-					foreach(var file in Directory.GetFiles(d, "*." + fileExtension)) {
+					foreach(var file in Directory.GetFiles(d, "*." + fileExtension).OrderBy(f => f)) {
 						var date = GetDateFromFile(file);
 						if(date == DateTime.MinValue) {
 							continue;

@@ -363,11 +363,12 @@ namespace AudioLogger.Recorder
 		{
 			var wavProblem = _recorderSetting.WavEnabled && !CanCreateFolder(_recorderSetting.WavDestinationDirectory);
 			var mp3Problem = _recorderSetting.Mp3Enabled && !CanCreateFolder(_recorderSetting.Mp3DestinationDirectory);
+			// The combined flag is set only when both folders fail. HasDetail requires all of its
+			// bits to be present. It comes first: clearing it clears both bits, so the single
+			// flags are set after it.
+			SetOrClearDetail(RecorderStateDetail.ProblemInWavDirectory | RecorderStateDetail.ProblemInMp3Directory, wavProblem && mp3Problem);
 			SetOrClearDetail(RecorderStateDetail.ProblemInWavDirectory, wavProblem);
 			SetOrClearDetail(RecorderStateDetail.ProblemInMp3Directory, mp3Problem);
-			// The combined flag is set only when both folders fail. HasDetail requires all of its
-			// bits to be present.
-			SetOrClearDetail(RecorderStateDetail.ProblemInWavDirectory | RecorderStateDetail.ProblemInMp3Directory, wavProblem && mp3Problem);
 			var hasInputChannel = DirectSoundRecorder.GetInputChannels(true).Contains(_recorderSetting.RecordChannel);
 			SetOrClearDetail(RecorderStateDetail.InvalidRecordChannel, !hasInputChannel);
 		}
@@ -852,6 +853,8 @@ namespace AudioLogger.Recorder
 			public System.Threading.Tasks.Task Execute(IJobExecutionContext context)
 			{
 				var rec = (Recorder)context.JobDetail.JobDataMap["Recorder"];
+				// The last stop dropped the file streams; new ones are made before recording.
+				rec.ReflectSettingInStreams();
 				rec.StartRecording();
 				return System.Threading.Tasks.Task.CompletedTask;
 			}

@@ -24,8 +24,11 @@ namespace AudioLogger.Recorder
         {
             get
             {
-                if (_instance == null)
-                    _instance = new RecorderBuilder();
+                // Locked: the free-space timer, started by the builder's own field initializer,
+                // asks for the instance from a pool thread before the first one is assigned.
+                lock (typeof(RecorderBuilder))
+                    if (_instance == null)
+                        _instance = new RecorderBuilder();
                 return _instance;
             }
         }

@@ -63,6 +63,13 @@ namespace AudioLogger.Recorder
             UpdateFreeSpace();
             ApplyStateLevel();
             ApplyStateDetails();
+            // A recording started before this panel subscribed raised IsRecordingChanged unheard.
+            if (_recorder.IsRecording)
+            {
+                led1.Status = LedStatus.Green;
+                leftMeter.Enabled = true;
+                rightMeter.Enabled = _recorder.Setting.Stereo;
+            }
         }
 
         private void ApplySettings()
@@ -499,7 +506,8 @@ namespace AudioLogger.Recorder
         {
             // Quoting keeps a path with spaces as one explorer argument. The link is disabled when
             // its format is off, so "Not Selected" is not opened.
-            System.Diagnostics.Process.Start("explorer.exe", "\"" + ((LinkLabel) sender).Text + "\"");
+            // Elsewhere than Windows the desktop's file manager opens it (xdg-open).
+            System.Diagnostics.Process.Start(Environment.OSVersion.Platform == PlatformID.Unix ? "xdg-open" : "explorer.exe", "\"" + ((LinkLabel) sender).Text + "\"");
         }
 
         private void _recorder_StateLevelChanged(object sender, EventArgs e)

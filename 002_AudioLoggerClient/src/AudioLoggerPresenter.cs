@@ -60,6 +60,7 @@ namespace AudioLogger.Client {
 
     public AudioLoggerPresenter() {
       InitializeComponent();
+      scheduleControl1.ShowingAppointmentForm += new EventHandler<ShowingAppointmentFormEventArgs>(scheduleControl1_ShowingAppointmentForm);
       scheduleControl1.Calendar.ShowWeekNumbers = false;
       scheduleControl1.Appearance.DayItemFormat = global::MultiLang.ml.ml_string(143, "از [starttime] تا [endtime] \t[subject]");
       scheduleControl1.Appearance.TimeFormat = "HH:mm:ss";
@@ -173,6 +174,15 @@ namespace AudioLogger.Client {
       ApplyUserAccessLevel(userType.Value);
       tmrDateUpdate.Enabled = true;
       return true;
+    }
+
+    /// <summary>
+    /// A programme opened in the schedule is played first in the preview; only those who may edit
+    /// go on to its editor.
+    /// </summary>
+    private void scheduleControl1_ShowingAppointmentForm(object sender, ShowingAppointmentFormEventArgs e) {
+      Player.Preview(this, e.Item);
+      e.Cancel = !Player.AllowEdit;
     }
 
     private void Player_SilenceQuery(object sender, SilenceQueryEventArgs e) {

@@ -829,8 +829,11 @@ namespace AudioLogger.Client
                 if (dbp.State == ExtractState.None && File.Exists(dbp.RebuildFilePath))
                 {
                     // The path is quoted so Explorer opens the folder with the file selected, even
-                    // when the path contains spaces or commas.
-                    Process.Start("Explorer", " /select,\"" + e.Url + "\"");
+                    // when the path contains spaces or commas. Off Windows the folder is opened.
+                    if (Path.DirectorySeparatorChar == '\\')
+                        Process.Start("Explorer", " /select,\"" + e.Url + "\"");
+                    else
+                        Process.Start("xdg-open", "\"" + Path.GetDirectoryName(e.Url) + "\"");
                     e.Handled = true;
                 }
             }

@@ -41,7 +41,9 @@ namespace AudioLogger.Client
             }
             try
             {
-                if (!presenter.Initialize(null, null, null, null))
+                // The texts are Persian by default, and the server's audio host reads dates on the
+                // Persian calendar, so the schedule (and the exports it names) take fa-IR.
+                if (!presenter.Initialize(null, null, null, "fa-IR"))
                     Close();
             }
             catch (ServerException ex)

@@ -184,13 +184,13 @@ namespace AudioLogger.Client {
 				File.Move(fileName, realFileName);
 
 				if (CreateXml)
-                    CreateXML (folderToExoprtTo, realFileName.Substring (fileName.LastIndexOf ('\\') + 1),
+                    CreateXML (folderToExoprtTo, realFileName.Substring (fileName.LastIndexOf (Path.DirectorySeparatorChar) + 1),
     					appointment.Subject, appointment.OriginalProgramID, appointment.UniqueID, appointment.StartTime, appointment.EndTime, FromAutoExport, appointment.SilenceRanges);
 
 				// This is true when a WAV was exported. The converter runs only when the batch
-				// file sits beside the assembly and MP3 output is requested.
+				// file (the shell script off Windows) sits beside the assembly and MP3 output is requested.
 				if (realFileName.EndsWith(".wav")) {
-					var executable = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\Wav2Mp3.bat";
+					var executable = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), Path.DirectorySeparatorChar == '\\' ? "Wav2Mp3.bat" : "Wav2Mp3.sh");
 					if (File.Exists(executable) && appointment.ExportMP3) {
 						var psi = new ProcessStartInfo();
 						psi.WorkingDirectory = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
@@ -223,10 +223,10 @@ namespace AudioLogger.Client {
 
 			} catch (WebException ex) {
 				var wresponse = ex.Response as HttpWebResponse;
-				// A 406 response whose description contains "No Witness" has its own result state.
-				// Any other web error is reported as unknown.
+				// A 406 response whose description contains "No Witness" (the host now says "No
+				// Recorder") has its own result state. Any other web error is reported as unknown.
 				if (wresponse != null && wresponse.StatusCode == HttpStatusCode.NotAcceptable)
-					if (wresponse.StatusDescription.Contains("No Witness")) {
+					if (wresponse.StatusDescription.Contains("No Witness") || wresponse.StatusDescription.Contains("No Recorder")) {
 						return new ProgramExportResult(appointment, ProgramExportResultState.NoWitnessAvailable, ex);
 					}
 
@@ -247,7 +247,7 @@ namespace AudioLogger.Client {
         {
 		    var e = new XElement ("Metadata", 
                 new XAttribute ("Program", "GALROVEL Co. Ltd. AudioLogger"),
-		        new XAttribute ("Version", Assembly.GetEntryAssembly().ImageRuntimeVersion),
+		        new XAttribute ("Version", (Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly()).ImageRuntimeVersion),
                 new XElement ("FileName", waveFileName),
                 new XElement ("FilePath", directoryPath),
                 programId <= 0 ? null : new XElement ("PhysicalCode", programId > 0 ? programId.ToString() : string.Empty),
@@ -276,7 +276,7 @@ namespace AudioLogger.Client {
             );
 
 		    // The XML name is everything before the first dot, so "Show.wav" gives "Show.xml".
-		    e.Save(directoryPath + "\\" + waveFileName.Split('.')[0] + ".xml");
+		    e.Save(directoryPath + Path.DirectorySeparatorChar + waveFileName.Split('.')[0] + ".xml");
         }
 
 

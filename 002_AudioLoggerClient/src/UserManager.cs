@@ -184,7 +184,8 @@ namespace AudioLogger.Client
 			selectedItem.SubItems[2].Text = selectedUser.LastName;
 			selectedItem.SubItems[3].Text = GetRoleString(selectedUser.Type);
 			selectedItem.SubItems[4].Text = GetEnabledString(selectedUser.Enabled);
-			selectedItem.Tag = selectedUser;
+			// Tag holds a Common.User, as CreateItemByUser sets it.
+			selectedItem.Tag = (AudioLogger.Common.User)selectedUser;
 			// The role or status may have changed, so the button states are recomputed.
 			SelectedIndexChangedActions();
 		}

@@ -2,6 +2,7 @@
 // Runs the command on MariaDB, rewriting only the T-SQL forms the server's SQL uses:
 // [name] quoting, reserved table names, SELECT TOP n, GetDate(), two-argument ISNULL,
 // statements separated by line breaks only, and "SELECT @p=..." filling an output parameter.
+// A database error is thrown as System.Data's DataException, with MariaDB's number and message.
 using System.Data;
 using System.Data.Common;
 using System.Text;
@@ -68,19 +69,49 @@ namespace SqlClient
 
         public override int ExecuteNonQuery()
         {
-            using (MySqlCommand command = ToMariaDb())
-                return command.ExecuteNonQuery();
+            try
+            {
+                using (MySqlCommand command = ToMariaDb())
+                    return command.ExecuteNonQuery();
+            }
+            catch (MySqlException e)
+            {
+                throw Readable(e);
+            }
         }
 
         public override object ExecuteScalar()
         {
-            using (MySqlCommand command = ToMariaDb())
-                return command.ExecuteScalar();
+            try
+            {
+                using (MySqlCommand command = ToMariaDb())
+                    return command.ExecuteScalar();
+            }
+            catch (MySqlException e)
+            {
+                throw Readable(e);
+            }
         }
 
         protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior)
         {
-            return ToMariaDb().ExecuteReader(behavior);
+            try
+            {
+                return ToMariaDb().ExecuteReader(behavior);
+            }
+            catch (MySqlException e)
+            {
+                throw Readable(e);
+            }
+        }
+
+        /// <summary>
+        /// SQL Server's errors come from System.Data, which every client has; MySqlConnector's
+        /// would not deserialize on a client that calls the server through remoting.
+        /// </summary>
+        internal static DataException Readable(MySqlException e)
+        {
+            return new DataException(string.Format("Database error {0}: {1}", e.Number, e.Message));
         }
 
         /// <summary>

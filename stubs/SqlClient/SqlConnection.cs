@@ -53,7 +53,14 @@ namespace SqlClient
 
         public override void Open()
         {
-            Inner.Open();
+            try
+            {
+                Inner.Open();
+            }
+            catch (MySqlException e)
+            {
+                throw SqlCommand.Readable(e);
+            }
         }
 
         public override void Close()

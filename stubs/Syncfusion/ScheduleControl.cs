@@ -161,8 +161,22 @@ namespace Syncfusion.Windows.Forms.Schedule
         }
     }
 
+    /// <summary>An appointment about to be opened in the editor; Cancel keeps the editor shut.</summary>
+    public class ShowingAppointmentFormEventArgs : System.ComponentModel.CancelEventArgs
+    {
+        public ShowingAppointmentFormEventArgs(ScheduleAppointment item)
+        {
+            Item = item;
+        }
+
+        public ScheduleAppointment Item { get; private set; }
+    }
+
     public class ScheduleControl : UserControl
     {
+        /// <summary>Raised before an appointment is opened in the editor.</summary>
+        public event EventHandler<ShowingAppointmentFormEventArgs> ShowingAppointmentForm;
+
         private const int HourHeight = 60;
         private const int TimeColumnWidth = 60;
 
@@ -284,6 +298,11 @@ namespace Syncfusion.Windows.Forms.Schedule
         {
             ScheduleDataProvider source = EditableSource;
             if (source == null || item == null)
+                return;
+            ShowingAppointmentFormEventArgs args = new ShowingAppointmentFormEventArgs(item);
+            if (ShowingAppointmentForm != null)
+                ShowingAppointmentForm(this, args);
+            if (args.Cancel)
                 return;
             if (!AppointmentForm.Edit(this, item, culture))
                 return;

@@ -62,6 +62,24 @@ namespace Galrovel.Common.Remoting
     }
 
     /// <summary>
+    /// Puts a ServerExceptionPolicySink after the server's formatter sink: set it as the
+    /// formatter provider's Next.
+    /// </summary>
+    public class ServerExceptionPolicySinkProvider : IServerChannelSinkProvider
+    {
+        public IServerChannelSinkProvider Next { get; set; }
+
+        public IServerChannelSink CreateSink(IChannelReceiver channel)
+        {
+            return new ServerExceptionPolicySink(Next.CreateSink(channel));
+        }
+
+        public void GetChannelData(IChannelDataStore channelData)
+        {
+        }
+    }
+
+    /// <summary>
     /// Serializable with the deserialization constructor so it can travel back to the client over
     /// remoting.
     /// </summary>

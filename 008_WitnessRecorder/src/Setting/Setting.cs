@@ -310,7 +310,8 @@ namespace AudioLogger.Recorder.Setting
                 if (r.IsAssignedRadio)
                 {
                     recorder = doc.CreateElement("Recorder");
-                    recorder.Attributes.Append(priority);
+                    // A copy each: an attribute appended to a second element leaves the first.
+                    recorder.Attributes.Append((XmlAttribute)priority.Clone());
 
                     recorders.AppendChild(recorder);
 
@@ -394,6 +395,8 @@ namespace AudioLogger.Recorder.Setting
 
         private static bool SharePath(RecorderSetting r2, string shareName)
         {
+            // WMI (Win32_Share) is Windows-only: elsewhere nothing is shared and the folder's own path is used.
+            if (Type.GetType("Mono.Runtime") != null) return false;
             var inClass = WMIShare.GetMethodParameters("Create");
 
             inClass["Description"] = "Audio Logger Recorder (" + r2.RadioID + ")";
@@ -415,6 +418,8 @@ namespace AudioLogger.Recorder.Setting
 
         private static bool UnsharePath(string shareName)
         {
+            // WMI (Win32_Share) is Windows-only: elsewhere nothing is shared and the folder's own path is used.
+            if (Type.GetType("Mono.Runtime") != null) return false;
             var instances = WMIShare.GetInstances();
 
             foreach (ManagementObject instance in instances)
@@ -437,6 +442,8 @@ namespace AudioLogger.Recorder.Setting
 
         private static bool IsDirectoryShared(RecorderSetting r2)
         {
+            // WMI (Win32_Share) is Windows-only: elsewhere nothing is shared and the folder's own path is used.
+            if (Type.GetType("Mono.Runtime") != null) return false;
             var expectedShareName = GetShareNameForRecorder(r2);
 
             var instances = WMIShare.GetInstances();

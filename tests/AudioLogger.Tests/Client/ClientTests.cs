@@ -31,12 +31,12 @@ namespace AudioLogger.Tests.Client
             port["RemotingPort"] = ServerFixture.Port;
         }
 
-        private static T Field<T>(object owner, string name)
+        internal static T Field<T>(object owner, string name)
         {
             return (T)owner.GetType().GetField(name, Instance).GetValue(owner);
         }
 
-        private static T Shown<T>() where T : Form
+        internal static T Shown<T>() where T : Form
         {
             return Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
         }
@@ -45,7 +45,7 @@ namespace AudioLogger.Tests.Client
         /// Shows a window modally while a timer inside its message loop takes each step in turn;
         /// a step returns false to be tried again on the next tick.
         /// </summary>
-        private static void Run(Action show, params Func<bool>[] steps)
+        internal static void Run(Action show, params Func<bool>[] steps)
         {
             int step = 0;
             Exception failure = null;

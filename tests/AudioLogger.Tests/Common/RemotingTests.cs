@@ -48,6 +48,10 @@ namespace AudioLogger.Tests.Common
                 failure = e;
                 e.ActionToTake = ServerUnavailableAction.Cancel;
             };
+            // The client's own handler (asking the user), left by earlier tests, is set aside.
+            var field = typeof(ActivatorHelper).GetField("ServerUnavailable", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+            var others = field.GetValue(null);
+            field.SetValue(null, null);
             ActivatorHelper.ServerUnavailable += handler;
             try
             {
@@ -65,7 +69,7 @@ namespace AudioLogger.Tests.Common
             }
             finally
             {
-                ActivatorHelper.ServerUnavailable -= handler;
+                field.SetValue(null, others);
             }
         }
     }

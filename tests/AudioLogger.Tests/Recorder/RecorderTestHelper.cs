@@ -42,11 +42,13 @@ namespace AudioLogger.Tests.Recorder
             var culture = Thread.CurrentThread.CurrentCulture;
             var uiCulture = Thread.CurrentThread.CurrentUICulture;
             Exception failure = null;
+            var shown = false;
             var script = new UiScript(() =>
             {
                 var main = Application.OpenForms.OfType<Main>().FirstOrDefault(f => f.Visible);
                 if (main == null)
                     return false;
+                shown = true;
                 try
                 {
                     whileShown(main);
@@ -72,6 +74,8 @@ namespace AudioLogger.Tests.Recorder
                 throw script.Failure;
             if (failure != null)
                 throw new Exception("Check failed while the main window was shown", failure);
+            if (!shown)
+                throw new Exception("The program ended before its main window was shown");
         }
 
         /// <summary>Writes the given settings file content as the next start finds it.</summary>

@@ -53,6 +53,8 @@ namespace AudioLogger.Server
 
             BinaryServerFormatterSinkProvider serverProvider = new BinaryServerFormatterSinkProvider();
             serverProvider.TypeFilterLevel = TypeFilterLevel.Full;
+            // A failing call reaches the client as an InternalServerException, which ProxyWrapper passes on.
+            serverProvider.Next = new Galrovel.Common.Remoting.ServerExceptionPolicySinkProvider();
             IDictionary properties = new Hashtable();
             properties["name"] = "AudioLogger.Server";
             properties["port"] = port;

@@ -132,11 +132,17 @@ namespace AudioLogger.Server
         {
             DbScheduleAppointmentList list = new DbScheduleAppointmentList();
             RadiosService radiosService = new RadiosService();
+            // The client's exporter reads the format the radio records in from each programme.
+            Radio radio = null;
+            foreach (Radio r in radiosService.GetAllRadios())
+                if (r.ID == radioID)
+                    radio = r;
             foreach (DbScheduleAppointment app in new RemoteScheduleProvider(radioID).GetList(startDate.Date, endDate.Date.AddDays(1)))
             {
                 if (startFrom > app.StartTime.TimeOfDay || startTo < app.StartTime.TimeOfDay || endFrom > app.EndTime.TimeOfDay || endTo < app.EndTime.TimeOfDay
                     || title != null && app.Subject.IndexOf(title, StringComparison.CurrentCultureIgnoreCase) < 0)
                     continue;
+                app.Radio = radio;
                 app.SilenceRanges = radiosService.GetSilencesForTimeRange(radioID, app.StartTime, app.EndTime);
                 if (completeData == null || completeData == (app.SilenceRanges.Length == 0))
                     list.Add(app);
