@@ -101,18 +101,27 @@ namespace AudioLogger.Recorder {
 			}
 		}
 
+		/// <summary>
+		/// The drive that holds a path: its letter on Windows, elsewhere the longest mount point the
+		/// path lies under (Mono's DriveInfo names "/" for any path).
+		/// </summary>
+		public static DriveInfo GetDrive(string path) {
+			if(Path.DirectorySeparatorChar == '\\') return new DriveInfo(path.Substring(0, 1));
+			var full = Path.GetFullPath(path).TrimEnd('/') + "/";
+			return DriveInfo.GetDrives().Where(d => full.StartsWith(d.Name.TrimEnd('/') + "/")).OrderBy(d => d.Name.Length).Last();
+		}
+
 		private IEnumerable<DriveInfo> GetAllDriveInfos() {
 			if(Setting.Setting.Current.Recorders == null) return Enumerable.Empty<DriveInfo>();
-			// Drive roots are taken from the first character of each enabled destination path,
-			// lower-cased and de-duplicated.
+			// The drives of the enabled destination paths, de-duplicated by name.
 			return from it in (from r in Setting.Setting.Current.Recorders
 													where r.WavEnabled && !r.WavDestinationDirectory.IsEmpty()
-													select r.WavDestinationDirectory.Substring(0, 1).ToLower())
+													select GetDrive(r.WavDestinationDirectory).Name)
 							.Concat(from r in Setting.Setting.Current.Recorders
 											where r.Mp3Enabled && !r.Mp3DestinationDirectory.IsEmpty()
-											select r.Mp3DestinationDirectory.Substring(0, 1).ToLower())
+											select GetDrive(r.Mp3DestinationDirectory).Name)
 							.Distinct()
-							select new DriveInfo((it));
+							select GetDrive(it);
 		}
 
 		private void CheckDailyQuota() {

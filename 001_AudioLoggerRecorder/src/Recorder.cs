@@ -389,16 +389,14 @@ namespace AudioLogger.Recorder
 				if (!Directory.Exists(_recorderSetting.WavDestinationDirectory))
 				{
 					Directory.CreateDirectory(_recorderSetting.WavDestinationDirectory);
-					// The drive letter is taken from the first character of the path, which
-					// assumes a drive-rooted path.
-					this._wavDriveInfo = new DriveInfo(_recorderSetting.WavDestinationDirectory.Substring(0, 1));
+					this._wavDriveInfo = FreespaceManager.GetDrive(_recorderSetting.WavDestinationDirectory);
 				}
 
 			if (CanRecordMp3())
 				if (!Directory.Exists(_recorderSetting.Mp3DestinationDirectory))
 				{
 					Directory.CreateDirectory(_recorderSetting.Mp3DestinationDirectory);
-					this._mp3DriveInfo = new DriveInfo(_recorderSetting.Mp3DestinationDirectory.Substring(0, 1));
+					this._mp3DriveInfo = FreespaceManager.GetDrive(_recorderSetting.Mp3DestinationDirectory);
 				}
 			ConfigureQuartz();
 			StopRecorderIfRequired();

@@ -99,15 +99,12 @@ namespace AudioLogger.Recorder
                         _mp3DirectorySize.Dispose();
                         _mp3DirectorySize = new DirectorySize(_recorder.Setting.Mp3DestinationDirectory);
                         _mp3DirectorySize.SizeChanged += new EventHandler(directorySize_SizeChanged);
-                        // The first two characters must be a drive letter and colon, so
-                        // "D:\Rec\Mp3" gives "D:". A path shorter than two characters makes
-                        // Substring throw.
-                        _mp3DriveInfo = new DriveInfo(_recorder.Setting.Mp3DestinationDirectory.Substring(0, 2));
+                        _mp3DriveInfo = FreespaceManager.GetDrive(_recorder.Setting.Mp3DestinationDirectory);
                     }
                 }
                 else
                 {
-                    _mp3DriveInfo = new DriveInfo(_recorder.Setting.Mp3DestinationDirectory.Substring(0, 2));
+                    _mp3DriveInfo = FreespaceManager.GetDrive(_recorder.Setting.Mp3DestinationDirectory);
                     _mp3DirectorySize = new DirectorySize(_recorder.Setting.Mp3DestinationDirectory);
                     _mp3DirectorySize.SizeChanged += new EventHandler(directorySize_SizeChanged);
                 }
@@ -135,12 +132,12 @@ namespace AudioLogger.Recorder
                         _wavDirectorySize.Dispose();
                         _wavDirectorySize = new DirectorySize(_recorder.Setting.WavDestinationDirectory);
                         _wavDirectorySize.SizeChanged += new EventHandler(directorySize_SizeChanged);
-                        _wavDriveInfo = new DriveInfo(_recorder.Setting.WavDestinationDirectory.Substring(0, 2));
+                        _wavDriveInfo = FreespaceManager.GetDrive(_recorder.Setting.WavDestinationDirectory);
                     }
                 }
                 else
                 {
-                    _wavDriveInfo = new DriveInfo(_recorder.Setting.WavDestinationDirectory.Substring(0, 2));
+                    _wavDriveInfo = FreespaceManager.GetDrive(_recorder.Setting.WavDestinationDirectory);
                     _wavDirectorySize = new DirectorySize(_recorder.Setting.WavDestinationDirectory);
                     _wavDirectorySize.SizeChanged += new EventHandler(directorySize_SizeChanged);
                 }
