@@ -103,6 +103,10 @@ namespace AudioLogger.Recorder
             // treated as 24/7; a table that covers the whole week counts as 24/7 too.
             _recorder.TimeTable.TwentyFourHour =
                 _recorder.TimeTable.IsLogicallyTwentyFourHour() || !_recorder.TimeTable.Items.Any(it => it.Days.Any(it2 => it2));
+            // Under Mono the bindings do not see this change or the one the 24/7 box made, so the
+            // box and the Time Table button are set from the table here.
+            cmb247Record.Checked = _recorder.TimeTable.TwentyFourHour;
+            btnEditTimeTable.Enabled = !_recorder.TimeTable.TwentyFourHour;
         }
 
         private void FillComboBoxes()

@@ -13,6 +13,7 @@ namespace AudioLogger.Recorder {
         private TimeTable currentEntity;
         private KryptonDataGridView kryptonDataGridView1;
         private KryptonButton btnRemove;
+        private KryptonButton btnAdd;
         private KryptonButton btnOk;
         private KryptonButton btnCancel;
         private System.Windows.Forms.Timer timer1;
@@ -131,7 +132,17 @@ namespace AudioLogger.Recorder {
         }
 
         private void kryptonDataGridView1_EnabledChanged(object sender, EventArgs e) {
-            this.btnRemove.Enabled = this.kryptonDataGridView1.Enabled;
+            this.btnAdd.Enabled = this.btnRemove.Enabled = this.kryptonDataGridView1.Enabled;
+        }
+
+        /// <summary>
+        /// Rows are added here rather than through the grid's new row: Mono's DataGridView, on
+        /// entering a bound new row, cancels its own add while swapping the row in, so one click
+        /// added two items and the next commit dropped the one being typed and ticked.
+        /// </summary>
+        private void btnAdd_Click(object sender, EventArgs e) {
+            this.bindingSource1.AddNew();
+            this.bindingSource1.EndEdit();
         }
 
         private void btnRemove_Click(object sender, EventArgs e) {
@@ -182,6 +193,7 @@ namespace AudioLogger.Recorder {
             this.btnOk = new KryptonButton();
             this.btnCancel = new KryptonButton();
             this.btnRemove = new KryptonButton();
+            this.btnAdd = new KryptonButton();
             this.timer1 = new System.Windows.Forms.Timer(this.components);
             this.kryptonPanel1 = new KryptonPanel();
             this.kryptonPanel2 = new KryptonPanel();
@@ -242,13 +254,23 @@ namespace AudioLogger.Recorder {
             // btnRemove
             // 
             this.btnRemove.ButtonStyle = ButtonStyle.Command;
-            this.btnRemove.Location = new Point(488, 74);
+            this.btnRemove.Location = new Point(488, 83);
             this.btnRemove.Name = "btnRemove";
             this.btnRemove.Size = new Size(81, 25);
             this.btnRemove.TabIndex = 1;
             this.btnRemove.Values.Image = global::AudioLogger.Recorder.Properties.Resources.Delete;
             this.btnRemove.Values.Text = "Remove";
             this.btnRemove.Click += new EventHandler(this.btnRemove_Click);
+            // 
+            // btnAdd
+            // 
+            this.btnAdd.ButtonStyle = ButtonStyle.Command;
+            this.btnAdd.Location = new Point(488, 52);
+            this.btnAdd.Name = "btnAdd";
+            this.btnAdd.Size = new Size(81, 25);
+            this.btnAdd.TabIndex = 1;
+            this.btnAdd.Values.Text = "Add";
+            this.btnAdd.Click += new EventHandler(this.btnAdd_Click);
             // 
             // timer1
             // 
@@ -259,6 +281,7 @@ namespace AudioLogger.Recorder {
             // 
             this.kryptonPanel1.Controls.Add(this.chk24HRecord);
             this.kryptonPanel1.Controls.Add(this.btnRemove);
+            this.kryptonPanel1.Controls.Add(this.btnAdd);
             this.kryptonPanel1.Controls.Add(this.kryptonDataGridView1);
             this.kryptonPanel1.Controls.Add(this.kryptonPanel2);
             this.kryptonPanel1.Dock = DockStyle.Fill;
@@ -294,6 +317,7 @@ namespace AudioLogger.Recorder {
             // 
             // kryptonDataGridView1
             // 
+            this.kryptonDataGridView1.AllowUserToAddRows = false;
             this.kryptonDataGridView1.AllowUserToDeleteRows = false;
             this.kryptonDataGridView1.AllowUserToResizeColumns = false;
             this.kryptonDataGridView1.AllowUserToResizeRows = false;

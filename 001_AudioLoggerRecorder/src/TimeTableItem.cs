@@ -28,11 +28,17 @@ namespace AudioLogger.Recorder.Setting
             get { return End <= Start; }
         }
 
+        /// <summary>
+        /// Setting the value it already has changes nothing: Mono's grid writes a visited,
+        /// unticked all-days cell back as false, which must not clear the days ticked one by one.
+        /// </summary>
         public bool AllWeekDays
         {
             get { return days.All(d => d); }
             set
             {
+                if (value == AllWeekDays)
+                    return;
                 for (int i = 0; i < days.Length; i++)
                     days[i] = value;
             }

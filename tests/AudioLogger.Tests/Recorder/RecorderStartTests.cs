@@ -151,6 +151,30 @@ namespace AudioLogger.Tests.Recorder
         }
 
         [Fact]
+        public void TimetableRowAddedByHandKeepsTheDayTickedInTheGrid()
+        {
+            var table = new TimeTable { TwentyFourHour = false };
+            using (new UiScript(
+                () => Click(OpenForm<TimeTableEditor>(), "btnAdd"),
+                () =>
+                {
+                    var grid = Find<DataGridView>(OpenForm<TimeTableEditor>(), "kryptonDataGridView1");
+                    grid.CurrentCell = grid[5, 0];
+                    ((IDataGridViewEditingCell)grid.CurrentCell).EditingCellFormattedValue = true;
+                    grid.NotifyCurrentCellDirty(true);
+                    // Passing over the unticked all-days cell commits it as false.
+                    grid.CurrentCell = grid[2, 0];
+                    grid.EndEdit();
+                    return Click(OpenForm<TimeTableEditor>(), "btnOk");
+                },
+                CloseMessageBox(new List<string>()),
+                () => Click(OpenForm<TimeTableEditor>(), "btnCancel")))
+                Assert.Same(table, TimeTableEditor.Edit(null, table));
+            var item = Assert.Single(table.Items);
+            Assert.True(item.Monday && !item.Sunday);
+        }
+
+        [Fact]
         public void SecondStartHandsOverToTheFirstAndExits()
         {
             SaveSettings(s => s.Recorders = null);
