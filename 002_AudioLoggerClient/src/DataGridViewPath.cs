@@ -15,9 +15,11 @@ namespace AudioLogger.Client
         }
         public override void InitializeEditingControl(int rowIndex, object initialFormattedValue, DataGridViewCellStyle dataGridViewCellStyle)
         {
-            base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
-            // EditType makes the grid create this editor type, so the cast is expected to succeed.
+            // The text box cell's base is not called: Mono's puts its own text box in as the grid's
+            // editor. EditType makes the grid create this editor type, so the cast is expected to
+            // succeed; Mono names the grid to it only after this call, so it is named here.
             DataGridViewPathCellEditor ctl = DataGridView.EditingControl as DataGridViewPathCellEditor;
+            ctl.EditingControlDataGridView = DataGridView;
             // A null cell value opens as empty text rather than failing on ToString.
             ctl.EditingControlFormattedValue = (Value == null ? string.Empty : Value.ToString());
         }

@@ -223,10 +223,10 @@ namespace AudioLogger.Client {
 
 			} catch (WebException ex) {
 				var wresponse = ex.Response as HttpWebResponse;
-				// A 406 response whose description contains "No Witness" (the host now says "No
-				// Recorder") has its own result state. Any other web error is reported as unknown.
+				// A 406 response whose description contains "No Recorder" (the host's word for a radio
+				// no recorder records) has its own result state. Any other web error is reported as unknown.
 				if (wresponse != null && wresponse.StatusCode == HttpStatusCode.NotAcceptable)
-					if (wresponse.StatusDescription.Contains("No Witness") || wresponse.StatusDescription.Contains("No Recorder")) {
+					if (wresponse.StatusDescription.Contains("No Recorder")) {
 						return new ProgramExportResult(appointment, ProgramExportResultState.NoWitnessAvailable, ex);
 					}
 

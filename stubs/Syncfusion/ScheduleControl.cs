@@ -297,12 +297,13 @@ namespace Syncfusion.Windows.Forms.Schedule
         private void EditAppointment(ScheduleAppointment item)
         {
             ScheduleDataProvider source = EditableSource;
-            if (source == null || item == null)
+            if (item == null)
                 return;
+            // Raised for read-only schedules too: only the editor needs an editable source.
             ShowingAppointmentFormEventArgs args = new ShowingAppointmentFormEventArgs(item);
             if (ShowingAppointmentForm != null)
                 ShowingAppointmentForm(this, args);
-            if (args.Cancel)
+            if (args.Cancel || source == null)
                 return;
             if (!AppointmentForm.Edit(this, item, culture))
                 return;

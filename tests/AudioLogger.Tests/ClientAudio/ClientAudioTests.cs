@@ -209,7 +209,7 @@ namespace AudioLogger.Tests.ClientAudio
 
                     Assert.Contains("2", messages.Single());
                     string folder = Path.Combine(workingFolder, Recordings.Start.ToString("yyyy-MM-dd", Culture));
-                    foreach (DbScheduleAppointment programme in programmes.Select(p => p.GetType().GetProperty("WrappedObject").GetValue(p)))
+                    foreach (DbScheduleAppointment programme in programmes.Select(p => p.GetType().GetProperty("WrappedObject").GetValue(BaseEntity.UnWrapBindable(p))))
                     {
                         string file = Path.Combine(folder, programme.GetExportFileName());
                         Assert.True(File.Exists(file + ".wav"), file);
@@ -243,7 +243,9 @@ namespace AudioLogger.Tests.ClientAudio
                         () =>
                         {
                             DetailListForm form = Shown<DetailListForm>();
-                            if (Programmes(form).All(p => (int)p.GetType().GetProperty("Progress").GetValue(p) == 0))
+                            // the list shows the running programme's progress
+                            int status = Field<OLVColumn>(form, "olvColStatus").Index;
+                            if (!Field<TreeListView>(form, "olv").Items.Cast<ListViewItem>().Any(i => i.SubItems[status].Text.EndsWith("%")))
                                 return false;
                             form.BeginInvoke((Action)(() => Field<ToolStripButton>(form, "toolStrStopRebuild").PerformClick()));
                             return true;

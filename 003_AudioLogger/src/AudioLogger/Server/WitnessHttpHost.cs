@@ -139,6 +139,10 @@ namespace AudioLogger.Server
             {
                 //ListenerException happens when stream is appended only
             }
+            catch (IOException)
+            {
+                //Mono reports a client gone mid-stream (a stopped rebuild) so; the headers are sent by then
+            }
             catch (Exception ee)
             {
                 context.Response.StatusCode = 500;
