@@ -30,6 +30,10 @@ namespace AudioLogger.Client
         private void SetDataSource(Radio m)
         {
             this.currentEntity = m;
+            // Mono's BindingSource fails to follow a parent set to a single object, so the MP3
+            // settings are bound to the radio's own settings object.
+            this._bsMp3Config.DataMember = string.Empty;
+            this._bsMp3Config.DataSource = m.Mp3Settings;
             this._bsRadio.DataSource = this.currentEntity;
         }
 
@@ -44,6 +48,9 @@ namespace AudioLogger.Client
             ((Binding)_trkQuality.DataBindings[0]).Parse += new ConvertEventHandler(trkQuality_Parse);
 
             ((Binding)kryptonGroupBox1.DataBindings[0]).Format += new ConvertEventHandler(RadioConfigUI_Format);
+            // SelectedItem shows the format and SelectedValue only carries the choice back: a list
+            // without a ValueMember can't take a SelectedValue (Mono throws instead of ignoring it).
+            _cmbRecordFormats.DataBindings[1].ControlUpdateMode = ControlUpdateMode.Never;
 
             // Runs before SetDataSource so both lists exist when the bindings first push the
             // model's values.
@@ -87,6 +94,8 @@ namespace AudioLogger.Client
         {
             switch ((Mp3ConversionSettings.Mp3EncodeQuality)e.Value)
             {
+                // Normal, the server's default, lies below the track bar's range: it shows as the lowest step.
+                case Mp3ConversionSettings.Mp3EncodeQuality.Normal:
                 case Mp3ConversionSettings.Mp3EncodeQuality.Standard:
                     e.Value = 1;
                     break;

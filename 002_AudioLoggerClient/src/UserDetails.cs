@@ -71,6 +71,8 @@ namespace AudioLogger.Client
             // radios. Their list shows every radio checked.
             this.groupBox3.Enabled = this.txtUsername.Enabled = (!(User.IsDefaultAdmin(user.UserName) || AudioLoggerPresenter.LoggedOnUser.Equals(user)));
 
+            // The shared dialog validates only the user it shows now, not one shown before it.
+            if (this.entity != null) this.UnRegisterObjectForValidation(this.entity);
             this.entity = user;
             // The role list depends on the logged-on user and the server, so it is rebuilt for
             // each user before user.Type is selected.

@@ -100,8 +100,9 @@ namespace AudioLogger.Tests.Engine
 
         public void Dispose()
         {
-            Form.Invoke(new Action(() => { Form.Dispose(); Application.ExitThread(); }));
-            thread.Join(2000);
+            // The background loop ends with the process: Mono's ExitThread posts its quit where
+            // the first window was made, which may be the test thread, ending its next dialog.
+            Form.Invoke(new Action(() => Form.Dispose()));
             Environment.SetEnvironmentVariable("DALDARA_CAPTURE_TONE", null);
             Environment.SetEnvironmentVariable("DALDARA_PLAYBACK_FILE", null);
             try { Directory.Delete(Dir, true); } catch (IOException) { }
