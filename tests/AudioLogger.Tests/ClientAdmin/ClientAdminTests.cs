@@ -1,6 +1,7 @@
 using System;
 using System.Configuration;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using AudioLogger.Client;
 using AudioLogger.Common;
@@ -16,7 +17,7 @@ namespace AudioLogger.Tests.ClientAdmin
     /// management, the server settings and the server log.
     /// </summary>
     [Collection("Server")]
-    public class ClientAdminTests
+    public class ClientAdminTests : IDisposable
     {
         private readonly ServerFixture server;
         private readonly IUserManagementService users;
@@ -28,6 +29,19 @@ namespace AudioLogger.Tests.ClientAdmin
             var settings = (ApplicationSettingsBase)typeof(MainForm).Assembly.GetType("AudioLogger.Client.Properties.Settings").GetProperty("Default").GetValue(null);
             settings["RemotingPort"] = ServerFixture.Port;
             AudioLogger.Client.Settings.SetSettings(new AudioLogger.Client.Settings() { ServerName = "127.0.0.1" }, false);
+        }
+
+        /// <summary>
+        /// The user dialog the client keeps for its one UI thread is dropped: the next test may run
+        /// on another thread, and a window shown from a thread other than its own stalls Mono's loop.
+        /// </summary>
+        public void Dispose()
+        {
+            FieldInfo shared = typeof(UserDetails).GetField("ui", BindingFlags.NonPublic | BindingFlags.Static);
+            Form ui = (Form)shared.GetValue(null);
+            if (ui != null)
+                ui.Dispose();
+            shared.SetValue(null, null);
         }
 
         /// <summary>A user made on the server, logged on in the client as the presenter does it.</summary>

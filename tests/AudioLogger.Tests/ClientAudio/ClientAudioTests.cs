@@ -59,6 +59,9 @@ namespace AudioLogger.Tests.ClientAudio
         /// </summary>
         private static void Run(Action show, params Func<bool>[] steps)
         {
+            // As under Application.Run: work done in the background (BackgroundWorker) reports back
+            // on this thread, not on the pool thread the test runner's own context would use.
+            System.Threading.SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             int step = 0;
             Exception failure = null;
             DateTime deadline = DateTime.Now.AddSeconds(30);

@@ -14,6 +14,7 @@ namespace AudioLogger.Tests.Engine
     public sealed class EngineFixture : IDisposable
     {
         private readonly Thread thread;
+        private volatile bool stopped;
 
         public EngineFixture()
         {
@@ -24,7 +25,13 @@ namespace AudioLogger.Tests.Engine
                 Form = new Form();
                 IntPtr handle = Form.Handle;
                 ready.Set();
-                Application.Run();
+                // A loop of its own: Mono's ExitThread posts its quit where the first window was
+                // made, which may be the test thread, and would end its next dialog.
+                while (!stopped)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(5);
+                }
             });
             thread.SetApartmentState(ApartmentState.STA);
             thread.IsBackground = true;
@@ -100,9 +107,9 @@ namespace AudioLogger.Tests.Engine
 
         public void Dispose()
         {
-            // The background loop ends with the process: Mono's ExitThread posts its quit where
-            // the first window was made, which may be the test thread, ending its next dialog.
             Form.Invoke(new Action(() => Form.Dispose()));
+            stopped = true;
+            thread.Join(2000);
             Environment.SetEnvironmentVariable("DALDARA_CAPTURE_TONE", null);
             Environment.SetEnvironmentVariable("DALDARA_PLAYBACK_FILE", null);
             try { Directory.Delete(Dir, true); } catch (IOException) { }

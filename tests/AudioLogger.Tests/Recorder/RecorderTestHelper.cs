@@ -150,6 +150,9 @@ namespace AudioLogger.Tests.Recorder
 
             public UiScript(params Func<bool>[] steps)
             {
+                // As under Application.Run: work done in the background (BackgroundWorker) reports back
+                // on this thread, not on the pool thread the test runner's own context would use.
+                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
                 _steps = new Queue<Func<bool>>(steps);
                 _timer.Tick += Tick;
                 _timer.Start();
