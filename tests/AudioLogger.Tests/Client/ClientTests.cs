@@ -70,7 +70,7 @@ namespace AudioLogger.Tests.Client
                     {
                         failure = e;
                         step = steps.Length;
-                        foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
+                        foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).Reverse().ToArray())
                             form.Close();
                     }
                 };

@@ -14,6 +14,7 @@ using BrightIdeasSoftware;
 using ComponentFactory.Krypton.Toolkit;
 using Galrovel.Common;
 using Xunit;
+using static AudioLogger.Tests.Client.ClientTests;
 
 namespace AudioLogger.Tests.ClientAudio
 {
@@ -24,7 +25,6 @@ namespace AudioLogger.Tests.ClientAudio
     [Collection("Server")]
     public class ClientAudioTests : IDisposable
     {
-        private const BindingFlags Instance = BindingFlags.NonPublic | BindingFlags.Instance;
         private static readonly CultureInfo Culture = new PersianCulture("fa-IR", true);
         private readonly ServerFixture server;
         private readonly string workingFolder = Path.Combine(Path.GetTempPath(), "client-audio-" + Guid.NewGuid().ToString("N"));
@@ -41,56 +41,6 @@ namespace AudioLogger.Tests.ClientAudio
         {
             if (Directory.Exists(workingFolder))
                 Directory.Delete(workingFolder, true);
-        }
-
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, Instance).GetValue(owner);
-        }
-
-        private static T Shown<T>() where T : Form
-        {
-            return Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
-        }
-
-        /// <summary>
-        /// Shows a window modally while a timer inside its message loop takes each step in turn; a
-        /// step returns false to be tried again on the next tick.
-        /// </summary>
-        private static void Run(Action show, params Func<bool>[] steps)
-        {
-            // As under Application.Run: work done in the background (BackgroundWorker) reports back
-            // on this thread, not on the pool thread the test runner's own context would use.
-            System.Threading.SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-            int step = 0;
-            Exception failure = null;
-            DateTime deadline = DateTime.Now.AddSeconds(30);
-            using (Timer timer = new Timer() { Interval = 100 })
-            {
-                timer.Tick += delegate
-                {
-                    if (step == steps.Length)
-                        return;
-                    try
-                    {
-                        if (DateTime.Now > deadline)
-                            throw new TimeoutException("Step " + step + " did not happen");
-                        if (steps[step]())
-                            step++;
-                    }
-                    catch (Exception e)
-                    {
-                        failure = e;
-                        step = steps.Length;
-                        foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).Reverse().ToArray())
-                            form.Close();
-                    }
-                };
-                timer.Start();
-                show();
-            }
-            if (failure != null)
-                throw failure;
         }
 
         /// <summary>A step that answers the message box shown, keeping its text.</summary>
