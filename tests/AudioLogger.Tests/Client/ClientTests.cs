@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Configuration;
 using System.IO;
 using System.Linq;
@@ -7,6 +8,7 @@ using System.Windows.Forms;
 using AudioLogger.Client;
 using AudioLogger.Common;
 using AudioLogger.Tests.Server;
+using ComponentFactory.Krypton.Toolkit;
 using Galrovel.Common.Dialogs;
 using Syncfusion.Schedule;
 using Xunit;
@@ -34,6 +36,20 @@ namespace AudioLogger.Tests.Client
         internal static T Field<T>(object owner, string name)
         {
             return (T)owner.GetType().GetField(name, Instance).GetValue(owner);
+        }
+
+        /// <summary>A step that answers the message box shown, keeping its text.</summary>
+        internal static Func<bool> Answer(DialogResult answer, List<string> messages)
+        {
+            return () =>
+            {
+                KryptonMessageBox box = Shown<KryptonMessageBox>();
+                if (box == null)
+                    return false;
+                messages.Add(box.Message);
+                box.DialogResult = answer;
+                return true;
+            };
         }
 
         internal static T Shown<T>() where T : Form

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Configuration;
 using System.Linq;
 using System.Reflection;
@@ -59,15 +60,6 @@ namespace AudioLogger.Tests.ClientAdmin
             using (AudioLoggerPresenter presenter = new AudioLoggerPresenter())
                 presenter.User = user;
             return user;
-        }
-
-        private static bool Answer(DialogResult result)
-        {
-            KryptonMessageBox box = Shown<KryptonMessageBox>();
-            if (box == null)
-                return false;
-            box.DialogResult = result;
-            return true;
         }
 
         private static void Later(Form form, Button button)
@@ -147,7 +139,7 @@ namespace AudioLogger.Tests.ClientAdmin
                         Later(form, Field<Button>(form, "btnEnabled"));
                         return true;
                     },
-                    () => Answer(DialogResult.Yes),
+                    Answer(DialogResult.Yes, new List<string>()),
                     () =>
                     {
                         if (Shown<KryptonMessageBox>() != null)
@@ -156,7 +148,7 @@ namespace AudioLogger.Tests.ClientAdmin
                         Later(form, Field<Button>(form, "btnDeleteUser"));
                         return true;
                     },
-                    () => Answer(DialogResult.Yes),
+                    Answer(DialogResult.Yes, new List<string>()),
                     () =>
                     {
                         if (Shown<KryptonMessageBox>() != null)
@@ -174,7 +166,8 @@ namespace AudioLogger.Tests.ClientAdmin
         public void AnEmptyUserNameIsRefusedWithTheFormsMessage()
         {
             User manager = LogOn(UserType.PlayManager, server.RadioIDs[0]);
-            string error = null, listed = null;
+            string error = null;
+            List<string> listed = new List<string>();
             AudioLogger.Client.UIEntities.User inserted = null;
             Run(() => inserted = UserDetails.Insert(null),
                 () =>
@@ -190,15 +183,7 @@ namespace AudioLogger.Tests.ClientAdmin
                     details.BeginInvoke((Action)(() => typeof(BaseForm).GetMethod("lnkShowErrors_LinkClicked", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(details, new object[] { null, EventArgs.Empty })));
                     return true;
                 },
-                () =>
-                {
-                    KryptonMessageBox box = Shown<KryptonMessageBox>();
-                    if (box == null)
-                        return false;
-                    listed = box.Message;
-                    box.DialogResult = DialogResult.OK;
-                    return true;
-                },
+                Answer(DialogResult.OK, listed),
                 () =>
                 {
                     if (Shown<KryptonMessageBox>() != null)
@@ -209,7 +194,7 @@ namespace AudioLogger.Tests.ClientAdmin
 
             Assert.Null(inserted);
             Assert.Equal("نام كاربري وارد نشده است.", error.TrimEnd());
-            Assert.Contains(error.TrimEnd(), listed);
+            Assert.Contains(error.TrimEnd(), listed.Single());
             users.DeleteUser(manager);
         }
     
@@ -260,7 +245,8 @@ namespace AudioLogger.Tests.ClientAdmin
         {
             User admin = users.PerformLogin(User.AdminUserName, "admin").User;
             int count = server.Get<IRadiosService>().GetAllRadios().Count;
-            string format = null, refusal = null;
+            string format = null;
+            List<string> refusal = new List<string>();
             bool backupShown = true;
             DialogResult result = DialogResult.None;
             Run(() => result = ServerSettings.Show(null, admin),
@@ -299,15 +285,7 @@ namespace AudioLogger.Tests.ClientAdmin
                     Later(settings, Field<Button>(settings, "btnOk"));
                     return true;
                 },
-                () =>
-                {
-                    KryptonMessageBox box = Shown<KryptonMessageBox>();
-                    if (box == null)
-                        return false;
-                    refusal = box.Message;
-                    box.DialogResult = DialogResult.OK;
-                    return true;
-                },
+                Answer(DialogResult.OK, refusal),
                 () =>
                 {
                     if (Shown<KryptonMessageBox>() != null)
@@ -318,7 +296,7 @@ namespace AudioLogger.Tests.ClientAdmin
 
             Assert.False(backupShown);
             Assert.StartsWith("Mp3-Stereo-", format);
-            Assert.Contains("(0 راديو)", refusal);
+            Assert.Contains("(0 راديو)", refusal.Single());
             Assert.Equal(DialogResult.Cancel, result);
             Assert.Equal(count, server.Get<IRadiosService>().GetAllRadios().Count);
             Assert.Equal(RecordFormat.NativeWav, server.Get<IRadiosService>().GetAllRadios().Single(r => r.ID == server.RadioIDs[0]).RecordFormat);

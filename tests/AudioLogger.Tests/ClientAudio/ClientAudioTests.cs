@@ -43,20 +43,6 @@ namespace AudioLogger.Tests.ClientAudio
                 Directory.Delete(workingFolder, true);
         }
 
-        /// <summary>A step that answers the message box shown, keeping its text.</summary>
-        private static Func<bool> Answer(DialogResult answer, List<string> messages)
-        {
-            return () =>
-            {
-                KryptonMessageBox box = Shown<KryptonMessageBox>();
-                if (box == null)
-                    return false;
-                messages.Add(box.Message);
-                box.DialogResult = answer;
-                return true;
-            };
-        }
-
         private static void AddProgrammes(int radioID, params Tuple<string, int, int, bool>[] programmes)
         {
             ServerScheduleDataProvider schedule = new ServerScheduleDataProvider("127.0.0.1", radioID);
