@@ -34,6 +34,9 @@ namespace AudioLogger.Tests.Server
         {
             Execute("DELETE FROM Radios WHERE ID IN (" + string.Join(",", RadioIDs) + ")");
             Program.Stop();
+            // The client windows' logoff at ApplicationExit (AudioLoggerPresenter) ends with the
+            // client's process: a later program's exit here would find no server and wait on a message box.
+            typeof(System.Windows.Forms.Application).GetField("ApplicationExit", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         }
 
         private static object Execute(string sql)
