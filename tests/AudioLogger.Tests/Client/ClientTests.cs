@@ -66,6 +66,15 @@ namespace AudioLogger.Tests.Client
             // As under Application.Run: work done in the background (BackgroundWorker) reports back
             // on this thread, not on the pool thread the test runner's own context would use.
             System.Threading.SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            // Mono's context posts through one control, made on the first thread that used it; the
+            // test runner moves between pool threads, so it is made again on this one.
+            FieldInfo marshal = typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.NonPublic | BindingFlags.Static);
+            if (((Control)marshal.GetValue(null)).InvokeRequired)
+            {
+                Control control = new Control();
+                control.CreateControl();
+                marshal.SetValue(null, control);
+            }
             int step = 0;
             Exception failure = null;
             DateTime deadline = DateTime.Now.AddSeconds(30);
