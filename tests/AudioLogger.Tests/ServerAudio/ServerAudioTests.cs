@@ -8,6 +8,7 @@ using AudioLogger.Common;
 using AudioLogger.Server;
 using AudioLogger.Tests.Server;
 using DaldaRa;
+using Galrovel.Common.Remoting;
 using Xunit;
 
 namespace AudioLogger.Tests.ServerAudio
@@ -251,6 +252,24 @@ namespace AudioLogger.Tests.ServerAudio
             }
         }
 
+        /// <summary>
+        /// Reads a continuous stream as the client does: away from the server's objects, through
+        /// remoting.
+        /// </summary>
+        public class ContinuousReader : MarshalByRefObject
+        {
+            public byte[] Read(int radioID, int length, out int channels)
+            {
+                Stream stream = ActivatorHelper.GetService<IRadiosService>("tcp://127.0.0.1:{0}/RadiosService", ServerFixture.Port.ToString())
+                    .GetContinuousStream(Recordings.Start, radioID, 48000, 24, out channels);
+                byte[] read = new byte[length];
+                for (int total = 0, n; total < read.Length; total += n)
+                    n = stream.Read(read, total, Math.Min(65536, read.Length - total));
+                stream.Close();
+                return read;
+            }
+        }
+
         [Fact]
         public void ContinuousStreamFromAPastTimeReturnsTheRecordedSamplesInOrder()
         {
@@ -259,13 +278,11 @@ namespace AudioLogger.Tests.ServerAudio
                 recordings.Record(0, 2, 1);
                 recordings.Record(4, 2, 2);
                 int channels;
-                Stream stream = server.Get<IRadiosService>().GetContinuousStream(Recordings.Start, recordings.Radio.ID, 48000, 24, out channels);
+                AppDomain client = AppDomain.CreateDomain("client", null, AppDomain.CurrentDomain.SetupInformation);
+                byte[] read = ((ContinuousReader)client.CreateInstanceAndUnwrap(typeof(ContinuousReader).Assembly.FullName, typeof(ContinuousReader).FullName))
+                    .Read(recordings.Radio.ID, 6 * 48000 * 3, out channels);
+                AppDomain.Unload(client);
                 Assert.Equal(1, channels);
-
-                byte[] read = new byte[6 * 48000 * 3];
-                for (int total = 0, n; total < read.Length; total += n)
-                    n = stream.Read(read, total, Math.Min(65536, read.Length - total));
-                stream.Close();
                 byte[] expected = Recordings.Samples(2, 1).Concat(new byte[2 * 48000 * 3]).Concat(Recordings.Samples(2, 2)).ToArray();
                 Assert.True(expected.SequenceEqual(read));
             }

@@ -111,7 +111,7 @@ namespace AudioLogger.Server
                 stream = new ResampledSampleStreamWrapper(new WaveFormat((short)channels, 24, 48000), new WaveFormat((short)channels, 24, sampleRate), stream);
             if (bitsPerSample == 16)
                 stream = new Wav24To16SampleStreamWrapper(stream);
-            return stream;
+            return new RemoteReadStream(stream);
         }
 
         #endregion
