@@ -41,7 +41,7 @@ namespace Galrovel.Common.DynamicExpression
             CompilerParameters parameter = new CompilerParameters();
             parameter.ReferencedAssemblies.Add("System.dll");
             parameter.ReferencedAssemblies.Add("System.Windows.Forms.dll");
-            parameter.ReferencedAssemblies.Add("Galrovel.Common.dll");
+            parameter.ReferencedAssemblies.Add(typeof(CSharpExpressionCompiler).Assembly.Location);
             parameter.ReferencedAssemblies.Add("System.Data.dll");
             parameter.ReferencedAssemblies.Add("System.Core.dll");
             parameter.ReferencedAssemblies.Add("System.Xml.dll");

@@ -22,6 +22,7 @@ namespace AudioLogger.Tests.ClientAdmin
     {
         private readonly ServerFixture server;
         private readonly IUserManagementService users;
+        private readonly string directory = Environment.CurrentDirectory;
 
         public ClientAdminTests(ServerFixture server)
         {
@@ -35,9 +36,11 @@ namespace AudioLogger.Tests.ClientAdmin
         /// <summary>
         /// The user dialog the client keeps for its one UI thread is dropped: the next test may run
         /// on another thread, and a window shown from a thread other than its own stalls Mono's loop.
+        /// The current directory a test changed is set back.
         /// </summary>
         public void Dispose()
         {
+            Environment.CurrentDirectory = directory;
             FieldInfo shared = typeof(UserDetails).GetField("ui", BindingFlags.NonPublic | BindingFlags.Static);
             Form ui = (Form)shared.GetValue(null);
             if (ui != null)
@@ -169,6 +172,8 @@ namespace AudioLogger.Tests.ClientAdmin
             string error = null;
             List<string> listed = new List<string>();
             AudioLogger.Client.UIEntities.User inserted = null;
+            // Validated away from the client's folder, as when the client is started from the checkout root.
+            Environment.CurrentDirectory = System.IO.Path.GetTempPath();
             Run(() => inserted = UserDetails.Insert(null),
                 () =>
                 {
