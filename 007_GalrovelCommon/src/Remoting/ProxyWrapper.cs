@@ -80,10 +80,10 @@ namespace Galrovel.Common.Remoting
                     // If no handler changes the action, the failure message is returned to the
                     // caller.
                     e.ActionToTake = ServerUnavailableAction.DoNothing;
-                    // "Service not found" raises only this proxy's event. Socket errors raise the
-                    // global event and then this proxy's. All other errors raise the general error
-                    // event.
-                    if (retMessage.Exception is RemotingException && retMessage.Exception.Message.Contains("Service not found"))
+                    // "Service not found", in any case (Mono's is "Requested service not found"),
+                    // raises only this proxy's event. Socket errors raise the global event and then
+                    // this proxy's. All other errors raise the general error event.
+                    if (retMessage.Exception is RemotingException && retMessage.Exception.Message.IndexOf("Service not found", StringComparison.OrdinalIgnoreCase) >= 0)
                     {
                         if (_callEvents != null) _callEvents.RaiseServiceNotAvailable(e);
                     }
