@@ -516,6 +516,7 @@ namespace DaldaRa
         {
             generation++;
             reachedEnd = false;
+            passesAfterEnd = 0;
             parked = park;
             ringBuffer.Clear();
             ringBuffer.EndOfWrite = park;
@@ -539,6 +540,7 @@ namespace DaldaRa
                 item = currentItem;
                 currentItem = null;
                 reachedEnd = false;
+                passesAfterEnd = 0;
                 ringBuffer.Clear();
                 // A device still reading gets silence instead of waiting.
                 ringBuffer.EndOfWrite = true;
@@ -567,6 +569,10 @@ namespace DaldaRa
             {
                 leftMeter.WriteToBufferHalf(e.Samples, e.StartPos, frames, format.Channels, bytesPerSample);
                 rightMeter.WriteToBufferHalf(e.Samples, e.StartPos + bytesPerSample, frames, format.Channels, bytesPerSample);
+            }
+            if (ringBuffer.EndReached)
+            {
+                passesAfterEnd++;
             }
             // Room was made in the buffer.
             fillEvent.Set();
@@ -601,8 +607,10 @@ namespace DaldaRa
                 }
                 if (ended)
                 {
-                    // The end is reached once the device has taken all that is buffered.
-                    if (status == AudioUnitStatus.Playing && ringBuffer.EndReached)
+                    // The end is reached once the device has taken all that is buffered and
+                    // played it: the pass that found the buffer empty and one for each of the
+                    // two halves it holds.
+                    if (status == AudioUnitStatus.Playing && passesAfterEnd > 2)
                     {
                         lock (sync)
                         {
@@ -740,6 +748,7 @@ namespace DaldaRa
         /// </summary>
         private int generation;
         private bool reachedEnd;
+        private int passesAfterEnd;
         private volatile bool parked;
         /// <summary>
         /// Bytes of the item, counted from its start, that have gone into the buffer.

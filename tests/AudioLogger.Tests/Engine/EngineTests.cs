@@ -269,6 +269,30 @@ namespace AudioLogger.Tests.Engine
         }
 
         [Fact]
+        public void Player_plays_a_wave_to_its_last_sample_before_it_stops()
+        {
+            string path = fx.WriteToneWave("end.wav", 2, 48000, 1.5);
+            string played = Path.Combine(fx.Dir, "end.raw");
+            Environment.SetEnvironmentVariable("DALDARA_PLAYBACK_FILE", played);
+            var stopped = new ManualResetEvent(false);
+            Player player = CreatePlayer();
+            try
+            {
+                player.StatusChanged += (s, e) => { if (e.CurrentStatus == AudioUnitStatus.Stopped) stopped.Set(); };
+                Assert.True(player.Load(new PlayItem(new MediaURI(path))));
+                player.Play();
+                Assert.True(stopped.WaitOne(3000));
+                byte[] samples = EngineFixture.Tone(2, 16, 48000, 1.5);
+                Assert.Equal(samples, File.ReadAllBytes(played).Take(samples.Length));
+            }
+            finally
+            {
+                player.Dispose();
+                Environment.SetEnvironmentVariable("DALDARA_PLAYBACK_FILE", null);
+            }
+        }
+
+        [Fact]
         public void WMPlayer_plays_a_wave_on_the_wave_mapper_to_its_end()
         {
             string path = fx.WriteToneWave("wm.wav", 1, 44100, 0.5);
