@@ -19,6 +19,11 @@ namespace MyDataGridViewControls {
                 items=new BindingList<MessageListItem>();
 
                 messageListItemBindingSource.DataSource=items;
+                // Mono does not resize the AllCells columns when the bound list changes.
+                messageListItemBindingSource.ListChanged+=delegate {
+                    messageGrid.AutoResizeColumn(iconDataGridViewImageColumn.Index);
+                    messageGrid.AutoResizeColumn(textDataGridViewTextBoxColumn.Index);
+                };
             } // if not design time
         } // ctor
 
