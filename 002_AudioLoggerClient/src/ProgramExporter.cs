@@ -254,11 +254,11 @@ namespace AudioLogger.Client {
                 new XElement ("ProgramName", programName),
                 new XElement("Broadcast",
                     new XAttribute ("Date", startDate.ToString ("yyyy/MM/dd")),
-                    new XAttribute("Time", startDate.ToString("hh:mm:ss"))
+                    new XAttribute("Time", startDate.ToString("HH:mm:ss"))
                 ),
                 new XElement ("Export",
                     new XAttribute("Date", DateTime.Now.ToString("yyyy/MM/dd")),
-                    new XAttribute("Time", DateTime.Now.ToString("hh:mm:ss"))
+                    new XAttribute("Time", DateTime.Now.ToString("HH:mm:ss"))
                 ),
                 new XElement ("Duration", DateTime.Today.Add(endDate.Subtract(startDate)).ToString("HH:mm:ss")),
                 silenceRanges == null || silenceRanges.Length == 0 ? null :

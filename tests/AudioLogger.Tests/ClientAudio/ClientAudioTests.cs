@@ -127,9 +127,10 @@ namespace AudioLogger.Tests.ClientAudio
         {
             using (Recordings recordings = new Recordings(true))
             {
-                recordings.Record(0, 2, 1);
-                recordings.Record(4, 2, 2);
-                AddProgrammes(recordings.Radio.ID, Tuple.Create("First", 0, 2, false), Tuple.Create("Second", 1, 6, true));
+                // at 15:00, which a 12-hour clock would write as 03:00
+                recordings.Record(18000, 2, 1);
+                recordings.Record(18004, 2, 2);
+                AddProgrammes(recordings.Radio.ID, Tuple.Create("First", 18000, 18002, false), Tuple.Create("Second", 18001, 18006, true));
                 // the exporter runs the script beside its assembly, which the test runner may have copied elsewhere
                 string script = Path.Combine(Path.GetDirectoryName(typeof(ProgramExporter).Assembly.Location), "Wav2Mp3.sh");
                 if (!File.Exists(script))
@@ -153,7 +154,9 @@ namespace AudioLogger.Tests.ClientAudio
                         string file = Path.Combine(folder, programme.GetExportFileName());
                         Assert.True(File.Exists(file + ".wav"), file);
                         Assert.Equal(programme.ExportMP3, File.Exists(file + ".mp3"));
-                        Assert.Equal(programme.Subject, System.Xml.Linq.XElement.Load(file + ".xml").Element("ProgramName").Value);
+                        System.Xml.Linq.XElement xml = System.Xml.Linq.XElement.Load(file + ".xml");
+                        Assert.Equal(programme.Subject, xml.Element("ProgramName").Value);
+                        Assert.Equal(programme.StartTime.ToString("HH:mm:ss"), xml.Element("Broadcast").Attribute("Time").Value);
                     }
                     Assert.Equal(44 + 5 * 48000 * 3, new FileInfo(Directory.GetFiles(folder, "Second*.wav").Single()).Length);
                 }
