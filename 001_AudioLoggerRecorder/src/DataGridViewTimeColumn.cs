@@ -34,7 +34,10 @@ namespace AudioLogger.Recorder
         public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle,
             TypeConverter formattedValueTypeConverter, TypeConverter valueTypeConverter)
         {
-            return TimeSpan.Parse(Convert.ToString(formattedValue));
+            // Mono's grid parses before CellValidating: text that is no time is handed on as it
+            // is, so the validating handler sees it and refuses it.
+            TimeSpan time;
+            return TimeSpan.TryParse(Convert.ToString(formattedValue), out time) ? (object)time : formattedValue;
         }
     }
 }

@@ -43,10 +43,11 @@ namespace AudioLogger.Recorder {
 		readonly Regex _fileNameRegex = new Regex(@"[\\/](?<Year>\d{4})-(?<Month>\d{2})-(?<Day>\d{2})[\\/](?<Hour>\d{2})[\\/].+-(?<Min>\d{2})-(?<Sec>\d{2})\.(wav|mp3)$", RegexOptions.IgnoreCase | RegexOptions.ExplicitCapture | RegexOptions.Compiled | RegexOptions.Singleline);
 		readonly Dictionary<string, DriveState> _driveStates = new Dictionary<string, DriveState>();
 		/// <summary>
-		/// Matches on the drive letter only, case-insensitively; drives with no stored state count
-		/// as Normal.
+		/// Matches on the drive letter only, case-insensitively (elsewhere on the whole mount point,
+		/// as every one starts with "/"); drives with no stored state count as Normal.
 		/// </summary>
 		public DriveState GetDriveState(string driveName) {
+			if(Path.DirectorySeparatorChar != '\\') return _driveStates.ContainsKey(driveName) ? _driveStates[driveName] : DriveState.Normal;
 			foreach(var e in _driveStates)
 				if(String.Compare(e.Key.Substring(0, 1), driveName.Substring(0, 1), true) == 0)
 					return e.Value;

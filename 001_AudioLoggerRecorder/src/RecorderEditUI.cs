@@ -89,6 +89,12 @@ namespace AudioLogger.Recorder
             // value.
             numWavDailyQ.DataBindings["Enabled"].Format += new ConvertEventHandler(numDailyQ_EnabledFormat);
             numMp3DailyQ.DataBindings["Enabled"].Format += new ConvertEventHandler(numDailyQ_EnabledFormat);
+            numWavDailyQ.DataBindings["Value"].Parse += new ConvertEventHandler(numDailyQ_Parse);
+            numMp3DailyQ.DataBindings["Value"].Parse += new ConvertEventHandler(numDailyQ_Parse);
+            // Mono's binding writes a SelectedItem back only on a SelectedItemChanged event, which
+            // its ComboBox lacks, so a picked item is written here.
+            cmbInput.SelectedIndexChanged += new EventHandler(cmbSelectedItem_SelectedIndexChanged);
+            _cmbBitrate.SelectedIndexChanged += new EventHandler(cmbSelectedItem_SelectedIndexChanged);
 
             // A null argument falls back to the global settings.
             _settings = settings ?? Setting.Setting.Current;
@@ -136,6 +142,21 @@ namespace AudioLogger.Recorder
         private void numDailyQ_EnabledFormat(object sender, ConvertEventArgs e)
         {
             e.Value = e.Value != null;
+        }
+
+        /// <summary>
+        /// The spinner's decimal becomes the nullable quota, which Mono's binding cannot convert.
+        /// </summary>
+        private void numDailyQ_Parse(object sender, ConvertEventArgs e)
+        {
+            e.Value = (uint?)(decimal)e.Value;
+        }
+
+        private void cmbSelectedItem_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            // An item missing from the list (no selection) leaves the stored value as it is.
+            var combo = (ComboBox)sender;
+            if (combo.SelectedIndex > -1) combo.DataBindings["SelectedItem"].WriteValue();
         }
 
         private void chkWavDailyQ_Format(object sender, ConvertEventArgs e)

@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using AudioLogger.Recorder;
 using AudioLogger.Recorder.Setting;
 using ComponentFactory.Krypton.Toolkit;
+using DaldaRa;
 using Xunit;
 using static AudioLogger.Tests.Recorder.RecorderTestHelper;
 
@@ -70,6 +71,9 @@ namespace AudioLogger.Tests.Recorder
                 var panels = Panels(main);
                 Assert.Equal(new[] { "Studio A", "Studio B" }, panels.Select(p => p.Recorder.Setting.Name));
                 Assert.True(panels[0].Recorder.Setting.TimeTable.IsLogicallyTwentyFourHour());
+                Assert.Equal(DirectSoundRecorder.GetInputChannels(true).Last(), panels[0].Recorder.Setting.RecordChannel);
+                Assert.Equal(Mp3ConversionSettings.Mp3Bitrate.Rate192, panels[0].Recorder.Setting.Mp3Settings.Bitrate);
+                Assert.Equal(1u, panels[0].Recorder.Setting.WavDailyQuota);
                 var item = Assert.Single(panels[1].Recorder.Setting.TimeTable.Items);
                 Assert.Equal(TimeSpan.FromHours(8), item.Start);
                 Assert.True(item.Monday && !item.Sunday);
@@ -175,6 +179,53 @@ namespace AudioLogger.Tests.Recorder
         }
 
         [Fact]
+        public void BadTimeTypedInTheTimetableGetsTheFormsMessageAndKeepsTheCellEdited()
+        {
+            var table = new TimeTable { TwentyFourHour = false };
+            table.Items.Add(new TimeTableItem { Start = TimeSpan.FromHours(8), End = TimeSpan.FromHours(9), Monday = true });
+            var messages = new List<string>();
+            DataGridView grid = null;
+            var keptInCell = false;
+            using (new UiScript(
+                () =>
+                {
+                    var editor = OpenForm<TimeTableEditor>();
+                    if (editor == null)
+                        return false;
+                    grid = Find<DataGridView>(editor, "kryptonDataGridView1");
+                    grid.CurrentCell = grid[0, 0];
+                    grid.BeginEdit(true);
+                    grid.EditingControl.Text = "ab:cd";
+                    grid.BeginInvoke(new MethodInvoker(() => grid.EndEdit()));
+                    return true;
+                },
+                CloseMessageBox(messages),
+                () =>
+                {
+                    keptInCell = grid.IsCurrentCellInEditMode && grid.EditingControl.Text == "ab:cd";
+                    return Click(OpenForm<TimeTableEditor>(), "btnCancel");
+                }))
+                TimeTableEditor.Edit(null, table);
+            Assert.Equal(new[] { "Invalid time specified." }, messages.Select(m => m.Trim()));
+            Assert.True(keptInCell);
+            Assert.Equal(TimeSpan.FromHours(8), table.Items[0].Start);
+        }
+
+        [Fact]
+        public void FreeSpaceStateOfOneMountPointIsNotReportedForAnother()
+        {
+            var rec = NewRecorder("Low");
+            // Every disk is under this warning level.
+            SaveSettings(s => { s.WarningLevelMB = int.MaxValue; s.Recorders = new List<RecorderSetting> { rec }; });
+            var drive = FreespaceManager.GetDrive(rec.WavDestinationDirectory).Name;
+            var manager = new FreespaceManager();
+            for (var i = 0; i < 50 && manager.GetDriveState(drive) != DriveState.Warning; i++)
+                Thread.Sleep(200);
+            Assert.Equal(DriveState.Warning, manager.GetDriveState(drive));
+            Assert.Equal(DriveState.Normal, manager.GetDriveState(Path.Combine(drive, "mnt")));
+        }
+
+        [Fact]
         public void SecondStartHandsOverToTheFirstAndExits()
         {
             SaveSettings(s => s.Recorders = null);
@@ -232,7 +283,13 @@ namespace AudioLogger.Tests.Recorder
             if (timetable)
                 Find<CheckBox>(edit, "cmb247Record").Checked = false;
             else
+            {
+                // Another input, bit rate and a daily quota, as picked in the dialog.
+                Find<ComboBox>(edit, "cmbInput").SelectedItem = DirectSoundRecorder.GetInputChannels(true).Last();
+                Find<ComboBox>(edit, "_cmbBitrate").SelectedItem = "192 Kbps";
+                Find<CheckBox>(edit, "chkWavDailyQ").Checked = true;
                 Click(edit, "btnOk");
+            }
             return true;
         }
     }

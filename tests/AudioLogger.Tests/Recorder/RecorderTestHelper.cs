@@ -181,9 +181,16 @@ namespace AudioLogger.Tests.Recorder
                 catch (Exception ex)
                 {
                     Failure = ex;
+                    // The dialogs are closed innermost first, one a tick: Mono ignores the close of a
+                    // dialog while another is shown over it.
                     _steps.Clear();
-                    foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
-                        form.Close();
+                    _steps.Enqueue(() =>
+                    {
+                        var form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
+                        if (form != null)
+                            form.Close();
+                        return form == null;
+                    });
                 }
                 if (_steps.Count > 0)
                     _timer.Start();
