@@ -2,19 +2,23 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.IO;
 using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 using ComponentFactory.Krypton.Toolkit;
 using DaldaRa;
 using Galrovel.Common;
 using Galrovel.Common.Validation;
 using AudioLogger.Recorder.Setting;
+using Radio = AudioLogger.Common.Radio;
 
 namespace AudioLogger.Recorder
 {
     /// <summary>
-    /// Advanced Settings: the recorder list with each recorder's Enabled flag, the monitor
-    /// channel, the free-space warning level, auto-cleanup and the calendar. It edits a copy of
+    /// Advanced Settings: the recorder list with each recorder's Enabled flag, the radio list the
+    /// recorders are linked to, the monitor channel, the free-space warning level, auto-cleanup
+    /// and the calendar. It edits a copy of
     /// the current settings; OK checks the destination folders and saves the copy through
     /// Setting.UpdateSetting, which applies it to the running recorders.
     /// </summary>
@@ -32,6 +36,7 @@ namespace AudioLogger.Recorder
         private KryptonButton btnAdd;
         private KryptonButton btnEdit;
         private KryptonButton btnRemove;
+        private KryptonButton btnRadioList;
         private KryptonGroupBox grpGeneral;
         private KryptonLabel lblMonitor;
         private KryptonComboBox cmbMonitorChannel;
@@ -138,6 +143,29 @@ namespace AudioLogger.Recorder
                 _recorders.Remove(rec);
         }
 
+        /// <summary>
+        /// Reads the radio list the client exports (Server Settings, Radio list, export: the
+        /// server's radios as a BinaryFormatter-serialized Radio[]) into the settings being edited,
+        /// so the recorder editor offers those radios.
+        /// </summary>
+        private void btnRadioList_Click(object sender, EventArgs e)
+        {
+            using (var dialog = new OpenFileDialog { FileName = "AudioLoggerRadioList.bin", Filter = "Radio list (*.bin)|*.bin|All files (*.*)|*.*" })
+            {
+                if (dialog.ShowDialog(this) != DialogResult.OK)
+                    return;
+                try
+                {
+                    using (var stream = File.OpenRead(dialog.FileName))
+                        _setting.RadioList = (Radio[])new BinaryFormatter().Deserialize(stream);
+                }
+                catch (Exception ex)
+                {
+                    KryptonMessageBox.Show(this, "The radio list cannot be read:\r\n" + ex.Message, "Radio List", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
+            }
+        }
+
         private void grdRecorders_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
             // The Enabled tick is written to the recorder at once rather than when the cell is left.
@@ -163,6 +191,7 @@ namespace AudioLogger.Recorder
             this.btnAdd = new KryptonButton();
             this.btnEdit = new KryptonButton();
             this.btnRemove = new KryptonButton();
+            this.btnRadioList = new KryptonButton();
             this.grpGeneral = new KryptonGroupBox();
             this.lblMonitor = new KryptonLabel();
             this.cmbMonitorChannel = new KryptonComboBox();
@@ -215,6 +244,7 @@ namespace AudioLogger.Recorder
             this.grpRecorders.Panel.Controls.Add(this.btnAdd);
             this.grpRecorders.Panel.Controls.Add(this.btnEdit);
             this.grpRecorders.Panel.Controls.Add(this.btnRemove);
+            this.grpRecorders.Panel.Controls.Add(this.btnRadioList);
             this.grpRecorders.Size = new Size(632, 245);
             this.grpRecorders.TabIndex = 0;
             this.grpRecorders.Values.Heading = "Recorders";
@@ -306,6 +336,15 @@ namespace AudioLogger.Recorder
             this.btnRemove.TabIndex = 3;
             this.btnRemove.Values.Text = "Remove";
             this.btnRemove.Click += new EventHandler(this.btnRemove_Click);
+            // 
+            // btnRadioList
+            // 
+            this.btnRadioList.Location = new Point(536, 191);
+            this.btnRadioList.Name = "btnRadioList";
+            this.btnRadioList.Size = new Size(86, 25);
+            this.btnRadioList.TabIndex = 4;
+            this.btnRadioList.Values.Text = "Radio List...";
+            this.btnRadioList.Click += new EventHandler(this.btnRadioList_Click);
             // 
             // grpGeneral
             // 

@@ -4,8 +4,11 @@ using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading;
 using System.Windows.Forms;
+using System.Xml;
+using AudioLogger.Common;
 using AudioLogger.Recorder;
 using AudioLogger.Recorder.Setting;
 using ComponentFactory.Krypton.Toolkit;
@@ -74,6 +77,52 @@ namespace AudioLogger.Tests.Recorder
                 Assert.Equal(TimeSpan.FromHours(8), item.Start);
                 Assert.True(item.Monday && !item.Sunday);
             });
+        }
+
+        [Fact]
+        public void RadioListExportedByTheClientLinksARecorderAndItsRecorderInfoNamesThem()
+        {
+            SaveSettings(s => s.Recorders = null);
+            var file = Path.Combine(NewFolder(), "AudioLoggerRadioList.bin");
+            string wav = NewFolder();
+            // As the client's Server Settings export writes it.
+            using (var stream = File.OpenWrite(file))
+                new BinaryFormatter().Serialize(stream, new[] { new Radio { ID = 7, Title = "Radio Seven", RecordFormat = RecordFormat.NativeWav } });
+            RunProgram(main =>
+            {
+                using (new UiScript(
+                    () => Click(OpenForm<AdvancedSettings>(), "btnRadioList"),
+                    () =>
+                    {
+                        // Mono's open-file dialog is a form of CommonDialog's; its file name box is the editable combo.
+                        var dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.GetType().DeclaringType == typeof(CommonDialog));
+                        if (dialog == null)
+                            return false;
+                        dialog.Controls.OfType<ComboBox>().Single(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+                        ((Button)dialog.AcceptButton).PerformClick();
+                        return true;
+                    },
+                    () => Click(OpenForm<AdvancedSettings>(), "btnAdd"),
+                    () =>
+                    {
+                        var edit = OpenForm<RecorderEditUI>();
+                        if (edit == null)
+                            return false;
+                        // The radio read from the file, after "None".
+                        var radios = Find<ComboBox>(edit, "cmbRadio");
+                        radios.SelectedItem = radios.Items.Cast<Radio>().Last();
+                        return FillRecorder("Studio A", wav, false);
+                    },
+                    () => OpenForm<RecorderEditUI>() == null && Click(OpenForm<AdvancedSettings>(), "btnOk"),
+                    () => OpenForm<AdvancedSettings>() == null))
+                    Assert.True(AdvancedSettings.Edit(main));
+            });
+            var doc = new XmlDocument();
+            doc.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Environment.MachineName + ".rinf.xml"));
+            Setting.DeleteRecorderInfoFile();
+            var recorder = (XmlElement)doc.SelectSingleNode("RecorderInfo/Recorders/Recorder");
+            Assert.Equal("7", recorder["ID"].InnerText);
+            Assert.Equal(wav, recorder["DestinationDirectory"].InnerText);
         }
 
         [Fact]
