@@ -78,29 +78,45 @@ namespace AudioLogger.Tests.Client
             int step = 0;
             Exception failure = null;
             DateTime deadline = DateTime.Now.AddSeconds(30);
+            // An exception in a window's event fails the run instead of waiting in Mono's exception dialog.
+            System.Threading.ThreadExceptionEventHandler failed = (s, e) => failure = failure ?? e.Exception;
+            Application.ThreadException += failed;
             using (Timer timer = new Timer() { Interval = 100 })
             {
                 timer.Tick += delegate
                 {
+                    if (failure == null && DateTime.Now > deadline)
+                        failure = new TimeoutException(step == steps.Length ? "The window stayed open after the last step" : "Step " + step + " did not happen");
+                    if (failure != null)
+                    {
+                        // The windows are closed innermost first, one a tick: Mono ignores the close of
+                        // a dialog while another is shown over it.
+                        Form open = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal) ?? Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
+                        if (open != null)
+                            open.Close();
+                        return;
+                    }
                     if (step == steps.Length)
                         return;
                     try
                     {
-                        if (DateTime.Now > deadline)
-                            throw new TimeoutException("Step " + step + " did not happen");
-                        if (steps[step]())
-                            step++;
+                        if (steps[step]() && ++step == steps.Length)
+                            deadline = DateTime.Now.AddSeconds(30);
                     }
                     catch (Exception e)
                     {
                         failure = e;
-                        step = steps.Length;
-                        foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).Reverse().ToArray())
-                            form.Close();
                     }
                 };
                 timer.Start();
-                show();
+                try
+                {
+                    show();
+                }
+                finally
+                {
+                    Application.ThreadException -= failed;
+                }
             }
             if (failure != null)
                 throw failure;

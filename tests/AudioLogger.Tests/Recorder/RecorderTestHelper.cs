@@ -139,14 +139,14 @@ namespace AudioLogger.Tests.Recorder
 
         /// <summary>
         /// Steps run in turn on a UI timer (so also inside modal dialogs); a step returning false
-        /// is tried again on the next tick. After 30 s the open dialogs are closed and the script
-        /// fails.
+        /// is tried again on the next tick. On a failure, or after 30 s, the open windows are closed and
+        /// the script fails.
         /// </summary>
         public class UiScript : IDisposable
         {
             private readonly Queue<Func<bool>> _steps;
             private readonly System.Windows.Forms.Timer _timer = new System.Windows.Forms.Timer { Interval = 150 };
-            private readonly DateTime _deadline = DateTime.Now.AddSeconds(30);
+            private DateTime _deadline = DateTime.Now.AddSeconds(30);
 
             public UiScript(params Func<bool>[] steps)
             {
@@ -156,6 +156,8 @@ namespace AudioLogger.Tests.Recorder
                 _steps = new Queue<Func<bool>>(steps);
                 _timer.Tick += Tick;
                 _timer.Start();
+                // An exception in a window's event fails the script instead of waiting in Mono's exception dialog.
+                Application.ThreadException += Failed;
             }
 
             public Exception Failure { get; private set; }
@@ -165,39 +167,40 @@ namespace AudioLogger.Tests.Recorder
                 _timer.Stop();
                 try
                 {
-                    if (_steps.Count == 0)
-                        return;
-                    if (DateTime.Now > _deadline)
+                    if (Failure == null && DateTime.Now > _deadline)
+                        throw new TimeoutException(_steps.Count == 0 ? "The window stayed open after the UI script" : "UI script timed out with " + _steps.Count + " step(s) left");
+                    if (_steps.Count > 0 && _steps.Peek()())
                     {
-                        Failure = new TimeoutException("UI script timed out with " + _steps.Count + " step(s) left");
-                        foreach (var form in Application.OpenForms.Cast<Form>().Reverse().ToArray())
-                            form.Close();
-                        _steps.Clear();
-                        return;
-                    }
-                    if (_steps.Peek()())
                         _steps.Dequeue();
+                        if (_steps.Count == 0)
+                            _deadline = DateTime.Now.AddSeconds(30);
+                    }
                 }
                 catch (Exception ex)
                 {
-                    Failure = ex;
-                    // The dialogs are closed innermost first, one a tick: Mono ignores the close of a
-                    // dialog while another is shown over it.
-                    _steps.Clear();
-                    _steps.Enqueue(() =>
-                    {
-                        var form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
-                        if (form != null)
-                            form.Close();
-                        return form == null;
-                    });
+                    Failed(this, new ThreadExceptionEventArgs(ex));
                 }
-                if (_steps.Count > 0)
-                    _timer.Start();
+                _timer.Start();
+            }
+
+            private void Failed(object sender, ThreadExceptionEventArgs e)
+            {
+                Failure = Failure ?? e.Exception;
+                // The dialogs are closed innermost first, one a tick: Mono ignores the close of a
+                // dialog while another is shown over it.
+                _steps.Clear();
+                _steps.Enqueue(() =>
+                {
+                    var form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal) ?? Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
+                    if (form != null)
+                        form.Close();
+                    return form == null;
+                });
             }
 
             public void Dispose()
             {
+                Application.ThreadException -= Failed;
                 _timer.Dispose();
             }
         }
