@@ -270,6 +270,7 @@ namespace AudioLogger.Tests.Recorder
             var manager = new FreespaceManager();
             for (var i = 0; i < 50 && manager.GetDriveState(drive) != DriveState.Warning; i++)
                 Thread.Sleep(200);
+            StopTimer(manager);
             Assert.Equal(DriveState.Warning, manager.GetDriveState(drive));
             Assert.Equal(DriveState.Normal, manager.GetDriveState(Path.Combine(drive, "mnt")));
         }

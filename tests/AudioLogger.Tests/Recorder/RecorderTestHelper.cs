@@ -29,12 +29,15 @@ namespace AudioLogger.Tests.Recorder
         {
             var builder = (RecorderBuilder)typeof(RecorderBuilder).GetField("_instance", Static).GetValue(null);
             if (builder != null)
+            {
                 builder.DisposeAllRecorders();
-            // As in a new process: no builder listens to settings updates any more, and the next
-            // builder is in place before an earlier free-space timer asks for one.
+                StopTimer((FreespaceManager)typeof(RecorderBuilder).GetField("_fMan", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(builder));
+            }
+            // As in a new process: no builder listens to settings updates or reads the settings
+            // from its free-space timer any more; Main reads them first and makes the next builder.
             typeof(Setting).GetField("SettingsUpdated", Static).SetValue(null, null);
             typeof(Setting).GetField("current", Static).SetValue(null, null);
-            typeof(RecorderBuilder).GetField("_instance", Static).SetValue(null, new RecorderBuilder());
+            typeof(RecorderBuilder).GetField("_instance", Static).SetValue(null, null);
             typeof(ApplicationStartup).GetField("instance", Static).SetValue(null, null);
             // The single-instance channel is tried by its own test, between two processes.
             ApplicationStartup.Instance.IsSingleInstanceApplication = false;
@@ -76,6 +79,12 @@ namespace AudioLogger.Tests.Recorder
                 throw new Exception("Check failed while the main window was shown", failure);
             if (!shown)
                 throw new Exception("The program ended before its main window was shown");
+        }
+
+        /// <summary>Stops a free-space manager's timer, which the program ends with its process.</summary>
+        public static void StopTimer(FreespaceManager manager)
+        {
+            ((System.Threading.Timer)typeof(FreespaceManager).GetField("_timer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager)).Dispose();
         }
 
         /// <summary>Writes the given settings file content as the next start finds it.</summary>
