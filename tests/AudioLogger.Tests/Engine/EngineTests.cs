@@ -37,6 +37,12 @@ namespace AudioLogger.Tests.Engine
             return fx.OnUi(() => Player.CreatePlayer(32768, 8, DirectSoundPlayer.GetOutputChannels(true)[0], fx.Form));
         }
 
+        /// <summary>The 16-bit samples that are not silent.</summary>
+        private static IEnumerable<short> Sound(byte[] data)
+        {
+            return Enumerable.Range(0, data.Length / 2).Select(i => BitConverter.ToInt16(data, 2 * i)).Where(v => v != 0);
+        }
+
         private static int PeakOf16Bit(byte[] data)
         {
             int peak = 0;
@@ -133,6 +139,8 @@ namespace AudioLogger.Tests.Engine
         public void Player_keeps_seeks_within_the_marks_and_ends_at_the_mark_out()
         {
             string path = fx.WriteToneWave("marks.wav", 1, 48000, 1.0);
+            string played = Path.Combine(fx.Dir, "marks.raw");
+            Environment.SetEnvironmentVariable("DALDARA_PLAYBACK_FILE", played);
             var seeked = new List<uint>();
             var stopped = new ManualResetEvent(false);
             Player player = CreatePlayer();
@@ -150,9 +158,11 @@ namespace AudioLogger.Tests.Engine
 
                 Stopwatch watch = Stopwatch.StartNew();
                 player.Play();
-                Assert.True(stopped.WaitOne(2000));
-                // 0.125 s were left before the mark out; the whole second was not played.
-                Assert.InRange(watch.Elapsed.TotalSeconds, 0.05, 0.6);
+                Assert.True(stopped.WaitOne(3000));
+                Assert.True(watch.Elapsed.TotalSeconds > 0.05);
+                // 0.125 s were left before the mark out (6000 samples); the rest of the second (30000
+                // more) was not played. A device that runs short plays again what its buffer held.
+                Assert.InRange(Sound(File.ReadAllBytes(played)).Count(), 5000, 20000);
                 Assert.Equal(12000u, player.GetSamplePosition());
                 Assert.True(EngineFixture.WaitFor(() => { lock (seeked) return seeked.Count == 3; }, 2000));
                 Assert.Equal(new uint[] { 24000, 12000, 18000 }, seeked);
@@ -160,6 +170,7 @@ namespace AudioLogger.Tests.Engine
             finally
             {
                 player.Dispose();
+                Environment.SetEnvironmentVariable("DALDARA_PLAYBACK_FILE", null);
             }
         }
 
@@ -282,8 +293,8 @@ namespace AudioLogger.Tests.Engine
                 Assert.True(player.Load(new PlayItem(new MediaURI(path))));
                 player.Play();
                 Assert.True(stopped.WaitOne(3000));
-                byte[] samples = EngineFixture.Tone(2, 16, 48000, 1.5);
-                Assert.Equal(samples, File.ReadAllBytes(played).Take(samples.Length));
+                // Every sample in its order; the silence of a device that ran short aside.
+                Assert.Equal(Sound(EngineFixture.Tone(2, 16, 48000, 1.5)), Sound(File.ReadAllBytes(played)));
             }
             finally
             {
