@@ -76,19 +76,26 @@ namespace AudioLogger.Recorder {
 					if(drv.TotalFreeSpace < 20*1024*1024) {
 						currentState = DriveState.NoSpace;
 						// Events fire only on a change of state, so each is raised once per
-						// transition.
-						if(!_driveStates.TryGetValue(drv.Name, out prev) || prev != currentState)
+						// transition. The state is stored first, so a recorder subscribing
+						// meanwhile finds it (see Recorder's constructor).
+						if(!_driveStates.TryGetValue(drv.Name, out prev) || prev != currentState) {
+							_driveStates[drv.Name] = currentState;
 							OnNoFreeSpace(new DriveSpaceEventArgs(drv));
+						}
 					} else {
 						currentState = DriveState.Warning;
-						if(!_driveStates.TryGetValue(drv.Name, out prev) || prev != currentState)
+						if(!_driveStates.TryGetValue(drv.Name, out prev) || prev != currentState) {
+							_driveStates[drv.Name] = currentState;
 							OnDriveSpaceWarning(new DriveSpaceEventArgs(drv));
+						}
 					}
 
 				} else if(drv.TotalFreeSpace < Setting.Setting.Current.WarningLevelMB*1024L*1024L) {
 					currentState = DriveState.Warning;
-					if(!_driveStates.TryGetValue(drv.Name, out prev) || prev != currentState)
+					if(!_driveStates.TryGetValue(drv.Name, out prev) || prev != currentState) {
+						_driveStates[drv.Name] = currentState;
 						OnDriveSpaceWarning(new DriveSpaceEventArgs(drv));
+					}
 				} if(currentState == DriveState.Normal) {
 					// Normal drives are removed from _driveStates, and NormalDriveSpace fires only
 					// when leaving a stored state.
