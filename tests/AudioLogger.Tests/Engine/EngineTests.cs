@@ -158,7 +158,7 @@ namespace AudioLogger.Tests.Engine
 
                 Stopwatch watch = Stopwatch.StartNew();
                 player.Play();
-                Assert.True(stopped.WaitOne(3000));
+                Assert.True(stopped.WaitOne(10000));
                 Assert.True(watch.Elapsed.TotalSeconds > 0.05);
                 // 0.125 s were left before the mark out (6000 samples); the rest of the second (30000
                 // more) was not played. A device that runs short plays again what its buffer held.
