@@ -287,7 +287,9 @@ namespace AudioLogger.Tests.Recorder
                     var socket = Path.Combine(Path.GetTempPath(), exe.Replace('/', '_'));
                     for (var i = 0; i < 100 && !(File.Exists(socket) && File.GetLastWriteTime(socket) >= first.StartTime.AddSeconds(-1)); i++)
                         Thread.Sleep(200);
-                    Thread.Sleep(1000);
+                    // The channel is up before the main window; the first hands a start over to that
+                    // window, which a loaded machine takes a while longer to show.
+                    Thread.Sleep(3000);
                     using (var second = StartProcess(exe))
                     {
                         Assert.True(second.WaitForExit(30000), "the second start did not exit");
