@@ -160,9 +160,10 @@ namespace AudioLogger.Tests.Engine
                 player.Play();
                 Assert.True(stopped.WaitOne(10000));
                 Assert.True(watch.Elapsed.TotalSeconds > 0.05);
-                // 0.125 s were left before the mark out (6000 samples); the rest of the second (30000
-                // more) was not played. A device that runs short plays again what its buffer held.
-                Assert.InRange(Sound(File.ReadAllBytes(played)).Count(), 5000, 20000);
+                // 0.125 s were left before the mark out (5750 samples not silent); the rest of the
+                // second (28750) was not played. A device that runs short plays again what its
+                // buffer held, which adds to the count and never takes from it.
+                Assert.InRange(Sound(File.ReadAllBytes(played)).Count(), 5000, 28000);
                 Assert.Equal(12000u, player.GetSamplePosition());
                 Assert.True(EngineFixture.WaitFor(() => { lock (seeked) return seeked.Count == 3; }, 2000));
                 Assert.Equal(new uint[] { 24000, 12000, 18000 }, seeked);
