@@ -103,8 +103,7 @@ namespace AudioLogger.Recorder {
 						_driveStates.Remove(drv.Name);
 						OnNormalDriveSpace(new DriveSpaceEventArgs(drv));
 					}
-				} else
-					_driveStates[drv.Name] = currentState;
+				}
 
 			}
 		}
