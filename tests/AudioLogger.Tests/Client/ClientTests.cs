@@ -52,6 +52,19 @@ namespace AudioLogger.Tests.Client
             };
         }
 
+        /// <summary>
+        /// Closes the innermost open window, a dialog before the window it is shown over; false when
+        /// none is open. Called once a tick: Mono ignores the close of a dialog while another is
+        /// shown over it.
+        /// </summary>
+        internal static bool CloseInnermost()
+        {
+            Form open = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal) ?? Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
+            if (open != null)
+                open.Close();
+            return open != null;
+        }
+
         internal static T Shown<T>() where T : Form
         {
             return Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
@@ -89,11 +102,7 @@ namespace AudioLogger.Tests.Client
                         failure = new TimeoutException(step == steps.Length ? "The window stayed open after the last step" : "Step " + step + " did not happen");
                     if (failure != null)
                     {
-                        // The windows are closed innermost first, one a tick: Mono ignores the close of
-                        // a dialog while another is shown over it.
-                        Form open = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal) ?? Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
-                        if (open != null)
-                            open.Close();
+                        CloseInnermost();
                         return;
                     }
                     if (step == steps.Length)

@@ -195,16 +195,9 @@ namespace AudioLogger.Tests.Recorder
             private void Failed(object sender, ThreadExceptionEventArgs e)
             {
                 Failure = Failure ?? e.Exception;
-                // The dialogs are closed innermost first, one a tick: Mono ignores the close of a
-                // dialog while another is shown over it.
+                // The windows are closed innermost first, one a tick.
                 _steps.Clear();
-                _steps.Enqueue(() =>
-                {
-                    var form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal) ?? Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
-                    if (form != null)
-                        form.Close();
-                    return form == null;
-                });
+                _steps.Enqueue(() => !AudioLogger.Tests.Client.ClientTests.CloseInnermost());
             }
 
             public void Dispose()
