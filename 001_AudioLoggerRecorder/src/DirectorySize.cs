@@ -117,11 +117,13 @@ namespace AudioLogger.Recorder {
 							select f;
 			foreach(FileInfo file in files.ToArray()) {
 				try {
-					if(dictionary.ContainsKey(file.FullName)) {
-						continue;
+					lock(dictionary) {
+						if(dictionary.ContainsKey(file.FullName)) {
+							continue;
+						}
+						dictionary.Add(file.FullName, file.Length);
+						Interlocked.Add(ref size, file.Length);
 					}
-					dictionary.Add(file.FullName, file.Length);
-					size += file.Length;
 				} catch {
 				}
 			}
@@ -148,16 +150,18 @@ namespace AudioLogger.Recorder {
 				long prevInfo;
 				// Paths not yet in the dictionary are ignored here; Created or the initial scan
 				// adds them.
-				if(!dictionary.TryGetValue(fileArgs.FullPath, out prevInfo) || !File.Exists(fileArgs.FullPath))
-					continue;
-				try {
-					var info = new FileInfo(fileArgs.FullPath);
-					long change = info.Length - prevInfo;
-					if(change == 0)
+				lock(dictionary) {
+					if(!dictionary.TryGetValue(fileArgs.FullPath, out prevInfo) || !File.Exists(fileArgs.FullPath))
 						continue;
-					dictionary[fileArgs.FullPath] = info.Length;
-					Interlocked.Add(ref size, change);
-				} catch {
+					try {
+						var info = new FileInfo(fileArgs.FullPath);
+						long change = info.Length - prevInfo;
+						if(change == 0)
+							continue;
+						dictionary[fileArgs.FullPath] = info.Length;
+						Interlocked.Add(ref size, change);
+					} catch {
+					}
 				}
 			}
 			// Raised only if the batch moved the total, e.g. +1000 then -1000 raises nothing.
