@@ -346,32 +346,38 @@ namespace AudioLogger.Recorder
         private void UpdateFreeSpace()
         {
             long freeSpace;
+            long totalSize;
             if (_wavDriveInfo != null && _wavDirectorySize != null)
             {
                 try
                 {
                     freeSpace = _wavDriveInfo.AvailableFreeSpace;
+                    totalSize = _wavDriveInfo.TotalSize;
                 }
                 catch
                 {
                     MessageBox.Show(this, "Error while trying to get free space for drive: " + _wavDriveInfo.Name);
                     freeSpace = 0;
+                    totalSize = 0;
                 }
                 lblWavFreeSpace.Text = FormatSize(freeSpace);
                 // Value is the used share of the whole drive, rounded up. With 40 GB free of 100
                 // GB it is ceil((1 - 0.4) * 100) = 60, and 0.1% used still shows 1. If the
-                // free-space read fails, freeSpace is 0 and the bar reads 100.
-                prgWavFreeSpace.Value = (int) Math.Ceiling((1.0 - (double) freeSpace/_wavDriveInfo.TotalSize)*100.0);
-                // SecondaryValue is this recorder's folder as a share of the drive. A 12 GB folder
-                // on a 100 GB drive gives 12.
-                prgWavFreeSpace.SecondaryValue = (int) Math.Ceiling((double) _wavDirectorySize.Size/
-                                                                    (double) _wavDriveInfo.TotalSize*100.0);
+                // drive read fails, the bar keeps its last values.
+                if (totalSize > 0)
+                {
+                    prgWavFreeSpace.Value = (int) Math.Ceiling((1.0 - (double) freeSpace/totalSize)*100.0);
+                    // SecondaryValue is this recorder's folder as a share of the drive. A 12 GB folder
+                    // on a 100 GB drive gives 12.
+                    prgWavFreeSpace.SecondaryValue = (int) Math.Ceiling((double) _wavDirectorySize.Size/
+                                                                        (double) totalSize*100.0);
 
-                toolTip1.SetToolTip(prgWavFreeSpace,
-                                    string.Format("Total Used: {0}\r\nRecorder Wav Usage: {1}\r\nFree Space: {2}",
-                                                  FormatSize(_wavDriveInfo.TotalSize-_wavDriveInfo.AvailableFreeSpace),
-                                                  FormatSize(_wavDirectorySize.Size),
-                                                  FormatSize(_wavDriveInfo.AvailableFreeSpace)));
+                    toolTip1.SetToolTip(prgWavFreeSpace,
+                                        string.Format("Total Used: {0}\r\nRecorder Wav Usage: {1}\r\nFree Space: {2}",
+                                                      FormatSize(totalSize-freeSpace),
+                                                      FormatSize(_wavDirectorySize.Size),
+                                                      FormatSize(freeSpace)));
+                }
             }
 
             if (_mp3DriveInfo != null && _mp3DirectorySize != null)
@@ -379,22 +385,27 @@ namespace AudioLogger.Recorder
                 try
                 {
                     freeSpace = _mp3DriveInfo.AvailableFreeSpace;
+                    totalSize = _mp3DriveInfo.TotalSize;
                 }
                 catch
                 {
                     MessageBox.Show(this, "Error while trying to get free space for drive: " + _mp3DriveInfo.Name);
                     freeSpace = 0;
+                    totalSize = 0;
                 }
                 lblMp3FreeSpace.Text = FormatSize(freeSpace);
-                prgMp3FreeSpace.Value = (int) Math.Ceiling((1.0 - (double) freeSpace/_mp3DriveInfo.TotalSize)*100.0);
-                prgMp3FreeSpace.SecondaryValue = (int) Math.Ceiling((double) _mp3DirectorySize.Size/
-                                                                    (double) _mp3DriveInfo.TotalSize*100.0);
+                if (totalSize > 0)
+                {
+                    prgMp3FreeSpace.Value = (int) Math.Ceiling((1.0 - (double) freeSpace/totalSize)*100.0);
+                    prgMp3FreeSpace.SecondaryValue = (int) Math.Ceiling((double) _mp3DirectorySize.Size/
+                                                                        (double) totalSize*100.0);
 
-                toolTip1.SetToolTip(prgMp3FreeSpace,
-                                    string.Format("Total Used: {0}\r\nRecorder Mp3 Usage: {1}\r\nFree Space: {2}",
-                                                  FormatSize(_mp3DriveInfo.TotalSize-_mp3DriveInfo.AvailableFreeSpace),
-                                                  FormatSize(_mp3DirectorySize.Size),
-                                                  FormatSize(_mp3DriveInfo.AvailableFreeSpace)));
+                    toolTip1.SetToolTip(prgMp3FreeSpace,
+                                        string.Format("Total Used: {0}\r\nRecorder Mp3 Usage: {1}\r\nFree Space: {2}",
+                                                      FormatSize(totalSize-freeSpace),
+                                                      FormatSize(_mp3DirectorySize.Size),
+                                                      FormatSize(freeSpace)));
+                }
             }
         }
 
