@@ -68,12 +68,13 @@ namespace AudioLogger.Recorder {
         /// </summary>
         public static TimeTable Edit(IWin32Window owner, TimeTable t) {
             if (t == null) throw new ArgumentNullException("TimeTable is null. It cannot be edited.");
-            TimeTableEditor editor = new TimeTableEditor();
-            editor.SetDataSource(t);
-            var result = editor.ShowDialog(owner);
-            if (result == DialogResult.Cancel) return null;
-            var modifiedTable = editor.GetDataSource();
-            return modifiedTable;
+            using (TimeTableEditor editor = new TimeTableEditor()) {
+                editor.SetDataSource(t);
+                var result = editor.ShowDialog(owner);
+                if (result == DialogResult.Cancel) return null;
+                var modifiedTable = editor.GetDataSource();
+                return modifiedTable;
+            }
         }
 
         /// <summary>

@@ -352,17 +352,19 @@ namespace Witness.Recorder
             // Edits go to a clone, so on cancel the caller's TimeTable stays unchanged and only
             // the OK path returns the edited copy.
             var item = t.Clone();
-            var frm = new TimeTableEditor();
-            frm.SetDataSource(item);
-
-            // Closing with the title-bar button also yields Cancel, so it returns null like the
-            // Cancel button.
-            if (frm.ShowDialog(owner) == DialogResult.Cancel)
+            using (var frm = new TimeTableEditor())
             {
-                return null;
+                frm.SetDataSource(item);
+
+                // Closing with the title-bar button also yields Cancel, so it returns null like the
+                // Cancel button.
+                if (frm.ShowDialog(owner) == DialogResult.Cancel)
+                {
+                    return null;
+                }
+                var result = frm.GetDataSource();
+                return result;
             }
-            var result = frm.GetDataSource();
-            return result;
         }
 
         private void bindingSource1_AddingNew(object sender, AddingNewEventArgs e)
