@@ -255,6 +255,8 @@ namespace AudioLogger.Client {
         return;
       try {
         LogOff();
+        if (User != null)
+          return;
         Login login = new Login();
         ExitRequestedEventArgs args = new ExitRequestedEventArgs();
         // ExitRequested is raised with ExitConfirmed preset to true, and a handler can set it to
@@ -342,6 +344,7 @@ namespace AudioLogger.Client {
         scheduleControl1.DataSource.CommitChanges();
         mnuSave.Enabled = btnSave.Enabled = scheduleControl1.DataSource.IsDirty;
       } catch (ServiceCallCancelledException) {
+        throw;
       }
     }
 
