@@ -62,7 +62,8 @@ namespace AudioLogger.Client
             // the radio ID, which Start casts to int.
             cmbRadio.DataSource = ServiceLocator.Locator.RadiosService.GetRadiosIfAssociatedWithRecorder(radios.Select(p => p.ID).ToArray());
 
-            cmbRadio.SelectedIndex = 0;
+            if (cmbRadio.Items.Count > 0)
+                cmbRadio.SelectedIndex = 0;
         }
 
         DateTime GetStartDate()
