@@ -656,7 +656,10 @@ namespace AudioLogger.Client
             rebuildTask.BypassedItems = 0;
 
             if (rebuildTask.ProgramsToExport.Count == 0)
+            {
+                rebuildTask = null;
                 KryptonMessageBox.Show(this, ml.ml_string(401,"موردي براي بازسازي انتخاب نشده است."), ml.ml_string(39,"بازسازي"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+            }
             else
             {
                 foreach (var prg in rebuildTask.ProgramsToExport)
