@@ -99,8 +99,10 @@ namespace AudioLogger.Client
         {
             progressBar1.Value = 0;
             // DoWork always assigns a list, even when the schedule is empty, so the count checks
-            // below see zero rather than null unless DoWork threw.
-            List<ProgramExportResult> lastResults = (List<ProgramExportResult>)e.Result;
+            // below see zero rather than null; if DoWork threw, an empty list stands in.
+            if (e.Error != null)
+                KryptonMessageBox.Show(this, e.Error.Message, ml.ml_string(132, "بروز خطا"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+            List<ProgramExportResult> lastResults = e.Error != null ? new List<ProgramExportResult>() : (List<ProgramExportResult>)e.Result;
 
             if (lastResults.Count != 0)
                 linkLabel1.Text = ml.ml_string(137, "عمليات استخراج پايان يافت.") + ml.ml_string(138, "تعداد برنامه:") + lastResults.Count;
