@@ -260,9 +260,9 @@ namespace AudioLogger.Client
                         .ToList();
                         break;
                     case 3:
-                        // Loads only while the grid is empty. The old list's validation
+                        // Loads only until the list is bound. The old list's validation
                         // registration is dropped so only the bound list is validated.
-                        if (this.radioBindingSource.Count == 0)
+                        if (!(this.radioBindingSource.DataSource is IList<AudioLogger.Client.UIEntities.Radio>))
                         {
                             if (radios != null)
                                 UnRegisterObjectForValidation((IValidatable)radios);
