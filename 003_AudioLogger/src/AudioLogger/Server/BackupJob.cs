@@ -222,6 +222,7 @@ namespace AudioLogger.Server
                             }
                         }
                         // rename wa_ to wav for backup consistency (no failures)
+                        System.IO.File.Delete(wav);
                         System.IO.File.Move(wav_, wav);
 
                     }
