@@ -81,7 +81,7 @@ namespace AudioLogger.Server
         /// </summary>
         public string[] GetLogLines(DateTime startDate, DateTime endDate)
         {
-            IFormatProvider cultureProvider = CultureInfo.CurrentCulture;
+            IFormatProvider cultureProvider = CultureInfo.InvariantCulture;
             return GetFileList().Select(fullFileName => new { fullFileName, fileName = Path.GetFileName(fullFileName) }).
                 Select(a => new { a, fileDate = DateTime.ParseExact(regExFileName.Match(a.fileName).Groups["Date"].Value, "yyyy-MM-dd", cultureProvider) }).
                 Where(a => a.fileDate >= startDate.Date && a.fileDate <= endDate.Date).
