@@ -124,10 +124,10 @@ namespace AudioLogger.Server
         public UpdateUserResult UpdateUser(User user)
         {
             long usr = GetUserID(user.UserName);
-            if (user.UserID != usr)
+            if (usr != -1 && user.UserID != usr)
                 return UpdateUserResult.DuplicateUserName;
 
-            if (usr == -1)
+            if (user.UserID == -1)
                 return UpdateUserResult.UserNotFound;
 
             using (DbConnection c = factory.CreateConnection())
@@ -421,10 +421,13 @@ namespace AudioLogger.Server
             if ((user.Type != UserType.PlayManager) && (user.Type != UserType.SystemUser))
                 return new List<User>();
 
+            if (user.Radios.Count == 0)
+                return new List<User>();
+
             List<object> paramValues = new List<object>();
             List<string> paramNames = new List<string>();
 
-            StringBuilder queryBuilder = new StringBuilder("u.RadioID IN (");
+            StringBuilder queryBuilder = new StringBuilder("c.id IN (SELECT UserID FROM UserRadios WHERE RadioID IN (");
             //Add All User Radios to build Where cluse to get all related users
             for (int i = 0; i < user.Radios.Count; i++)
             {
@@ -435,7 +438,7 @@ namespace AudioLogger.Server
                 queryBuilder.Append(',');
             }
             queryBuilder.Length -= 1;
-            queryBuilder.Append(") AND ((Roles & @roleTest)!=0 OR c.id=@userID)");
+            queryBuilder.Append(")) AND ((Roles & @roleTest)!=0 OR c.id=@userID)");
             paramNames.Add("userID");
             paramValues.Add(user.UserID);
 
