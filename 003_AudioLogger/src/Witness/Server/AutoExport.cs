@@ -109,10 +109,11 @@ namespace Witness.Server
 
             foreach (var radioConfig in config.Radios.Values)
             {
-                // Disabled radios are skipped without being unscheduled, so a job scheduled
-                // earlier for one stays active.
+                // Disabled radios are unscheduled and skipped, so a job scheduled earlier
+                // for one does not stay active.
                 if (! radioConfig.Enabled)
                 {
+                    sched.UnscheduleJob(radioConfig.RadioID.ToString(), null);
                     continue;
                 }
                 Trigger trigger = TriggerUtils.MakeHourlyTrigger(radioConfig.ScheduleHour);
