@@ -700,6 +700,7 @@ namespace AudioLogger.Server
                         if (sampleCount > 0)
                         {
                             ret.FilePath = newPath;
+                            ret.Source = current.Source;
                             ret.HourPath = Path.GetDirectoryName(newPath);
                             ret.DayPath = Path.GetDirectoryName(ret.HourPath);
                             ret.ByteOffsetToFirstSample = wf.FirstSamplePosInStream;
