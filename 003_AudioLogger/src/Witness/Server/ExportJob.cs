@@ -219,6 +219,7 @@ namespace Witness.Server
             info.CreateNoWindow=true;
             info.RedirectStandardOutput=true;
             Process p=Process.Start(info); 
+            p.StandardOutput.ReadToEnd();
             p.WaitForExit();
         }
 
