@@ -103,9 +103,9 @@ namespace Witness.Server
         public UpdateUserResult UpdateUser(User user)
         {
             long id = GetUserID(user.UserName);
-            if (user.UserID != id)
+            if (id != -1 && user.UserID != id)
                 return UpdateUserResult.DuplicateUserName;
-            if (id == -1)
+            if (user.UserID == -1)
                 return UpdateUserResult.DoesNotExist;
             using (DbConnection connection = factory.CreateConnection())
 
@@ -353,7 +353,7 @@ namespace Witness.Server
             List<object> values = new List<object>();
             List<string> parameName = new List<string>();
             StringBuilder builder =
-                new StringBuilder(@"u.RadioID IN (");
+                new StringBuilder(@"c.id IN (SELECT UserID FROM UserRadios WHERE RadioID IN (");
             for (int i = 0; i < user.Radios.Count; i++)
             {
                 string p = string.Format("radioID{0}",i);
@@ -363,7 +363,7 @@ namespace Witness.Server
                 builder.Append(',');
             }
             builder.Length--;
-            builder.Append(") AND ((Roles & @roleTest)!=0 OR c.id=@userID)");
+            builder.Append(")) AND ((Roles & @roleTest)!=0 OR c.id=@userID)");
             parameName.Add("userID");
             values.Add(user.UserID);
             parameName.Add("roleTest");
