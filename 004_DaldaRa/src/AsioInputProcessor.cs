@@ -218,8 +218,10 @@ namespace DaldaRa
         public void AddPflChannel(InputOutputChannelPack inputChannel, InputOutputChannelPack outputChannel)
         {
             // A new input for the same output replaces the old one. The map is read on the audio
-            // thread without a lock.
-            pflChannels[outputChannel] = inputChannel;
+            // thread without a lock, so a changed copy replaces it instead of editing it in place.
+            Dictionary<InputOutputChannelPack, InputOutputChannelPack> updated = new Dictionary<InputOutputChannelPack, InputOutputChannelPack>(pflChannels);
+            updated[outputChannel] = inputChannel;
+            pflChannels = updated;
         }
 
         /// <summary>
