@@ -24,7 +24,7 @@ namespace DaldaRa
         MemoryStream streamReadBuffer;
         double sum;
         int tempInt;
-        int powHolder = 1;
+        long powHolder = 1;
         bool fallingAntiAliase;
 
         #endregion
@@ -144,7 +144,7 @@ namespace DaldaRa
 
                         for (int j = 0; j < s.BoundChannels.Length; j++)
                         {
-                            if (s.BoundChannels[j].Length == 0) { continue; }
+                            if (s.BoundChannels[j].Length == 0) { streamReadBuffer.Position += bytesToRead; continue; }
                             hostBuffer = s.BoundChannels[j][0].HostBuffer;
 
                             if (bytesRead == 0)
