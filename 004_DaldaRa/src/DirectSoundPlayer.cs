@@ -266,17 +266,20 @@ namespace DaldaRa
 
         private void RefillSecondaryBuffer()
         {
-            secondaryBuffer.SetPosition(0);
+            lock (bufferLock)
+            {
+                secondaryBuffer.SetPosition(0);
 
-            // The buffer is cleared before each read, so a short read leaves silence instead of
-            // the previous half's data.
-            Array.Clear(buffer, 0, bufferHalfLength);
-            OutBufferStream.Read(buffer, 0, bufferHalfLength);
-            secondaryBuffer.Write(0, buffer, 0, bufferHalfLength);
+                // The buffer is cleared before each read, so a short read leaves silence instead of
+                // the previous half's data.
+                Array.Clear(buffer, 0, bufferHalfLength);
+                OutBufferStream.Read(buffer, 0, bufferHalfLength);
+                secondaryBuffer.Write(0, buffer, 0, bufferHalfLength);
 
-            Array.Clear(buffer, 0, bufferHalfLength);
-            OutBufferStream.Read(buffer, 0, bufferHalfLength);
-            secondaryBuffer.Write(bufferHalfLength, buffer, 0, bufferHalfLength);
+                Array.Clear(buffer, 0, bufferHalfLength);
+                OutBufferStream.Read(buffer, 0, bufferHalfLength);
+                secondaryBuffer.Write(bufferHalfLength, buffer, 0, bufferHalfLength);
+            }
         }
 
         private void UpdateSecondaryBuffer()
@@ -349,25 +352,28 @@ namespace DaldaRa
                 // The return value is 0 or 1, which is the index of the signaled event and so of
                 // the half to refill.
                 h = WaitHandle.WaitAny(aResetEvent);
-                // Clearing first means halves written while not playing contain silence.
-                Array.Clear(buffer, 0, bufferHalfLength);
-                if (Status == AudioUnitStatus.Playing)
+                lock (bufferLock)
                 {
-                    starveCount = 0;
-                    OutBufferStream.Read(buffer, 0, bufferHalfLength);
-                }
-                else
-                {
-                    starveCount ++;
-                    // Playback stops after three notifications in a row without playing, which
-                    // lets the silence already written drain. Testing for equality means Stop is
-                    // called once per starved stretch.
-                    if (starveCount == 3)
+                    // Clearing first means halves written while not playing contain silence.
+                    Array.Clear(buffer, 0, bufferHalfLength);
+                    if (Status == AudioUnitStatus.Playing)
                     {
-                        secondaryBuffer.Stop();
+                        starveCount = 0;
+                        OutBufferStream.Read(buffer, 0, bufferHalfLength);
                     }
+                    else
+                    {
+                        starveCount ++;
+                        // Playback stops after three notifications in a row without playing, which
+                        // lets the silence already written drain. Testing for equality means Stop is
+                        // called once per starved stretch.
+                        if (starveCount == 3)
+                        {
+                            secondaryBuffer.Stop();
+                        }
+                    }
+                    secondaryBuffer.Write(h * bufferHalfLength, buffer, 0, bufferHalfLength);
                 }
-                secondaryBuffer.Write(h * bufferHalfLength, buffer, 0, bufferHalfLength);
             }
         }
 
@@ -427,6 +433,7 @@ namespace DaldaRa
         
         PlaybackDevice dxDevice;
         byte[] buffer;
+        readonly object bufferLock = new object();
         int volume = SecondaryBuffer.MaxVolume;
 
         /// <summary>
