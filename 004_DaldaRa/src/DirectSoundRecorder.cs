@@ -27,6 +27,8 @@ namespace DaldaRa
 
 		AutoResetEvent[] aResetEvent = new AutoResetEvent[] { new AutoResetEvent(false), new AutoResetEvent(false) };
 
+		readonly object captureLock = new object();
+
 		#region Constructors
 
 		public DirectSoundRecorder(int bufferDrainBlockSize, int bufferDrainBlockCount, DirectSoundChannel channel,
@@ -87,11 +89,14 @@ namespace DaldaRa
 		{
 			base.Dispose();
 
-			if (captureBuffer != null)
+			lock (captureLock)
 			{
-				captureBuffer.Dispose();
+				if (captureBuffer != null)
+				{
+					captureBuffer.Dispose();
+				}
+				dxDevice.Dispose();
 			}
-			dxDevice.Dispose();
 
 			// Wakes the drain thread so it can see IsDisposed and exit.
 			aResetEvent[0].Set();
@@ -188,15 +193,18 @@ namespace DaldaRa
 			{
 				signaledIndex = WaitHandle.WaitAny(aResetEvent);
 
-				#region Close thread if resources have been disposed
-				if (IsDisposed)
+				lock (captureLock)
 				{
-					return;
-				}
-				#endregion
+					#region Close thread if resources have been disposed
+					if (IsDisposed)
+					{
+						return;
+					}
+					#endregion
 
-				System.Array.Clear(buffer, 0, bufferHalfLength);
-				captureBuffer.Read(signaledIndex * bufferHalfLength, buffer, 0, bufferHalfLength);
+					System.Array.Clear(buffer, 0, bufferHalfLength);
+					captureBuffer.Read(signaledIndex * bufferHalfLength, buffer, 0, bufferHalfLength);
+				}
 
 				if (this.CanWriteDateOnBuffer)
 				{
