@@ -133,10 +133,14 @@ namespace DaldaRa
             WaveFormat lastFormat = OutputFormat;
 
             thisFilter.Add(item);
-            // A first filter added to an empty collection gets no input format here.
+            // A first filter added to an empty collection takes the collection's input format.
             if (filters.Count > 1)
             {
                 item.SetInputFormat(filters[filters.Count - 2].OutputFormat);
+            }
+            else
+            {
+                item.SetInputFormat(inputSampleFormat);
             }
 
             if (!item.OutputFormat.Equals(lastFormat))
@@ -298,18 +302,18 @@ namespace DaldaRa
 
         public long QueryInputLength(long outputLength)
         {
-            foreach (ISoundFilter filter in filters)
+            for (int i = filters.Count - 1; i >= 0; i--)
             {
-                outputLength = filter.QueryInputLength(outputLength);
+                outputLength = filters[i].QueryInputLength(outputLength);
             }
             return outputLength;
         }
 
         public uint QueryInputSampleCount(uint outputSampleCount)
         {
-            foreach (ISoundFilter filter in filters)
+            for (int i = filters.Count - 1; i >= 0; i--)
             {
-                outputSampleCount = filter.QueryInputSampleCount(outputSampleCount);
+                outputSampleCount = filters[i].QueryInputSampleCount(outputSampleCount);
             }
             return outputSampleCount;
         }
