@@ -293,6 +293,11 @@ namespace DaldaRa
             {
                 if (forRead)
                 {
+                    if (origin == SeekOrigin.Current)
+                    {
+                        // The base stream is ahead by the buffered bytes not yet handed out.
+                        offset -= internalBuffer.Length - internalBuffer.Position;
+                    }
                     // for read: discard the buffered bytes, they no longer
                     // belong to the new position.
                     internalBuffer.SetLength(0);
