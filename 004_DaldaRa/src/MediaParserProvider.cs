@@ -105,7 +105,7 @@ namespace DaldaRa
         {
             Type type;
 
-            if (!parsers.TryGetValue(formatExt.ToLower(), out type))
+            if (!parsers.TryGetValue(formatExt.TrimStart('.').ToLower(), out type))
             {
                 return null;
             }
@@ -127,7 +127,7 @@ namespace DaldaRa
                 throw new ArgumentException("The specified parser does not implement IMediaParser.");
             }
 
-            parsers.Add(formatExt.ToLower(), parserType);
+            parsers.Add(formatExt.TrimStart('.').ToLower(), parserType);
         }
 
         public static void RegisterParser(string formatExt, string parserTypeName)
