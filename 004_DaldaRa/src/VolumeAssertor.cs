@@ -69,9 +69,14 @@ namespace DaldaRa
 			// Live items have no fade-internal watching dynamics.
 			if (e.CurrentItem.IsLive)
 			{
-				// With no current item the fade thread skips computing, so fadeFactor keeps its
-				// last value.
+				// With no current item the fade thread skips computing, so fadeFactor is reset
+				// here once the thread has finished its current pass.
 				currentPlayItem = null;
+				assertedFlag = false;
+				this.fadeInOutEvent.Set();
+				while (!assertedFlag) { }
+				fadeFactor = 1;
+				player.DeviceVolumeUpdated(GetDeviceVolume());
 				return;
 			}
 
