@@ -80,11 +80,11 @@ namespace XStreams
         public override int Read(byte[] buffer, int offset, int count)
         {
             long currentOffset = Position;
-            // Only the base stream is moved here; currentOffset keeps its old value and is still
-            // used below.
+            // The base stream is moved to the window start and currentOffset follows it.
             if (currentOffset < 0)
             {
                 Seek(0, SeekOrigin.Begin);
+                currentOffset = 0;
             }
             // Caps a read at the window end. With length 100, position 90 and count 20, only 10
             // bytes are requested.
