@@ -285,7 +285,7 @@ namespace LanroTia
 
                if (this.isItemLoaded)
                {
-                  this.cpbPlaying.SetMarkPos(TimeSpanToSamplePos(value), MarkType.Out);
+                  this.cpbPlaying.SetMarkPos(value < TimeSpan.MaxValue ? TimeSpanToSamplePos(value) : (UInt32)this.cpbPlaying.MaxValue, MarkType.Out);
                }
             }
 
@@ -401,9 +401,9 @@ namespace LanroTia
          this.internalPlayer.Seeked += this.internalPlayer_Seeked;
          this.internalPlayer.LoadFailed += this.internalPlayer_LoadFailed;
 
-         // Same truncation as in StreamLoaded; 100 on the trackbar is speed 1.0.
-         this.trkBar.Minimum = (int)(this.internalPlayer.MinSpeed) * 100;
-         this.trkBar.Maximum = (int)(this.internalPlayer.MaxSpeed) * 100;
+         // Same scaling as in StreamLoaded; 100 on the trackbar is speed 1.0.
+         this.trkBar.Minimum = (int)(this.internalPlayer.MinSpeed * 100);
+         this.trkBar.Maximum = (int)(this.internalPlayer.MaxSpeed * 100);
          this.trkBar.Value = Math.Min(100, this.trkBar.Maximum);
 
          this.IsInitialized = true;
@@ -523,6 +523,8 @@ namespace LanroTia
       /// </summary>
       private void ApplyMarkinAndMarkoutToInternalPlayer()
       {
+         if (this.playItem == null)
+            return;
          if (this.markOut > this.internalPlayer.GetPositionDuration())
             this.playItem.MarkOut = this.MarkOut;
          else
@@ -607,10 +609,10 @@ namespace LanroTia
             }
 
             this.lblPlay.Enabled = this.lblPause.Enabled = this.lblStop.Enabled = true;
-            // The cast binds before the multiply, so a fractional speed is truncated: MinSpeed 0.5
-            // gives 0 and MaxSpeed 2.5 gives 200.
-            this.numericUpDown1.Minimum = this.trkBar.Minimum = (int)this.internalPlayer.MinSpeed * 100;
-            this.numericUpDown1.Maximum = this.trkBar.Maximum = (int)this.internalPlayer.MaxSpeed * 100;
+            // The speed is scaled before the cast: MinSpeed 0.5 gives 50 and MaxSpeed 2.5
+            // gives 250.
+            this.numericUpDown1.Minimum = this.trkBar.Minimum = (int)(this.internalPlayer.MinSpeed * 100);
+            this.numericUpDown1.Maximum = this.trkBar.Maximum = (int)(this.internalPlayer.MaxSpeed * 100);
             // 100 means normal speed, capped when the maximum speed is below 1.
             this.numericUpDown1.Value = this.trkBar.Value = Math.Min(100, this.trkBar.Maximum);
 
