@@ -48,6 +48,11 @@ namespace LanroTia
         public void Clear()
         {
             DetachFromPreview();
+            foreach (IPreviewable item in unificationList)
+            {
+                item.PreviewRequested -= PreviewRequestedHandler;
+                item.DetachedFromPreview -= DetachedFromPreviewHandler;
+            }
             unificationList.Clear();
         }
 
