@@ -172,6 +172,8 @@ namespace LanroTia
         {
 			Graphics g = e.Graphics;
 
+			if (rectanglesAreDirty)
+				UpdateRectangles();
 			if (style == ProgressStyle.Blocks)
 				g.SetClip(path);
             // Transparent means no dark background is painted at all.
@@ -181,7 +183,7 @@ namespace LanroTia
             // Example: value 27 of 100 at width 150 gives 40.5, snapped in Blocks style to 37.5,
             // which is five blocks. A zero range divides to infinity, so the guard below skips the
             // fill.
-            float val = (float)value / (maximum - minimum) * Width;
+            float val = (float)(value - minimum) / (maximum - minimum) * Width;
             if (style == ProgressStyle.Blocks)
 				val -= val % blockWidth;
 
