@@ -134,11 +134,12 @@ namespace LanroTia
                 {
                     case TimeFormats.NoHours:
                         // Formatting through a DateTime keeps only minutes within the hour: 61 min
-                        // 5 s shows 01:05. The hour formats likewise wrap at 24 hours.
+                        // 5 s shows 01:05. The two-digit hour format likewise wraps at 24 hours,
+                        // and the one-digit hour format wraps at 10 hours.
                         dateString = (DateTime.Today + duration).ToString("mm:ss");
                         break;
                     case TimeFormats.OneHourDigit:
-                        dateString = (DateTime.Today + duration).ToString("H:mm:ss") ;
+                        dateString = (DateTime.Today + TimeSpan.FromTicks(duration.Ticks % TimeSpan.FromHours(10).Ticks)).ToString("H:mm:ss") ;
                         break;
                     case TimeFormats.TwoHourDigit:
                         dateString = (DateTime.Today + duration).ToString("HH:mm:ss");
@@ -146,7 +147,7 @@ namespace LanroTia
 					case TimeFormats.ThreeMinuteDigit:
 						// Example: 125.5 minutes shows 125:30. Minutes are floored and the seconds
 						// come from the seconds component.
-						dateString = Math.Floor(duration.TotalMinutes).ToString("000:") + duration.Seconds.ToString("00");
+						dateString = Math.Floor(duration.TotalMinutes % 1000).ToString("000:") + duration.Seconds.ToString("00");
 						break;
 					default:
 						return RectangleF.Empty;
