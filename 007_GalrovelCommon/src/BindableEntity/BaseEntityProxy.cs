@@ -42,7 +42,15 @@ namespace Galrovel.Common.BindableEntity
                 mcall.MethodBase.ReflectedType.Equals(typeof(INotifyPropertyChanging)) ||
                 (mcall.MethodBase.ReflectedType != typeof(object) && mcall.MethodBase.ReflectedType.IsAssignableFrom(typeof(IBindingList))))
             {
-                var res = mcall.MethodBase.Invoke(this, mcall.Args);
+                object res;
+                try
+                {
+                    res = mcall.MethodBase.Invoke(this, mcall.Args);
+                }
+                catch (TargetInvocationException e)
+                {
+                    return new ReturnMessage(e.InnerException, mcall);
+                }
                 return new ReturnMessage(res, mcall.Args, mcall.ArgCount, mcall.LogicalCallContext, mcall);
             }
 
@@ -110,7 +118,15 @@ namespace Galrovel.Common.BindableEntity
             var args = mcm.Args;
             // The same args array is passed on so that ref and out values written by the method
             // reach the return message.
-            var res = mcm.MethodBase.Invoke(_obj, args);
+            object res;
+            try
+            {
+                res = mcm.MethodBase.Invoke(_obj, args);
+            }
+            catch (TargetInvocationException e)
+            {
+                return new ReturnMessage(e.InnerException, mcm);
+            }
 
             //Hack for BaseEntity.IsBindable
             if (mcm.MethodName == "get_IsBindable")
@@ -128,7 +144,7 @@ namespace Galrovel.Common.BindableEntity
                     // An IList<T> of a BaseEntity inheritor gets a cached generic wrapper. A plain
                     // IList gets a new wrapper on every call.
                     if (IsSpecificGenericOfBaseEntity(typeof(IList<>), returnType))
-                        res = GetWrapper(typeof(BaseEntity.WrapperIList<>), resType.GetGenericArguments()[0], res, callingMethodName);
+                        res = GetWrapper(typeof(BaseEntity.WrapperIList<>), returnType.GetGenericArguments()[0], res, callingMethodName);
                     else if (returnType.Equals(typeof(IList)))
                         res = new BaseEntity.WrapperIList((IList)res, _obj.BindableEntity, callingMethodName);
                 }
