@@ -13,7 +13,7 @@ namespace Galrovel.Common.BindableEntity
 		#region private methods
 		private IEnumerable<FieldInfo> FindFields(Type t)
 		{
-			IEnumerable<FieldInfo> retVal = t.GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.NonPublic);
+			IEnumerable<FieldInfo> retVal = t.GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
 			if (t.BaseType != typeof(MarshalByRefObject) && t.BaseType != typeof(object))
 			{
 				retVal = retVal.Concat(FindFields(t.BaseType));
