@@ -88,16 +88,16 @@ namespace {6}
             usingList.Add("Galrovel.Common");
             if (extraUsings != null) usingList.AddRange(extraUsings);
 
+            if (returnType.Namespace != null && !usingList.Contains(returnType.Namespace))
+                usingList.Add(returnType.Namespace);
+            if (parameterType.Namespace != null && !usingList.Contains(parameterType.Namespace))
+                usingList.Add(parameterType.Namespace);
+
             StringBuilder usingString = new StringBuilder();
             foreach (string u in usingList)
             {
                 usingString.AppendFormat("using {0};\n", u);
             }
-
-            if (!usingList.Contains(returnType.Namespace))
-                usingList.Add(returnType.Namespace);
-            if (!usingList.Contains(parameterType.Namespace))
-                usingList.Add(parameterType.Namespace);
 
             // The placeholder order here must match {0} to {7} in Source.
             string _code = string.Format(Source, ClassName, ReturnTypeName,
@@ -132,20 +132,20 @@ namespace {6}
                 if (g == typeof(Nullable<>))
                 {
                     Type tn = Nullable.GetUnderlyingType(type);
-                    name = tn.FullName + "?";
+                    name = GetTypeName(tn) + "?";
                 }
                 else
                 {
                     Type[] gType = type.GetGenericArguments();
-                    // Dropping the last two characters removes an arity suffix such as "`1", so
+                    // Cutting at the backtick removes an arity suffix such as "`1", so
                     // System.Collections.Generic.List`1 with argument String becomes
                     // "System.Collections.Generic.List<System.String>".
-                    name = g.FullName.Substring(0, g.FullName.Length - 2) + "<";
+                    name = g.FullName.Substring(0, g.FullName.IndexOf('`')) + "<";
                     for (int i = 0; i < gType.Length; i++)
                     {
                         if (i > 0)
                             name += ",";
-                        name += gType[i].FullName;
+                        name += GetTypeName(gType[i]);
                     }
                     name += ">";
                 }
