@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Messaging;
+using System.Runtime.Serialization;
 
 namespace Galrovel.Common.Remoting
 {
@@ -128,7 +129,17 @@ namespace Galrovel.Common.Remoting
         /// </summary>
         static bool CheckAndModifyObjectGraph(object p)
         {
+            return CheckAndModifyObjectGraph(p, new ObjectIDGenerator());
+        }
+
+        private static bool CheckAndModifyObjectGraph(object p, ObjectIDGenerator visited)
+        {
             if (p == null || RemotingServices.IsTransparentProxy(p) || p.GetType().IsValueType)
+                return false;
+
+            bool firstTime;
+            visited.GetId(p, out firstTime);
+            if (!firstTime)
                 return false;
 
             var bingo = false;
@@ -145,7 +156,7 @@ namespace Galrovel.Common.Remoting
                         field.SetValue(p, Wrap(v));
                         bingo = true;
                     }
-                    else if (CheckAndModifyObjectGraph(v))
+                    else if (CheckAndModifyObjectGraph(v, visited))
                         bingo = true;
                 }
             }
