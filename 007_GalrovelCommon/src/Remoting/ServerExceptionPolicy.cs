@@ -50,7 +50,7 @@ namespace Galrovel.Common.Remoting
             ServerProcessing p = nextSink.ProcessMessage(sinkStack, requestMsg, requestHeaders, requestStream, out responseMsg, out responseHeaders, out responseStream);
 
             IMethodReturnMessage m = (IMethodReturnMessage)responseMsg;
-            if (m.Exception != null)
+            if (m != null && m.Exception != null)
             {
                 // The original exception becomes the inner exception. The response is rebuilt
                 // against the request so the client still gets a return for the method it called.
