@@ -282,7 +282,7 @@ namespace Galrovel.Common.Validation
                 {
                     agg.AddAllResults(next);
                     return agg;
-                }));
+                })).ToList();
 
             // set errors on error providers
             foreach (var contV in allErrorsByControl)
