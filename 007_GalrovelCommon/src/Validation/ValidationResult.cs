@@ -25,9 +25,9 @@ namespace Galrovel.Common.Validation
             this.Message = result.Message;
             if (result.NestedValidationResults != null && result.NestedValidationResults.Any())
             {
-                // NestedValidationResults stays null, not empty, when there are none. Select is
-                // deferred, so new wrappers are built on each enumeration.
-                this.NestedValidationResults = result.NestedValidationResults.Select(p => new ValidationResult(p));
+                // NestedValidationResults stays null, not empty, when there are none. The wrappers
+                // are built once here and held in a list.
+                this.NestedValidationResults = result.NestedValidationResults.Select(p => new ValidationResult(p)).ToList();
             }
 
             this.Tag = result.Tag;
@@ -38,6 +38,7 @@ namespace Galrovel.Common.Validation
             this.InternalResult = result;
         }
 
+        [field: NonSerialized]
         internal Microsoft.Practices.EnterpriseLibrary.Validation.ValidationResult InternalResult { get; private set; }
 
         public string Key { get; private set; }
@@ -50,6 +51,7 @@ namespace Galrovel.Common.Validation
 
         public object Target { get; private set; }
 
+        [field: NonSerialized]
         internal Microsoft.Practices.EnterpriseLibrary.Validation.Validator Validator { get; private set; }
     }
 }
