@@ -123,15 +123,19 @@ namespace Witness.Recorder
                 return;
             }
 
-            // Only the entry key moves; the size is left as it is because a rename does not change
-            // the total.
+            // The entry key moves; the size only changes when the rename overwrites a tracked file.
             lock (this.dictionary)
             {
                 var file = new FileInfo(e.FullPath);
+                long replacedLength;
+                if (this.dictionary.TryGetValue(e.FullPath, out replacedLength))
+                {
+                    Interlocked.Add(ref this.size, -replacedLength);
+                }
+
                 this.dictionary.Remove(e.OldFullPath);
-                // Add throws if the new path is already a key, for example when an overwriting
-                // rename reaches an existing entry.
-                this.dictionary.Add(e.FullPath, file.Length);
+                // An overwriting rename replaces the existing entry for the new path.
+                this.dictionary[e.FullPath] = file.Length;
             }
         }
 
@@ -223,18 +227,31 @@ namespace Witness.Recorder
 
                 // Only paths already known are measured, so a Changed event for an untracked path
                 // has no effect.
-                if (this.dictionary.TryGetValue(args.FullPath, out oldLength))
+                lock (this.dictionary)
                 {
-                    var file = new FileInfo(args.FullPath);
-
-                    // Example: a stored length of 1000 and a current length of 1500 give a
-                    // difference of 500, which is added to the total.
-                    var lengthDiff = file.Length - oldLength;
-
-                    if (lengthDiff != 0)
+                    if (this.dictionary.TryGetValue(args.FullPath, out oldLength))
                     {
-                        this.dictionary[args.FullPath] = file.Length;
-                        Interlocked.Add(ref this.size, lengthDiff);
+                        var file = new FileInfo(args.FullPath);
+                        long length;
+
+                        try
+                        {
+                            length = file.Length;
+                        }
+                        catch (IOException)
+                        {
+                            continue;
+                        }
+
+                        // Example: a stored length of 1000 and a current length of 1500 give a
+                        // difference of 500, which is added to the total.
+                        var lengthDiff = length - oldLength;
+
+                        if (lengthDiff != 0)
+                        {
+                            this.dictionary[args.FullPath] = length;
+                            Interlocked.Add(ref this.size, lengthDiff);
+                        }
                     }
                 }
             }
