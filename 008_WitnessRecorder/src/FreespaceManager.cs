@@ -29,8 +29,11 @@ namespace Witness.Recorder
         public void RegisterDirectory(string recordDir)
         {
             recordDir = recordDir.ToLower().Trim();
-            if (!registeredPaths.Contains(recordDir))
-                registeredPaths.Add(recordDir);
+            lock (drives)
+            {
+                if (!registeredPaths.Contains(recordDir))
+                    registeredPaths.Add(recordDir);
+            }
 
             PopulateDrives();
         }
@@ -42,7 +45,10 @@ namespace Witness.Recorder
         public void UnregisterDirectory(string recordDir)
         {
             recordDir = recordDir.ToLower().Trim();
-            registeredPaths.Remove(recordDir);
+            lock (drives)
+            {
+                registeredPaths.Remove(recordDir);
+            }
 
             PopulateDrives();
         }
