@@ -468,9 +468,10 @@ namespace Witness.Recorder
 
         private void UpdateNextActionTimeLable()
         {
-            // In 24-hour mode ConfigureQuartz schedules no triggers, so there is nothing to show,
-            // and Min over no triggers would throw.
-            if (recorderSetting.TimeTable.IsLogicallyTwentyFourHour())
+            // In 24-hour mode, or when no item has a day ticked, ConfigureQuartz schedules no
+            // triggers, so there is nothing to show, and Min over no triggers would throw.
+            if (recorderSetting.TimeTable.IsLogicallyTwentyFourHour() ||
+                !scheduler.GetTriggerNames(this.triggerGroupName).Any())
             {
                 lblNextAction.Visible = false;
                 return;
@@ -716,23 +717,29 @@ namespace Witness.Recorder
             }
 
             long freeSpace;
+            long totalSize;
             try
             {
                 freeSpace = driveInfo.AvailableFreeSpace;
+                totalSize = driveInfo.TotalSize;
             }
             catch (Exception)
             {
                 KryptonMessageBox.Show(this, "Error while trying to get free space for drive: " + driveInfo.Name);
                 freeSpace = 0;
+                totalSize = 0;
             }
 
             lblFreeSpace.Text = FormatSize(freeSpace);
             // Value is the percentage of the drive in use, rounded up; SecondaryValue is this
             // recorder's share. For example, 25 GB free on 100 GB gives 75.
-            multiColorProgressBar1.Value = (int)Math.Ceiling((1.0 - ((double)freeSpace / (double)driveInfo.TotalSize)) * 100.0);
-            multiColorProgressBar1.SecondaryValue = (int)Math.Ceiling((double)directorySize.Size / (double)driveInfo.TotalSize * 100);
+            if (totalSize > 0)
+            {
+                multiColorProgressBar1.Value = (int)Math.Ceiling((1.0 - ((double)freeSpace / (double)totalSize)) * 100.0);
+                multiColorProgressBar1.SecondaryValue = (int)Math.Ceiling((double)directorySize.Size / (double)totalSize * 100);
 
-            toolTip1.SetToolTip(multiColorProgressBar1, string.Format("Total Used: {0}\r\nRecorder Usage: {1}\r\nFree Space: {2}", FormatSize(driveInfo.TotalSize - driveInfo.AvailableFreeSpace), FormatSize(directorySize.Size), FormatSize(driveInfo.AvailableFreeSpace)));
+                toolTip1.SetToolTip(multiColorProgressBar1, string.Format("Total Used: {0}\r\nRecorder Usage: {1}\r\nFree Space: {2}", FormatSize(totalSize - freeSpace), FormatSize(directorySize.Size), FormatSize(freeSpace)));
+            }
 
             // Captured before the thresholds below change the timer, so entering the no-space
             // state stops recording only once and leaving it can be detected.
@@ -987,10 +994,21 @@ namespace Witness.Recorder
         /// </summary>
         public void Recorder_Disposed(object sender, EventArgs e)
         {
+            if (scheduler != null)
+            {
+                DeleteQuartzTriggers();
+            }
+
             if (internalRecorder != null)
             {
                 internalRecorder.StatusChanged -= new EventHandler<StatusChangedEventArgs>(internalRecorder_StatusChanged);
                 internalRecorder.Stop();
+                internalRecorder.Dispose();
+            }
+
+            if (destinationStream != null)
+            {
+                destinationStream.Close();
             }
         }
 
