@@ -34,7 +34,7 @@ namespace AudioLogger.Recorder.Setting
         {
             TimeTable other = obj as TimeTable;
 
-            if (other == null)
+            if (other == null || other.TwentyFourHour != this.TwentyFourHour)
                 return false;
 
             if (other.items.Count != this.items.Count)
