@@ -490,6 +490,11 @@ namespace Witness.Recorder
                 return;
             }
 
+            if (kryptonDataGridView1.Rows[e.RowIndex].IsNewRow && string.IsNullOrEmpty(Convert.ToString(e.FormattedValue)))
+            {
+                return;
+            }
+
             TimeSpan t;
             if (!TimeSpan.TryParse(e.FormattedValue.ToString(), out t))
             {
