@@ -68,7 +68,10 @@ namespace AudioLogger.Recorder
                     {
                         // The width stays as it is. Only the height is taken from the size the
                         // drawer measures for this table at the current client size.
-                        this.Height = (int)this.drawer.GatTableSize(value, g, this.ClientSize).Height;
+                        // An empty measured size keeps the current height.
+                        var tableSize = this.drawer.GatTableSize(value, g, this.ClientSize);
+                        if (tableSize.Height > 0)
+                            this.Height = (int)tableSize.Height;
                     }
 
                 }
