@@ -87,7 +87,10 @@ namespace AudioLogger.Server
             foreach (RadioAutoExportConfig config in aeconfig.Radios.Values)
             {
                 if (!config.Enabled)
+                {
+                    sched.UnscheduleJob(new TriggerKey(config.Radio.ID.ToString())).Wait();
                     continue;
+                }
                 SimpleTriggerImpl trigger = new SimpleTriggerImpl { RepeatCount = SimpleTriggerImpl.RepeatIndefinitely, RepeatInterval = TimeSpan.FromHours(config.ScheduleHour) };
                 trigger.Name = config.Radio.ID.ToString();
                 trigger.JobDataMap["config"] = config;
@@ -356,6 +359,7 @@ namespace AudioLogger.Server
             startInfo.CreateNoWindow = true;
             startInfo.RedirectStandardOutput = true;
             var proc = System.Diagnostics.Process.Start(startInfo);
+            proc.StandardOutput.ReadToEnd();
             proc.WaitForExit();
             if (File.Exists(tempFile))
                 File.Move(tempFile, item.Destination);

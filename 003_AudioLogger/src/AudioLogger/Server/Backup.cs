@@ -87,7 +87,10 @@ namespace AudioLogger.Server
             foreach (RecorderBackupConfig config in backupConfig.Recorders)
             {
                 if (!config.Enabled)
+                {
+                    sched.UnscheduleJob(new TriggerKey("backup" + config.RadioID)).Wait();
                     continue;
+                }
                 SimpleTriggerImpl trigger = new SimpleTriggerImpl { RepeatCount = SimpleTriggerImpl.RepeatIndefinitely, RepeatInterval = TimeSpan.FromHours(config.ScheduleHour) };
                 trigger.Name = "backup" +  config.RadioID;
                 trigger.JobDataMap["backupconfig"] = config;
