@@ -207,6 +207,7 @@ namespace AudioLogger.Client {
 
 						var proc = Process.Start(psi);
 						// Blocks until the conversion script exits. Its exit code is not checked.
+						proc.StandardOutput.ReadToEnd();
 						proc.WaitForExit();
 					}
 
