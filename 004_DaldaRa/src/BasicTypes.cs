@@ -1420,8 +1420,8 @@ namespace DaldaRa
         private int len;
         private short bytesPerSample;
         private float volumeFactor = 1;
-        private int sum;
-        private int powHolder;
+        private long sum;
+        private long powHolder;
 
         // These are required to declare this as a Filter
         public void SetInputFormat(WaveFormat inputSampleFormat)
