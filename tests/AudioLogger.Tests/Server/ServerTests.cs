@@ -131,6 +131,19 @@ namespace AudioLogger.Tests.Server
         }
 
         [Fact]
+        public void AManagerUpdatingAUserKeepsItsOtherRadios()
+        {
+            User user = NewUser(server.RadioIDs);
+            User manager = users.CreateDefaultUser();
+            manager.Type = UserType.PlayManager;
+            manager.Radios.Add(new Radio { ID = server.RadioIDs[0] });
+            User listed = users.GetRelativeRadioUsers(manager).Single(u => u.UserID == user.UserID);
+            Assert.Equal(UpdateUserResult.Success, users.UpdateUser(listed));
+            Assert.Equal(2, users.GetUserByID(user.UserID).Radios.Count);
+            users.DeleteUser(user);
+        }
+
+        [Fact]
         public void LoggedInUserCannotBeDeleted()
         {
             User user = NewUser();
