@@ -163,6 +163,22 @@ namespace AudioLogger.Tests.ServerSchedule
         }
 
         [Fact]
+        public void BackupReplacesACopyWhoseLengthDiffers()
+        {
+            string source = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")), backup = source + "-backup";
+            string copy = Path.Combine(backup, "2024-03-05", "10", "radio-00-00.wav");
+            Directory.CreateDirectory(Path.Combine(source, "2024-03-05", "10"));
+            Directory.CreateDirectory(Path.GetDirectoryName(copy));
+            File.WriteAllBytes(Path.Combine(source, "2024-03-05", "10", "radio-00-00.wav"), new byte[] { 1, 2 });
+            File.WriteAllBytes(copy, new byte[] { 1 });
+            typeof(BackupJob).GetMethod("CopyDayFolder", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+                .Invoke(null, new object[] { Path.Combine(source, "2024-03-05"), backup });
+            Assert.Equal(new byte[] { 1, 2 }, File.ReadAllBytes(copy));
+            Directory.Delete(source, true);
+            Directory.Delete(backup, true);
+        }
+
+        [Fact]
         public void AutoExportConfiguredForARadioWritesTheFinishedProgrammesWaveAndMp3AndMarksItExported()
         {
             using (Recordings recordings = new Recordings(true))
