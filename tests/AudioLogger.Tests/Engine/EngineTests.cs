@@ -227,6 +227,26 @@ namespace AudioLogger.Tests.Engine
         }
 
         [Fact]
+        public void Live_feed_after_an_item_in_its_fade_in_plays_at_full_volume()
+        {
+            string path = fx.WriteToneWave("fadein.wav", 1, 48000, 1.0);
+            Player player = CreatePlayer();
+            try
+            {
+                var item = new PlayItem(new MediaURI(path));
+                item.FadeInDuration = TimeSpan.FromSeconds(1);
+                Assert.True(player.Load(item));
+                Assert.True(EngineFixture.WaitFor(() => player.LeftMeter.Volume == 0f, 2000));
+                player.LoadLiveFeed(new LivePlayItem(new MemoryStream(new byte[9600]), new WaveFormat(1, 16, 48000)));
+                Assert.True(EngineFixture.WaitFor(() => player.LeftMeter.Volume == 1f, 2000));
+            }
+            finally
+            {
+                player.Dispose();
+            }
+        }
+
+        [Fact]
         public void Monitor_passes_the_input_to_the_output_while_enabled()
         {
             string played = Path.Combine(fx.Dir, "monitor.raw");
