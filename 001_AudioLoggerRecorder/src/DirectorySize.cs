@@ -79,10 +79,14 @@ namespace AudioLogger.Recorder {
 			try {
 				lock(dictionary) {
 					var info = new FileInfo(e.FullPath);
+					long replaced;
+					// A rename over a tracked file drops that file's length from the total.
+					if(dictionary.TryGetValue(e.FullPath, out replaced))
+						Interlocked.Add(ref size, -replaced);
 					// The old entry is removed and a fresh length is read, so a renamed file that
 					// is missing from the dictionary is still added.
 					dictionary.Remove(e.OldFullPath);
-					dictionary.Add(e.FullPath, info.Length);
+					dictionary[e.FullPath] = info.Length;
 				}
 			} catch {
 			}
