@@ -261,6 +261,22 @@ namespace AudioLogger.Tests.Recorder
         }
 
         [Fact]
+        public void TimetablePanelTakesATableThatOnlyTurnedNonstop()
+        {
+            var item = new TimeTableItem { Start = TimeSpan.FromHours(8), End = TimeSpan.FromHours(9), Monday = true };
+            var timed = new TimeTable { TwentyFourHour = false };
+            timed.Items.Add(item);
+            var nonstop = new TimeTable();
+            nonstop.Items.Add(item);
+            using (var panel = new TimeTableUI())
+            {
+                panel.TimeTable = timed;
+                panel.TimeTable = nonstop;
+                Assert.Same(nonstop, panel.TimeTable);
+            }
+        }
+
+        [Fact]
         public void FreeSpaceStateOfOneMountPointIsNotReportedForAnother()
         {
             var rec = NewRecorder("Low");
