@@ -244,18 +244,31 @@ namespace AudioLogger.Tests.ClientAudio
             }
         }
 
+        /// <summary>Runs body with a listener of the radio as the client's logged-on user.</summary>
+        private static void AsListenerOf(Radio radio, Action body)
+        {
+            FieldInfo loggedOn = typeof(AudioLoggerPresenter).GetField("loggedOnUser", BindingFlags.NonPublic | BindingFlags.Static);
+            object before = loggedOn.GetValue(null);
+            User listener = new User();
+            listener.Radios.Add(radio);
+            loggedOn.SetValue(null, listener);
+            try
+            {
+                body();
+            }
+            finally
+            {
+                loggedOn.SetValue(null, before);
+            }
+        }
+
         [Fact]
         public void ContinuousListeningFromAPastTimePlaysAndItsClockAdvances()
         {
             using (Recordings recordings = new Recordings(true))
             {
                 recordings.Record(0, 4, 1);
-                FieldInfo loggedOn = typeof(AudioLoggerPresenter).GetField("loggedOnUser", BindingFlags.NonPublic | BindingFlags.Static);
-                object before = loggedOn.GetValue(null);
-                User listener = new User();
-                listener.Radios.Add(recordings.Radio);
-                loggedOn.SetValue(null, listener);
-                try
+                AsListenerOf(recordings.Radio, () =>
                 {
                     using (ContinuousPlayUI ui = new ContinuousPlayUI())
                     {
@@ -273,11 +286,20 @@ namespace AudioLogger.Tests.ClientAudio
                         Assert.False(clock.Visible);
                         ui.Close();
                     }
-                }
-                finally
+                });
+            }
+        }
+
+        [Fact]
+        public void ContinuousListeningOpensWhenNoRadioHasARecorder()
+        {
+            using (Recordings recordings = new Recordings(false))
+            {
+                AsListenerOf(recordings.Radio, () =>
                 {
-                    loggedOn.SetValue(null, before);
-                }
+                    using (ContinuousPlayUI ui = new ContinuousPlayUI())
+                        Assert.Equal(-1, Field<KryptonComboBox>(ui, "cmbRadio").SelectedIndex);
+                });
             }
         }
 
