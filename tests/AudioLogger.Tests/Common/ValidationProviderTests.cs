@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using System.Linq;
 using System.Windows.Forms;
 using Galrovel.Common.Validation;
 using Xunit;
@@ -49,6 +50,27 @@ namespace AudioLogger.Tests.Common
                 person.Code = "7";
                 Assert.True(form.Provider.Validate(person).IsValid);
                 Assert.Equal("", form.Errors.GetError(form.CodeBox));
+            }
+        }
+
+        [Fact]
+        public void TwoCustomResultsForOneControlAreReportedOnce()
+        {
+            var person = Person.Create();
+            person.Code = "7";
+            using (var form = new PersonForm(person))
+            {
+                form.Show();
+                Application.DoEvents();
+                form.Provider.CustomValidation += (s, e) =>
+                {
+                    foreach (var text in new[] { "first", "second" })
+                        e.ControlValidationResults.Add(new ControlValidationResults(new ValidationResults(new[] { new ValidationResult(text, null, "", "") }), form.CodeBox));
+                };
+
+                var result = form.Provider.Validate(person);
+
+                Assert.Equal(new[] { "first", "second" }, Assert.Single(result.ControlValidationResults).Select(r => r.Message));
             }
         }
     }
