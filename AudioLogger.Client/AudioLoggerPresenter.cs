@@ -213,7 +213,7 @@ namespace AudioLogger.Client {
       ApplyRadio(selected);
     }
 
-    private void WitnessPresentorUI_IsDirtyChanged(object sender, EventArgs e) {
+    private void DataProvider_IsDirtyChanged(object sender, EventArgs e) {
       mnuSave.Enabled = btnSave.Enabled = scheduleControl1.DataSource.IsDirty;
     }
 
@@ -430,8 +430,8 @@ namespace AudioLogger.Client {
       ServerScheduleDataProvider provider = new ServerScheduleDataProvider(Settings.Current.ServerName, radio.ID);
       // Detaches the old provider first so that it can no longer toggle the save buttons.
       if (scheduleControl1.DataSource != null)
-        ((ServerScheduleDataProvider)scheduleControl1.DataSource).IsDirtyChanged -= new EventHandler(WitnessPresentorUI_IsDirtyChanged);
-      provider.IsDirtyChanged += new EventHandler(WitnessPresentorUI_IsDirtyChanged);
+        ((ServerScheduleDataProvider)scheduleControl1.DataSource).IsDirtyChanged -= new EventHandler(DataProvider_IsDirtyChanged);
+      provider.IsDirtyChanged += new EventHandler(DataProvider_IsDirtyChanged);
       mnuSave.Enabled = btnSave.Enabled = false;
       try {
         scheduleControl1.SetDataSource(provider);

@@ -691,8 +691,8 @@ namespace AudioLogger.Client
 
         private void tpkStartFrom_ValueChanged(object sender, EventArgs e)
         {
-            KryptonDateTimePicker btn = sender as KryptonDateTimePicker;
-            btn.ButtonSpecs[0].Enabled = (ButtonEnabled)Enum.Parse(typeof(ButtonEnabled), (btn.Value.TimeOfDay != TimeSpan.Zero).ToString(), true);
+            KryptonDateTimePicker picker = sender as KryptonDateTimePicker;
+            picker.ButtonSpecs[0].Enabled = (ButtonEnabled)Enum.Parse(typeof(ButtonEnabled), (picker.Value.TimeOfDay != TimeSpan.Zero).ToString(), true);
         }
 
         private void olv_CellEditStarting(object sender, CellEditEventArgs e)
@@ -757,10 +757,10 @@ namespace AudioLogger.Client
             // override this with a red shade that keeps the same odd/even alternation.
             if (e.DisplayIndex % 2 == 1)
                 e.Item.BackColor = System.Drawing.Color.FromArgb(212, 231, 255);
-            DbProgram i = (e.Model as DbProgram);
-            if (i == null) return;
+            DbProgram program = (e.Model as DbProgram);
+            if (program == null) return;
             
-            if (i.SilenceRanges != null && i.SilenceRanges.Length != 0)
+            if (program.SilenceRanges != null && program.SilenceRanges.Length != 0)
                 if (e.DisplayIndex % 2 == 1)
                     e.Item.BackColor = System.Drawing.Color.FromArgb(255, 182, 183);
                 else
@@ -986,9 +986,9 @@ namespace AudioLogger.Client
 
             public bool Filter(object modelObject)
             {
-                var i = modelObject as DbProgram;
-                if (i == null) return false;
-                return i.State != ExtractState.None;
+                var program = modelObject as DbProgram;
+                if (program == null) return false;
+                return program.State != ExtractState.None;
             }
 
             #endregion

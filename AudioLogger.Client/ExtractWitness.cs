@@ -156,14 +156,14 @@ namespace AudioLogger.Client
 
         public static DialogResult ShowDialog(IWin32Window owner, DateTime startDate, DateTime endDate, CultureInfo culture, String serverName, Common.Radio radio, IScheduleDataProvider dataProvider)
         {
-            ExtractWitness mf = new ExtractWitness();
+            ExtractWitness form = new ExtractWitness();
 
             // Only the date part is kept; the time of day is dropped, and btnRebuild_Click widens
             // the end date to the end of its day.
-            mf.pdpStart.Value = startDate.Date;
-            mf.pdpEnd.Value = endDate.Date;
+            form.pdpStart.Value = startDate.Date;
+            form.pdpEnd.Value = endDate.Date;
 
-            mf.programExporter = new ProgramExporter(
+            form.programExporter = new ProgramExporter(
                 serverName,
                 radio,
                 culture,
@@ -171,13 +171,13 @@ namespace AudioLogger.Client
 
             // The dialog rebuilds programs on the operator's request, so the exporter is told this
             // is not an automatic export.
-            mf.programExporter.FromAutoExport = false;
+            form.programExporter.FromAutoExport = false;
 
-            mf.radio = radio;
+            form.radio = radio;
 
-            mf.dataProvider= dataProvider;
+            form.dataProvider= dataProvider;
 
-            return mf.ShowDialog();
+            return form.ShowDialog();
         }
 
         private void linkLabel1_LinkClicked(Object sender, EventArgs e)

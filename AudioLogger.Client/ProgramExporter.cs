@@ -35,7 +35,7 @@ namespace AudioLogger.Client {
 			cancelRequested = false;
 
 			string url;
-			string folderToExoprtTo = null;
+			string exportFolder = null;
 			string fileName;
 			string extension = "wav";
 
@@ -53,58 +53,58 @@ namespace AudioLogger.Client {
 			args.Program = appointment;
 			// The drive is taken from the first character of the working folder, e.g. "D:\Work"
 			// gives drive "D". It is used for both free-space checks.
-			DriveInfo d = new DriveInfo (WorkingDirectory [0].ToString ());
+			DriveInfo workingDrive = new DriveInfo (WorkingDirectory [0].ToString ());
 
-			folderToExoprtTo = Path.Combine (WorkingDirectory, appointment.StartTime.ToString ("yyyy-MM-dd", Culture));
-			fileName = Path.Combine(folderToExoprtTo, appointment.GetExportFileName () + "." + tempExtension);
+			exportFolder = Path.Combine (WorkingDirectory, appointment.StartTime.ToString ("yyyy-MM-dd", Culture));
+			fileName = Path.Combine(exportFolder, appointment.GetExportFileName () + "." + tempExtension);
 			string realFileName = fileName.Replace ("." + tempExtension, "." + extension);
-			string autoexportFileNameToCompare;
+			string autoExportedFilePath;
 			Stream responseStream;
-			int total;
-			long result = 0;
+			int bytesRead;
+			long bytesCopied = 0;
 			byte[] bytes = new byte[1048576];
 			try {
 				if (FromAutoExport) {
-					autoexportFileNameToCompare = null;
+					autoExportedFilePath = null;
 					// The MP3 auto-export copy is preferred only when MP3 alone is requested.
 					// Otherwise, or if no MP3 copy is found, the WAV auto-export location is used.
 					if (appointment.ExportMP3 && !appointment.ExportWav) {
-						autoexportFileNameToCompare = GetAutoExportedMp3PathIfReachable (appointment);
+						autoExportedFilePath = GetAutoExportedMp3PathIfReachable (appointment);
 					} 
-					if (autoexportFileNameToCompare == null) {
-						autoexportFileNameToCompare = GetAutoExportedPathIfReachable (appointment);
+					if (autoExportedFilePath == null) {
+						autoExportedFilePath = GetAutoExportedPathIfReachable (appointment);
 					} else  {
 						realFileName = realFileName.Replace (".wav", ".mp3");
 						fileName = fileName.Replace (".wa_", ".mp_");
 					}
 
-					if (autoexportFileNameToCompare == null)
+					if (autoExportedFilePath == null)
 						return new ProgramExportResult(appointment, ProgramExportResultState.AutoExportFileNotFound);
 
-					if (!Directory.Exists(folderToExoprtTo))
-						Directory.CreateDirectory(folderToExoprtTo);
+					if (!Directory.Exists(exportFolder))
+						Directory.CreateDirectory(exportFolder);
 
-					fileSize = new FileInfo(autoexportFileNameToCompare).Length;
+					fileSize = new FileInfo(autoExportedFilePath).Length;
 
 					// The free-space check uses <=, so a file exactly as large as the free space
 					// is refused.
-					if (d.AvailableFreeSpace <= fileSize) {
+					if (workingDrive.AvailableFreeSpace <= fileSize) {
 						return new ProgramExportResult(appointment, ProgramExportResultState.InsufficientDiskSpace);
 					}
 
 					using (Stream fileStream = File.Create(fileName)) {
-						using (var autoexportedFile = File.OpenRead (autoexportFileNameToCompare)) {
+						using (var autoexportedFile = File.OpenRead (autoExportedFilePath)) {
 							while (true) {
 								if (cancelRequested)
 									return new ProgramExportResult(appointment, ProgramExportResultState.DeclinedByUser);
 								
-								total = autoexportedFile.Read(bytes, 0, bytes.Length);
-								if (total == 0) {
+								bytesRead = autoexportedFile.Read(bytes, 0, bytes.Length);
+								if (bytesRead == 0) {
 									break;
 								} else {
-									fileStream.Write(bytes, 0, total);
-									result += total;
-									args.Progress = (double)result / (double)fileSize * 100;
+									fileStream.Write(bytes, 0, bytesRead);
+									bytesCopied += bytesRead;
+									args.Progress = (double)bytesCopied / (double)fileSize * 100;
 									OnReportProgress(args);
 								}
 							}
@@ -141,32 +141,32 @@ namespace AudioLogger.Client {
 
 					// A non-success HTTP status throws a WebException here, which the catch below
 					// maps to a result state.
-					using (var http_response = (HttpWebResponse)req.GetResponse()) {
-						fileSize = http_response.ContentLength;
-						if (d.AvailableFreeSpace <= fileSize) {
+					using (var httpResponse = (HttpWebResponse)req.GetResponse()) {
+						fileSize = httpResponse.ContentLength;
+						if (workingDrive.AvailableFreeSpace <= fileSize) {
 							return new ProgramExportResult(appointment, ProgramExportResultState.InsufficientDiskSpace);
 						}
 
-						responseStream = http_response.GetResponseStream();
+						responseStream = httpResponse.GetResponseStream();
 						if (cancelRequested)
 							return new ProgramExportResult(appointment, ProgramExportResultState.DeclinedByUser);
 						
-						if (!Directory.Exists(folderToExoprtTo))
-							Directory.CreateDirectory(folderToExoprtTo);
+						if (!Directory.Exists(exportFolder))
+							Directory.CreateDirectory(exportFolder);
 
 						using (FileStream output = File.Create(fileName)) {
 							while (true) {
 								if (cancelRequested)
 									return new ProgramExportResult(appointment, ProgramExportResultState.DeclinedByUser);
 								
-								total = responseStream.Read(bytes, 0, bytes.Length);
-								if (total == 0) {
+								bytesRead = responseStream.Read(bytes, 0, bytes.Length);
+								if (bytesRead == 0) {
 									output.Close();
 									break;
 								}
-								result += total;
-								output.Write(bytes, 0, total);
-								args.Progress = (double)result / (double)fileSize * 100;
+								bytesCopied += bytesRead;
+								output.Write(bytes, 0, bytesRead);
+								args.Progress = (double)bytesCopied / (double)fileSize * 100;
 								OnReportProgress(args);
 							}
 						}
@@ -184,7 +184,7 @@ namespace AudioLogger.Client {
 				File.Move(fileName, realFileName);
 
 				if (CreateXml)
-                    CreateXML (folderToExoprtTo, realFileName.Substring (fileName.LastIndexOf (Path.DirectorySeparatorChar) + 1),
+                    CreateXML (exportFolder, realFileName.Substring (fileName.LastIndexOf (Path.DirectorySeparatorChar) + 1),
     					appointment.Subject, appointment.OriginalProgramID, appointment.UniqueID, appointment.StartTime, appointment.EndTime, FromAutoExport, appointment.SilenceRanges);
 
 				// This is true when a WAV was exported. The converter runs only when the batch
@@ -223,11 +223,11 @@ namespace AudioLogger.Client {
                 return new ProgramExportResult(appointment, realFileName, FromAutoExport);
 
 			} catch (WebException ex) {
-				var wresponse = ex.Response as HttpWebResponse;
+				var errorResponse = ex.Response as HttpWebResponse;
 				// A 406 response whose description contains "No Recorder" (the host's word for a radio
 				// no recorder records) has its own result state. Any other web error is reported as unknown.
-				if (wresponse != null && wresponse.StatusCode == HttpStatusCode.NotAcceptable)
-					if (wresponse.StatusDescription.Contains("No Recorder")) {
+				if (errorResponse != null && errorResponse.StatusCode == HttpStatusCode.NotAcceptable)
+					if (errorResponse.StatusDescription.Contains("No Recorder")) {
 						return new ProgramExportResult(appointment, ProgramExportResultState.NoWitnessAvailable, ex);
 					}
 
@@ -246,7 +246,7 @@ namespace AudioLogger.Client {
 
         private void CreateXML (string directoryPath, string waveFileName, string programName, long programId, int audioLoggerId, DateTime startDate, DateTime endDate,bool fromAutoExport, SilenceDescriptor[] silenceRanges)
         {
-		    var e = new XElement ("Metadata", 
+		    var metadata = new XElement ("Metadata", 
                 new XAttribute ("Program", "GALROVEL Co. Ltd. AudioLogger"),
 		        new XAttribute ("Version", (Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly()).ImageRuntimeVersion),
                 new XElement ("FileName", waveFileName),
@@ -277,7 +277,7 @@ namespace AudioLogger.Client {
             );
 
 		    // The XML name is everything before the first dot, so "Show.wav" gives "Show.xml".
-		    e.Save(directoryPath + Path.DirectorySeparatorChar + waveFileName.Split('.')[0] + ".xml");
+		    metadata.Save(directoryPath + Path.DirectorySeparatorChar + waveFileName.Split('.')[0] + ".xml");
         }
 
 
@@ -320,18 +320,18 @@ namespace AudioLogger.Client {
 			if (string.IsNullOrEmpty(program.RelativeAutoExportedFileName) || basePath == null) 
 				return null;
 			// ".wav" is always appended here, including for the MP3 location.
-			string autoexportFileNameToCompare = Path.Combine (basePath.Directory, program.RelativeAutoExportedFileName) + ".wav";
+			string autoExportedFilePath = Path.Combine (basePath.Directory, program.RelativeAutoExportedFileName) + ".wav";
 
 			// UNC paths always get a reconnect attempt first. Local paths get one only when the
 			// file is missing. The existence check is then repeated.
-			if (autoexportFileNameToCompare.StartsWith("\\\\") || !File.Exists (autoexportFileNameToCompare)) {
+			if (autoExportedFilePath.StartsWith("\\\\") || !File.Exists (autoExportedFilePath)) {
 				DirectoryPath.EnsureConnectionToDirectoriesOnShare(new[] {
 					basePath
 				});
-				return File.Exists(autoexportFileNameToCompare) ? autoexportFileNameToCompare : null;
+				return File.Exists(autoExportedFilePath) ? autoExportedFilePath : null;
 			}
 
-			return autoexportFileNameToCompare;
+			return autoExportedFilePath;
 		}
 
 		#endregion

@@ -15,25 +15,25 @@ namespace AudioLogger.Client
         /// Shows the dialog box.
         /// </summary>
         /// <param name="owner">The owner UI.</param>
-        /// <param name="m">The model.</param>
+        /// <param name="radio">The model.</param>
         /// <exception cref="ArgumentNullException">Model is null.</exception>
-        public static void Edit(IWin32Window owner, Radio m)
+        public static void Edit(IWin32Window owner, Radio radio)
         {
-            if (m == null)
+            if (radio == null)
                 throw new ArgumentNullException("Radio is null. It cannot be edited.");
 
             RadioConfigUI dlg = new RadioConfigUI();
-            dlg.SetDataSource(m);
+            dlg.SetDataSource(radio);
             dlg.ShowDialog(owner);
         }
 
-        private void SetDataSource(Radio m)
+        private void SetDataSource(Radio radio)
         {
-            this.currentEntity = m;
+            this.currentEntity = radio;
             // Mono's BindingSource fails to follow a parent set to a single object, so the MP3
             // settings are bound to the radio's own settings object.
             this._bsMp3Config.DataMember = string.Empty;
-            this._bsMp3Config.DataSource = m.Mp3Settings;
+            this._bsMp3Config.DataSource = radio.Mp3Settings;
             this._bsRadio.DataSource = this.currentEntity;
         }
 
@@ -47,7 +47,7 @@ namespace AudioLogger.Client
             ((Binding)_trkQuality.DataBindings[0]).Format += new ConvertEventHandler(trkQuality_Format);
             ((Binding)_trkQuality.DataBindings[0]).Parse += new ConvertEventHandler(trkQuality_Parse);
 
-            ((Binding)kryptonGroupBox1.DataBindings[0]).Format += new ConvertEventHandler(RadioConfigUI_Format);
+            ((Binding)kryptonGroupBox1.DataBindings[0]).Format += new ConvertEventHandler(mp3Group_EnabledFormat);
             // SelectedItem shows the format and SelectedValue only carries the choice back: a list
             // without a ValueMember can't take a SelectedValue (Mono throws instead of ignoring it).
             _cmbRecordFormats.DataBindings[1].ControlUpdateMode = ControlUpdateMode.Never;
@@ -57,7 +57,7 @@ namespace AudioLogger.Client
             FillComboBoxes();
         }
 
-        private void RadioConfigUI_Format(object sender, ConvertEventArgs e)
+        private void mp3Group_EnabledFormat(object sender, ConvertEventArgs e)
         {
             // The MP3 group box binds Enabled to RecordFormat, so its controls are active only
             // while MP3 is the chosen format.

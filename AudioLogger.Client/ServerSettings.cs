@@ -178,8 +178,8 @@ namespace AudioLogger.Client
                     }
                     else
                     {
-                        String Mp3 = "Mp3-{0}-{1}Kbps-{2}".F(radio.Stereo ? "Stereo" : "Mono", (int)radio.Mp3Settings.Bitrate, radio.Mp3Settings.EncodeQuality);
-                        e.Value = radio.Mp3Settings.VoiceEncodeMode ? Mp3 + "-Voice Encode" : Mp3;
+                        String formatText = "Mp3-{0}-{1}Kbps-{2}".F(radio.Stereo ? "Stereo" : "Mono", (int)radio.Mp3Settings.Bitrate, radio.Mp3Settings.EncodeQuality);
+                        e.Value = radio.Mp3Settings.VoiceEncodeMode ? formatText + "-Voice Encode" : formatText;
                     }
                 }
             }
@@ -251,12 +251,12 @@ namespace AudioLogger.Client
                         // paths are skipped.
                         dirPathBSource.DataSource =
                         (
-                            (radioBackupConfigBindingSource.DataSource as IList<AudioLogger.Client.UIEntities.RecorderBackupConfig>).Where(r => r.BackupFolderDirectoryPath != null && r.BackupFolderDirectoryPath.IsUNCPath).Select(l => l.BackupFolderDirectoryPath) as IEnumerable<AudioLogger.Client.UIEntities.DirectoryPath>
+                            (radioBackupConfigBindingSource.DataSource as IList<AudioLogger.Client.UIEntities.RecorderBackupConfig>).Where(config => config.BackupFolderDirectoryPath != null && config.BackupFolderDirectoryPath.IsUNCPath).Select(config => config.BackupFolderDirectoryPath) as IEnumerable<AudioLogger.Client.UIEntities.DirectoryPath>
                         )
                         .Concat(
-                        (autoExportBindingSource.DataSource as IList<AudioLogger.Client.UIEntities.RadioAutoExportConfig>).Where(l2 => l2.DestinationMP3DirectoryPath != null && l2.DestinationMP3DirectoryPath.IsUNCPath).Select(l2 => l2.DestinationMP3DirectoryPath))
+                        (autoExportBindingSource.DataSource as IList<AudioLogger.Client.UIEntities.RadioAutoExportConfig>).Where(config => config.DestinationMP3DirectoryPath != null && config.DestinationMP3DirectoryPath.IsUNCPath).Select(config => config.DestinationMP3DirectoryPath))
                         .Concat(
-                        (autoExportBindingSource.DataSource as IList<AudioLogger.Client.UIEntities.RadioAutoExportConfig>).Where(l3 => l3.DestinationWAVDirectoryPath != null && l3.DestinationWAVDirectoryPath.IsUNCPath).Select(l3 => l3.DestinationWAVDirectoryPath))
+                        (autoExportBindingSource.DataSource as IList<AudioLogger.Client.UIEntities.RadioAutoExportConfig>).Where(config => config.DestinationWAVDirectoryPath != null && config.DestinationWAVDirectoryPath.IsUNCPath).Select(config => config.DestinationWAVDirectoryPath))
                         .ToList();
                         break;
                     case 3:

@@ -101,29 +101,29 @@ namespace AudioLogger.Client
 			return lvi;
 		}
 		
-		private string GetEnabledString(bool p)
+		private string GetEnabledString(bool enabled)
 		{
-			return p ? ml.ml_string(102, "فعال") : ml.ml_string(103, "غير‌فعال");
+			return enabled ? ml.ml_string(102, "فعال") : ml.ml_string(103, "غير‌فعال");
 		}
 
 		private string GetRoleString(Common.UserType userType)
 		{
-			string watiginExcelSheet;
+			string roleName;
 			switch (userType) {
 				case UserType.ArchiveManager:
-					watiginExcelSheet = ml.ml_string(33, "اپراتور");
+					roleName = ml.ml_string(33, "اپراتور");
 					break;
 				case UserType.PlayManager:
-					watiginExcelSheet = ml.ml_string(32, "مدير");
+					roleName = ml.ml_string(32, "مدير");
 					break;
 				case UserType.SystemUser:
-					watiginExcelSheet = ml.ml_string(163, "مدير سيستم");
+					roleName = ml.ml_string(163, "مدير سيستم");
 					break;
 				default:
-					watiginExcelSheet = ml.ml_string(71, "عادي");
+					roleName = ml.ml_string(71, "عادي");
 					break;
 			}
-			return watiginExcelSheet;
+			return roleName;
 		}
 
 		private void lstUsers_SelectedIndexChanged(object sender, EventArgs e)
