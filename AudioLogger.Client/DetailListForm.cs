@@ -467,7 +467,7 @@ namespace AudioLogger.Client
             // form culture. For example, a program on 2021-03-05 in the invariant culture is saved
             // under WorkingFolder\2021-03-05. Each row is the program's bindable form, so that the
             // State and Progress set during a rebuild are announced and the list shows them.
-            latestResult = res.List.Cast<DbScheduleAppointment>().Select(p => (DbProgram)new DbProgram(Path.Combine(Settings.Current.WorkingFolder, p.StartTime.ToString("yyyy-MM-dd", culture)), p).BindableEntity)
+            latestResult = res.List.Cast<DbScheduleAppointment>().Select(p => new DbProgram(Path.Combine(Settings.Current.WorkingFolder, p.StartTime.ToString("yyyy-MM-dd", culture)), p).BindableEntity)
                 .ToList();
             foreach (var prg in latestResult)
                 prg.PropertyChanged += new PropertyChangedEventHandler(model_PropertyChanged);

@@ -104,7 +104,7 @@ namespace AudioLogger.Client {
 								} else {
 									fileStream.Write(bytes, 0, bytesRead);
 									bytesCopied += bytesRead;
-									args.Progress = (double)bytesCopied / (double)fileSize * 100;
+									args.Progress = (double)bytesCopied / fileSize * 100;
 									OnReportProgress(args);
 								}
 							}
@@ -166,7 +166,7 @@ namespace AudioLogger.Client {
 								}
 								bytesCopied += bytesRead;
 								output.Write(bytes, 0, bytesRead);
-								args.Progress = (double)bytesCopied / (double)fileSize * 100;
+								args.Progress = (double)bytesCopied / fileSize * 100;
 								OnReportProgress(args);
 							}
 						}

@@ -41,13 +41,13 @@ namespace AudioLogger.Client
         {
             InitializeComponent();
 
-            ((Binding)_cmbBitrate.DataBindings[0]).Format += new ConvertEventHandler(cmbBitrate_Format);
-            ((Binding)_cmbBitrate.DataBindings[0]).Parse += new ConvertEventHandler(cmbBitrate_Parse);
+            _cmbBitrate.DataBindings[0].Format += new ConvertEventHandler(cmbBitrate_Format);
+            _cmbBitrate.DataBindings[0].Parse += new ConvertEventHandler(cmbBitrate_Parse);
 
-            ((Binding)_trkQuality.DataBindings[0]).Format += new ConvertEventHandler(trkQuality_Format);
-            ((Binding)_trkQuality.DataBindings[0]).Parse += new ConvertEventHandler(trkQuality_Parse);
+            _trkQuality.DataBindings[0].Format += new ConvertEventHandler(trkQuality_Format);
+            _trkQuality.DataBindings[0].Parse += new ConvertEventHandler(trkQuality_Parse);
 
-            ((Binding)kryptonGroupBox1.DataBindings[0]).Format += new ConvertEventHandler(mp3Group_EnabledFormat);
+            kryptonGroupBox1.DataBindings[0].Format += new ConvertEventHandler(mp3Group_EnabledFormat);
             // SelectedItem shows the format and SelectedValue only carries the choice back: a list
             // without a ValueMember can't take a SelectedValue (Mono throws instead of ignoring it).
             _cmbRecordFormats.DataBindings[1].ControlUpdateMode = ControlUpdateMode.Never;

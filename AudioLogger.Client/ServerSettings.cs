@@ -251,7 +251,7 @@ namespace AudioLogger.Client
                         // paths are skipped.
                         dirPathBSource.DataSource =
                         (
-                            (radioBackupConfigBindingSource.DataSource as IList<AudioLogger.Client.UIEntities.RecorderBackupConfig>).Where(config => config.BackupFolderDirectoryPath != null && config.BackupFolderDirectoryPath.IsUNCPath).Select(config => config.BackupFolderDirectoryPath) as IEnumerable<AudioLogger.Client.UIEntities.DirectoryPath>
+                            (radioBackupConfigBindingSource.DataSource as IList<AudioLogger.Client.UIEntities.RecorderBackupConfig>).Where(config => config.BackupFolderDirectoryPath != null && config.BackupFolderDirectoryPath.IsUNCPath).Select(config => config.BackupFolderDirectoryPath)
                         )
                         .Concat(
                         (autoExportBindingSource.DataSource as IList<AudioLogger.Client.UIEntities.RadioAutoExportConfig>).Where(config => config.DestinationMP3DirectoryPath != null && config.DestinationMP3DirectoryPath.IsUNCPath).Select(config => config.DestinationMP3DirectoryPath))
