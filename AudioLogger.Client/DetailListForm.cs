@@ -138,7 +138,6 @@ namespace AudioLogger.Client
             ui.dpkStartDate.Value = startDate.Date;
             ui.dpkEndDate.Value = endDate.Date;
             ui.culture = culture;
-            ui.serverName = serverName;
             ui.radio = radio;
             return ui.ShowDialog();
         }
@@ -146,7 +145,6 @@ namespace AudioLogger.Client
         Galrovel.Common.PersianCulture c = new Galrovel.Common.PersianCulture("fa-IR", true);
         private bool ignoreCheckEvent;
         CultureInfo culture;
-        string serverName;
         Radio radio;
         IRemoteScheduleProvider service = null;
         IList<DbProgram> latestResult = null;
@@ -610,8 +608,7 @@ namespace AudioLogger.Client
                 // The inverse uses program rows only, so the day-node state is derived afterwards
                 // and never inverted directly. If everything was checked, progs is empty and the
                 // selection ends up cleared.
-                var progs = latestResult.Except(olv.CheckedObjects.Cast<object>().Select(i => new { i, prg = i as DbProgram })
-                              .Where(d => d.prg != null).Select(d => d.prg)).ToArray();
+                var progs = latestResult.Except(olv.CheckedObjects.OfType<DbProgram>()).ToArray();
 
                 ClearCheckedItems();
                 ignoreCheckEvent = true;
@@ -650,8 +647,7 @@ namespace AudioLogger.Client
         {
             rebuildTask = new RebuildTask();
             // Programs are exported in start-time order, whatever order they were checked in.
-            rebuildTask.ProgramsToExport = olv.GetCheckedObjects().Cast<object>().Select(i => new { i, v = i as DbProgram }).
-                Where(d => d.v != null).OrderBy(d => d.v.StartTime).Select(d => d.v).ToList();
+            rebuildTask.ProgramsToExport = olv.GetCheckedObjects().OfType<DbProgram>().OrderBy(p => p.StartTime).ToList();
             rebuildTask.CurrentIndex = 0;
             rebuildTask.BypassedItems = 0;
 

@@ -33,7 +33,6 @@ namespace AudioLogger.Client
         private KryptonLabel label3;
         private KryptonPanel kryptonPanel1;
         private KryptonPanel kryptonPanel2;
-        private Common.Radio radio;
         private IProgramExporter programExporter;
         private IScheduleDataProvider dataProvider;
         private Int32 totalItems;
@@ -172,8 +171,6 @@ namespace AudioLogger.Client
             // The dialog rebuilds programs on the operator's request, so the exporter is told this
             // is not an automatic export.
             form.programExporter.FromAutoExport = false;
-
-            form.radio = radio;
 
             form.dataProvider= dataProvider;
 

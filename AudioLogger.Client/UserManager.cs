@@ -73,11 +73,9 @@ namespace AudioLogger.Client
 			if (users.Count == 0)
 				return;
 			
-			ListViewItem lvi;
 			foreach (AudioLogger.Common.User user in users)
 			{
-				lvi = CreateItemByUser(user);
-				lstUsers.Items.Add(lvi);
+				lstUsers.Items.Add(CreateItemByUser(user));
 			}
 			// Selecting the first row raises SelectedIndexChanged, which sets the button states.
 			// For an empty list this point is never reached and the buttons keep their designer
