@@ -77,7 +77,7 @@ namespace AudioLogger.Client
             item.ExportWav = true;
             item.SampleRate = 48000;
             item.BitsPerSample = 24;
-            item.Mp3Bitrate = 128;
+            item.Mp3Bitrate = (int)DaldaRa.Mp3ConversionSettings.Mp3Bitrate.Rate128;
             return item;
         }
 
