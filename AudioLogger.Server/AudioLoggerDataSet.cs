@@ -115,7 +115,7 @@ namespace AudioLogger.Server.AudioLoggerDataSetTableAdapters
         /// <summary>
         /// Inserts the row, a new one, and gives it the ID the table made. Returns the rows inserted.
         /// </summary>
-        public int Update(AudioLoggerDataSet.WitnessSchedulesRow row)
+        public int Insert(AudioLoggerDataSet.WitnessSchedulesRow row)
         {
             object[] values = new object[] { "@RadioID", row["RadioID"], "@Title", row["Title"], "@StartDate", row["StartDate"], "@EndDate", row["EndDate"],
                 "@OriginalProgramID", row["OriginalProgramID"], "@ExportMP3", row["ExportMP3"], "@ExportWav", row["ExportWav"], "@SampleRate", row["SampleRate"],
@@ -128,7 +128,7 @@ namespace AudioLogger.Server.AudioLoggerDataSetTableAdapters
             return 1;
         }
 
-        public int Update2(string title, DateTime startDate, DateTime endDate, int sampleRate, int bitsPerSample, bool exportMP3, bool exportWav, int mp3Bitrate, bool autoExported, int id)
+        public int UpdateSchedule(string title, DateTime startDate, DateTime endDate, int sampleRate, int bitsPerSample, bool exportMP3, bool exportWav, int mp3Bitrate, bool autoExported, int id)
         {
             return (int)Execute(command => command.ExecuteNonQuery(),
                 "UPDATE WitnessSchedules SET Title=@Title, StartDate=@StartDate, EndDate=@EndDate, SampleRate=@SampleRate, BitsPerSample=@BitsPerSample, ExportMP3=@ExportMP3, ExportWav=@ExportWav, Mp3Bitrate=@Mp3Bitrate, AutoExported=@AutoExported WHERE ID=@ID",

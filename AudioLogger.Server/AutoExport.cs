@@ -80,11 +80,11 @@ namespace AudioLogger.Server
 
         private static void ConfigTriggers()
         {
-            AutoExportConfig aeconfig = LoadConfig();
-            if (aeconfig == null)
+            AutoExportConfig autoExportConfig = LoadConfig();
+            if (autoExportConfig == null)
                 return;
             sched = schedFact.GetScheduler().Result;
-            foreach (RadioAutoExportConfig config in aeconfig.Radios.Values)
+            foreach (RadioAutoExportConfig config in autoExportConfig.Radios.Values)
             {
                 if (!config.Enabled)
                 {
@@ -328,17 +328,17 @@ namespace AudioLogger.Server
             if (!File.Exists(item.Source))
                 return;
             string tempFile;
-            string tempDir = Path.GetDirectoryName(item.Destination);
+            string destinationDir = Path.GetDirectoryName(item.Destination);
             try
             {
-                Directory.CreateDirectory(tempDir);
+                Directory.CreateDirectory(destinationDir);
             }
             catch
             {
-                Program.Log(String.Format("Mp3 creation operation failed. system is unable to create destination directory:{0}", tempDir), ConsoleColor.Red);
+                Program.Log(String.Format("Mp3 creation operation failed. system is unable to create destination directory:{0}", destinationDir), ConsoleColor.Red);
                 return;
             }
-            tempFile = Path.Combine(tempDir, String.Format("temp.mp3_"));
+            tempFile = Path.Combine(destinationDir, String.Format("temp.mp3_"));
             var startInfo = new System.Diagnostics.ProcessStartInfo();
             startInfo.WorkingDirectory = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
             if (File.Exists(tempFile))

@@ -111,10 +111,10 @@ namespace AudioLogger.Server
                                       select c.BackupFolderDirectoryPath;
 
             var success = false;
-            foreach(var directoryPaths in computerDirectories)
+            foreach(var backupFolder in computerDirectories)
             {
 
-                var oldestDay = (from f in Directory.GetDirectories(directoryPaths.Directory).Select(f => new { f, mtch = dayDirectoryRegex.Match(f) })
+                var oldestDay = (from f in Directory.GetDirectories(backupFolder.Directory).Select(f => new { f, mtch = dayDirectoryRegex.Match(f) })
                     where  ( f.mtch.Success )
                        select f.f
                        ).Min();

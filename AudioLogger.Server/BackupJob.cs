@@ -98,27 +98,27 @@ namespace AudioLogger.Server
             {
                 // collect a list of day folders
                 // also determine what is the reference
-                string[] dayTargetFolders = Directory.GetDirectories(sourceDirectoryPath.Directory).
+                string[] sourceDayFolders = Directory.GetDirectories(sourceDirectoryPath.Directory).
                             Where(i => dayDirectoryRegex.IsMatch(i)).OrderBy(i => i).ToArray();
 
                 // only if exists
-                if (dayTargetFolders.Length > 0)
+                if (sourceDayFolders.Length > 0)
                 {
                     // get latest day folder
-                    string latestSourceFolderBaseName = Directory.GetDirectories(backupConfig.BackupFolderDirectoryPath.Directory).
+                    string latestBackedUpDay = Directory.GetDirectories(backupConfig.BackupFolderDirectoryPath.Directory).
                                             Where(j => dayDirectoryRegex.IsMatch(j)).Max();
 
                     // if the backup position is available in the folders
-                    if (latestSourceFolderBaseName != null)
+                    if (latestBackedUpDay != null)
                     {
-                        string backupPositionDay = Path.Combine(sourceDirectoryPath.Directory, Path.GetFileName(latestSourceFolderBaseName));
+                        string backupPositionDay = Path.Combine(sourceDirectoryPath.Directory, Path.GetFileName(latestBackedUpDay));
                         // this accomplishes data continuity
                         if (Directory.Exists(backupPositionDay))
                             CopyDayFolder(backupPositionDay, backupConfig.BackupFolder);
                     }
                                                         
                     // I know this looks a little slow, but it's limited to number of days in copy folders
-                    foreach (string dayFolder in dayTargetFolders)
+                    foreach (string dayFolder in sourceDayFolders)
                         // if folder does not exist
                         if (!Directory.Exists(Path.Combine(backupConfig.BackupFolder, Path.GetFileName(dayFolder))))
                             CopyDayFolder(dayFolder, backupConfig.BackupFolder);
@@ -132,13 +132,13 @@ namespace AudioLogger.Server
 
         private static void CheckQuota(RecorderBackupConfig backupConfig)
         {
-            int d = Backup.GetDistanceToQuota(backupConfig);
+            int distanceToQuota = Backup.GetDistanceToQuota(backupConfig);
             // over quota
-            if (d < 0)
+            if (distanceToQuota < 0)
             {
                 // delete the oldest day folders
                 var dayFolders = Directory.GetDirectories(backupConfig.BackupFolderDirectoryPath.Directory).
-                    Where(f => dayDirectoryRegex.IsMatch(f)).OrderBy(f => f).Take(-d);
+                    Where(f => dayDirectoryRegex.IsMatch(f)).OrderBy(f => f).Take(-distanceToQuota);
 
                 foreach (var dayFolder in dayFolders)
                 {
@@ -174,40 +174,40 @@ namespace AudioLogger.Server
             }
 
             // if source is our day
-            bool TargetDayFolderIsToday = dayFolderDate == DateTime.Now.Date;
+            bool isToday = dayFolderDate == DateTime.Now.Date;
 
             string targetDayFolder = Path.Combine(targetDayParentFolder, dayFolderBaseName);
             if (!Directory.Exists(targetDayFolder))
                 Directory.CreateDirectory(targetDayFolder);
 
             int dayFolderHour;
-            string targetHourFolder, wav_, wav;
+            string targetHourFolder, tempPath, finalPath;
             Stream inputStream, outputStream;
 
-            foreach (string dayFolderHourBaseName in Directory.GetDirectories(sourceDayFolder))
+            foreach (string sourceHourFolder in Directory.GetDirectories(sourceDayFolder))
             {
                 // if fails, it's a hour-less folder, which cannot be copied
-                if (!int.TryParse(Path.GetFileName(dayFolderHourBaseName), out dayFolderHour))
+                if (!int.TryParse(Path.GetFileName(sourceHourFolder), out dayFolderHour))
                     continue;
 
                 // this is to prevent current hour folder from being copied
-                if (TargetDayFolderIsToday)
+                if (isToday)
                     if ((DateTime.Now.Hour - dayFolderHour) <= Properties.Settings.Default.BackupHourKeepDistance)
                         return;
 
-                targetHourFolder = Path.Combine(targetDayFolder, Path.GetFileName(dayFolderHourBaseName));
+                targetHourFolder = Path.Combine(targetDayFolder, Path.GetFileName(sourceHourFolder));
                 if (!Directory.Exists(targetHourFolder))
                     Directory.CreateDirectory(targetHourFolder);
 
                 // at this point we've got a total list of the folders
-                foreach (string recordedFile in Directory.GetFiles(dayFolderHourBaseName, "*.wav"))
+                foreach (string recordedFile in Directory.GetFiles(sourceHourFolder, "*.wav"))
                 {
                     // files
-                    wav_ = Path.Combine(targetHourFolder, Path.GetFileNameWithoutExtension(recordedFile) + ".wa_");
-                    wav = wav_.Replace(".wa_", ".wav");
+                    tempPath = Path.Combine(targetHourFolder, Path.GetFileNameWithoutExtension(recordedFile) + ".wa_");
+                    finalPath = tempPath.Replace(".wa_", ".wav");
 
                     // if destination already exist
-                    if (System.IO.File.Exists(wav) && new System.IO.FileInfo(wav).Length == new System.IO.FileInfo(recordedFile).Length)
+                    if (System.IO.File.Exists(finalPath) && new System.IO.FileInfo(finalPath).Length == new System.IO.FileInfo(recordedFile).Length)
                         //move on to next file without copying
                         continue;
 
@@ -216,20 +216,20 @@ namespace AudioLogger.Server
                     {
                         using (inputStream = System.IO.File.OpenRead(recordedFile))
                         {
-                            using (outputStream = System.IO.File.Create(wav_))
+                            using (outputStream = System.IO.File.Create(tempPath))
                             {
                                 CopyStream(inputStream, outputStream);
                             }
                         }
                         // rename wa_ to wav for backup consistency (no failures)
-                        System.IO.File.Delete(wav);
-                        System.IO.File.Move(wav_, wav);
+                        System.IO.File.Delete(finalPath);
+                        System.IO.File.Move(tempPath, finalPath);
 
                     }
                     catch 
                     {
                         // delete partial file
-                        System.IO.File.Delete(wav_);
+                        System.IO.File.Delete(tempPath);
                     }
                 }
 

@@ -55,9 +55,9 @@ namespace AudioLogger.Server
         }
 
 
-        public string GetComputerName(string s)
+        public string GetComputerName(string path)
         {
-            if (s.StartsWith(@"\\")) return s.Substring(2, s.IndexOf('\\', 2) - 2);
+            if (path.StartsWith(@"\\")) return path.Substring(2, path.IndexOf('\\', 2) - 2);
             return "localhost";
         }
 
@@ -67,8 +67,8 @@ namespace AudioLogger.Server
             // update current settings
             foreach (var conf in newSetting)
             {
-                RecorderBackupConfig cConf = config.Recorders.FirstOrDefault(p => p.RadioID == conf.RadioID && p.ComputerName == conf.ComputerName);
-                if (cConf != null) config.Recorders.Remove(cConf);
+                RecorderBackupConfig existing = config.Recorders.FirstOrDefault(p => p.RadioID == conf.RadioID && p.ComputerName == conf.ComputerName);
+                if (existing != null) config.Recorders.Remove(existing);
                 config.Recorders.Add(conf);
             }
             Backup.SaveConfig(config);

@@ -79,9 +79,9 @@ namespace AudioLogger.Server
         /// </summary>
         public DateTime StartDate { get { return this.startDate; } }
         /// <summary>
-        /// Gets the bits per sample.
+        /// Gets the bytes per sample.
         /// </summary>
-        public int BitsPerSample { get { return this.bytesPerSample; } }
+        public int BytesPerSample { get { return this.bytesPerSample; } }
 
         /// <summary>
         /// Gets the directory path.
@@ -139,10 +139,10 @@ namespace AudioLogger.Server
                     }
                 }
 
-                int _toRead = (int)Math.Min(count, this.currentFile.BytesReadable);
+                int toRead = (int)Math.Min(count, this.currentFile.BytesReadable);
                 if (this.currentFile.SourceStream != null)
                 {
-                    var readCount = this.currentFile.SourceStream.Read(buffer, offset, _toRead);
+                    var readCount = this.currentFile.SourceStream.Read(buffer, offset, toRead);
 
                     // A file that ends early is closed, and the rest of its BytesReadable budget
                     // is filled with silence or tone, so the timeline keeps its length.
@@ -168,13 +168,13 @@ namespace AudioLogger.Server
                     // Gap fill always covers the whole request, so Read only returns less than
                     // count when count is zero.
                     if (this.TestToneAsSilence)
-                        this.toneGen.Read(buffer, offset, _toRead);
+                        this.toneGen.Read(buffer, offset, toRead);
                     else
-                        Array.Clear(buffer, offset, _toRead);
-                    count -= _toRead;
-                    this.currentFile.BytesReadable -= _toRead;
-                    totalCount += _toRead;
-                    offset += _toRead;
+                        Array.Clear(buffer, offset, toRead);
+                    count -= toRead;
+                    this.currentFile.BytesReadable -= toRead;
+                    totalCount += toRead;
+                    offset += toRead;
                 }
             }
             return totalCount;
@@ -644,14 +644,14 @@ namespace AudioLogger.Server
                         var culture = current.Source.Culture;
                         if (hourStr == "00")
                         {
-                            var dayFileName = Path.GetFileName(current.DayPath);
-                            var dayDate = DateTime.ParseExact(dayFileName, "yyyy-MM-dd", culture);
+                            var dayName = Path.GetFileName(current.DayPath);
+                            var dayDate = DateTime.ParseExact(dayName, "yyyy-MM-dd", culture);
                             dayDate = dayDate.AddDays(1);
-                            var nextDayName = Path.Combine(Path.GetDirectoryName(current.DayPath),
+                            var nextDayPath = Path.Combine(Path.GetDirectoryName(current.DayPath),
                                 dayDate.ToString("yyyy-MM-dd", culture));
-                            if (Directory.Exists(nextDayName))
+                            if (Directory.Exists(nextDayPath))
                             {
-                                hour = Path.Combine(nextDayName, hourStr);
+                                hour = Path.Combine(nextDayPath, hourStr);
                             }
                         }
                         else
@@ -661,10 +661,10 @@ namespace AudioLogger.Server
 
                         if (hour != null && Directory.Exists(hour))
                         {
-                            string[] fileNames2 = Directory.GetFiles(hour).Where(p => fileNameRegex.IsMatch(p)).ToArray();
-                            if (fileNames2.Length > 0)
+                            string[] nextHourFiles = Directory.GetFiles(hour).Where(p => fileNameRegex.IsMatch(p)).ToArray();
+                            if (nextHourFiles.Length > 0)
                             {
-                                var first = fileNames2[0];
+                                var first = nextHourFiles[0];
                                 // The next file is only taken if it starts about one section (300
                                 // ± 1 s) after the current one; otherwise the position is found
                                 // again by time.

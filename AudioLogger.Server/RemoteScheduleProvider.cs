@@ -64,62 +64,62 @@ namespace AudioLogger.Server
             AudioLoggerDataSet.WitnessSchedulesRow newRow;
             long originalProgramID;
             int result;
-            List<int> sresult = new List<int>();
+            List<int> savedIds = new List<int>();
 
-            foreach (DbScheduleAppointment d in dirties)
+            foreach (DbScheduleAppointment appointment in dirties)
             {
-                if (d.UniqueID > 0)
+                if (appointment.UniqueID > 0)
                 {
-                    result = (int)this.witnessAdapter.Update2(
-                        d.Subject,
-                        d.StartTime, d.EndTime,
-                        d.SampleRate,
-                        d.BitsPerSample,
-                        d.ExportMP3, d.ExportWav,
-                        d.Mp3Bitrate,
-                        d.AutoExported,
-                        d.UniqueID);
+                    result = (int)this.witnessAdapter.UpdateSchedule(
+                        appointment.Subject,
+                        appointment.StartTime, appointment.EndTime,
+                        appointment.SampleRate,
+                        appointment.BitsPerSample,
+                        appointment.ExportMP3, appointment.ExportWav,
+                        appointment.Mp3Bitrate,
+                        appointment.AutoExported,
+                        appointment.UniqueID);
                     if (result == 0)
-                        sresult.Add(-1);
+                        savedIds.Add(-1);
                     else
-                        sresult.Add(d.UniqueID);
+                        savedIds.Add(appointment.UniqueID);
                 }
                 else
                 {
-                    if (!long.TryParse(d.Content, out originalProgramID))
+                    if (!long.TryParse(appointment.Content, out originalProgramID))
                     {
                         originalProgramID = -1;
                     }
                     
                     newRow = tempDt.NewWitnessSchedulesRow();
-                    newRow.Title = d.Subject;
-                    newRow.StartDate = d.StartTime;
-                    newRow.EndDate = d.EndTime;
+                    newRow.Title = appointment.Subject;
+                    newRow.StartDate = appointment.StartTime;
+                    newRow.EndDate = appointment.EndTime;
                     newRow.OriginalProgramID = originalProgramID;
                     newRow.RadioID = this.radioID;                    
-                    newRow.BitsPerSample = d.BitsPerSample;
-                    newRow.ExportWav = d.ExportWav;
-                    newRow.ExportMP3 = d.ExportMP3;
-                    newRow.SampleRate = d.SampleRate;
-                    newRow.Mp3Bitrate = d.Mp3Bitrate;
+                    newRow.BitsPerSample = appointment.BitsPerSample;
+                    newRow.ExportWav = appointment.ExportWav;
+                    newRow.ExportMP3 = appointment.ExportMP3;
+                    newRow.SampleRate = appointment.SampleRate;
+                    newRow.Mp3Bitrate = appointment.Mp3Bitrate;
                     tempDt.Rows.Add(newRow);
-                    result = (int)this.witnessAdapter.Update(newRow);
+                    result = (int)this.witnessAdapter.Insert(newRow);
                     if (result == 0)
-                        sresult.Add(-1);
+                        savedIds.Add(-1);
                     else
-                        sresult.Add(newRow.ID);
+                        savedIds.Add(newRow.ID);
                 }
             }
 
-            foreach (DbScheduleAppointment del in deleteList)
+            foreach (DbScheduleAppointment deleted in deleteList)
             {
-                if (del.UniqueID >= 1)
+                if (deleted.UniqueID >= 1)
                 {
-                    this.witnessAdapter.Delete(del.UniqueID);
+                    this.witnessAdapter.Delete(deleted.UniqueID);
                 }
             }
 
-            return sresult.ToArray();
+            return savedIds.ToArray();
         }
 
         /// <summary>

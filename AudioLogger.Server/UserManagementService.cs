@@ -88,16 +88,16 @@ namespace AudioLogger.Server
             }
         }
 
-        private UserType GetUserType(long r)
+        private UserType GetUserType(long roles)
         {
 
-            if ((r & systemUser) == systemUser)
+            if ((roles & systemUser) == systemUser)
                 return UserType.SystemUser;
-            else if ((r & playManager) == playManager)
+            else if ((roles & playManager) == playManager)
                 return UserType.PlayManager;
-            else if ((r & archiveManager) == archiveManager)
+            else if ((roles & archiveManager) == archiveManager)
                 return UserType.ArchiveManager;
-            else if ((r & publicUser) == publicUser)
+            else if ((roles & publicUser) == publicUser)
                 return UserType.PublicUser;
             return UserType.PublicUser;
         }
@@ -123,8 +123,8 @@ namespace AudioLogger.Server
         /// </returns>
         public UpdateUserResult UpdateUser(User user)
         {
-            long usr = GetUserID(user.UserName);
-            if (usr != -1 && user.UserID != usr)
+            long existingUserId = GetUserID(user.UserName);
+            if (existingUserId != -1 && user.UserID != existingUserId)
                 return UpdateUserResult.DuplicateUserName;
 
             if (user.UserID == -1)
@@ -144,7 +144,7 @@ namespace AudioLogger.Server
                     command.CommandText =
                         "UPDATE  Character SET UserName=@userName, Password=@password, FirstName=@firstName, LastName=@lastName, Sex=@sex, [Enable]=@enabled, Roles=@roles WHERE ID=@id";
                     string[] paramNames = new string[]  {"id","userName","password","firstName","lastName","sex","enabled","roles" };
-                    object[] paramValues = new object[] { user.UserID, user.UserName,user.Password,user.FirstName,user.LastName,user.Gender==Gender.Male?0:1,user.Enabled,GetUserType(user.Type)};
+                    object[] paramValues = new object[] { user.UserID, user.UserName,user.Password,user.FirstName,user.LastName,user.Gender==Gender.Male?0:1,user.Enabled,GetRoles(user.Type)};
                     
                     for (int i = 0; i < paramNames.Length; i++)
                     {
@@ -212,7 +212,7 @@ namespace AudioLogger.Server
             c.ExecuteNonQuery();
         }
 
-        private long GetUserType(UserType userType)
+        private long GetRoles(UserType userType)
         {
             switch (userType)
             {
@@ -267,7 +267,7 @@ namespace AudioLogger.Server
                     command.Transaction = t;
                     command.CommandText ="SELECT @maxid=ISNULL(MAX(id)+1,0) from [Character]\r\n                Insert into Character (ID,UserName, Password, FirstName, LastName, Sex, [Enable], Roles) VALUES (@maxid,@userName, @password, @firstName, @lastName, @sex, @enabled, @roles)";
                 string[] paramNames = new string[] { "id", "userName", "password", "firstName", "lastName", "sex", "enabled", "roles" };
-                object[] paramValues = new object[] { user.UserID, user.UserName, user.Password, user.FirstName, user.LastName, user.Gender == Gender.Male ? 0 : 1, user.Enabled, GetUserType(user.Type) };
+                object[] paramValues = new object[] { user.UserID, user.UserName, user.Password, user.FirstName, user.LastName, user.Gender == Gender.Male ? 0 : 1, user.Enabled, GetRoles(user.Type) };
 
                 for (int i = 0; i < paramNames.Length; i++)
                 {

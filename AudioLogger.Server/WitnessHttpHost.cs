@@ -15,8 +15,8 @@ namespace AudioLogger.Server
     public class WitnessHttpHost
     {
         HttpListener listener;
-        bool stop = true;
-        private Regex reg = new Regex(@"audiologger_(?<SYear>\d{4})(?<SMonth>\d{2})(?<SDay>\d{2})-(?<SHour>\d{2})(?<SMinute>\d{2})(?<SSecond>\d{2})~(?:(?<EYear>\d{4})(?<EMonth>\d{2})(?<EDay>\d{2})-)?(?<EHour>\d{2})(?<EMinute>\d{2})(?<ESecond>\d{2})(-(?<BitsPerSample>16|24))?(-(?<SampleRate>192000|176400|96000|88200|64000|48000|44100|32000|22050|16000|11025|8000|6000))?(-(?<Mp3BitrateRate>32|40|48|56|64|80|96|112|128|160|192|224|256|320))?\.(?<Format>wav|mp3)", RegexOptions.ExplicitCapture | RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.Singleline);
+        bool stopped = true;
+        private Regex fileNameRegex = new Regex(@"audiologger_(?<SYear>\d{4})(?<SMonth>\d{2})(?<SDay>\d{2})-(?<SHour>\d{2})(?<SMinute>\d{2})(?<SSecond>\d{2})~(?:(?<EYear>\d{4})(?<EMonth>\d{2})(?<EDay>\d{2})-)?(?<EHour>\d{2})(?<EMinute>\d{2})(?<ESecond>\d{2})(-(?<BitsPerSample>16|24))?(-(?<SampleRate>192000|176400|96000|88200|64000|48000|44100|32000|22050|16000|11025|8000|6000))?(-(?<Mp3BitrateRate>32|40|48|56|64|80|96|112|128|160|192|224|256|320))?\.(?<Format>wav|mp3)", RegexOptions.ExplicitCapture | RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.Singleline);
         private PersianCalendar persianCalendar = new PersianCalendar();
 
         public WitnessHttpHost(int port)
@@ -27,14 +27,14 @@ namespace AudioLogger.Server
 
         public void Start()
         {
-            stop = false;
+            stopped = false;
             listener.Start();
             ThreadPool.QueueUserWorkItem(StartListening);
         }
 
         public void Stop()
         {
-            stop = true;
+            stopped = true;
             listener.Stop();
         }
 
@@ -50,20 +50,20 @@ namespace AudioLogger.Server
                 catch (Exception)
                 {
                     // Stop closes the listener under a waiting GetContext.
-                    if (stop)
+                    if (stopped)
                         return;
                     throw;
                 }
-                if (stop)
+                if (stopped)
                     return;
                 ThreadPool.QueueUserWorkItem(ProcessRequest,context);
             }
         }
 
-        private void ProcessRequest(object cont)
+        private void ProcessRequest(object state)
         {
 
-            HttpListenerContext context = cont as HttpListenerContext;
+            HttpListenerContext context = state as HttpListenerContext;
             Stream stream = null;
             try
             {
@@ -143,10 +143,10 @@ namespace AudioLogger.Server
             {
                 //Mono reports a client gone mid-stream (a stopped rebuild) so; the headers are sent by then
             }
-            catch (Exception ee)
+            catch (Exception ex)
             {
                 context.Response.StatusCode = 500;
-                context.Response.StatusDescription = "Audio Logger Server Encountered Error:" + ee.GetType().ToString() + "," + ee.Message.Replace("\r\n", " ");
+                context.Response.StatusDescription = "Audio Logger Server Encountered Error:" + ex.GetType().ToString() + "," + ex.Message.Replace("\r\n", " ");
                 context.Response.Abort();
             }
             finally
@@ -159,55 +159,55 @@ namespace AudioLogger.Server
         private Stream GetAudioStream(HttpListenerContext context, long byteOffset, out RecordFormat mediaFormat)
         {
             mediaFormat = RecordFormat.NativeWav;
-            string[] segs = context.Request.Url.Segments;
+            string[] segments = context.Request.Url.Segments;
 
-            if (segs.Length > 2)
+            if (segments.Length > 2)
             {
-                ReturnBadRequest(context, "Invalid Url Segments.");
+                RejectRequest(context, "Invalid Url Segments.");
                 return null;    
             }
 
 
-            Match mtch = reg.Match(segs[1]);
-            if (!mtch.Success)
+            Match match = fileNameRegex.Match(segments[1]);
+            if (!match.Success)
             {
-                ReturnBadRequest(context, "Invalid Url for audio logger server to create audio stream.");
+                RejectRequest(context, "Invalid Url for audio logger server to create audio stream.");
                 return null;
             }
 
             DateTime startdate =
-                persianCalendar.ToDateTime(GetIntFromGroup(mtch, "SYear"),
-                GetIntFromGroup(mtch, "SMonth"),
-                GetIntFromGroup(mtch, "SDay"),
-                GetIntFromGroup(mtch, "SHour"),
-                GetIntFromGroup(mtch, "SMinute"),
-                GetIntFromGroup(mtch, "SSecond"), 0);
+                persianCalendar.ToDateTime(GetIntFromGroup(match, "SYear"),
+                GetIntFromGroup(match, "SMonth"),
+                GetIntFromGroup(match, "SDay"),
+                GetIntFromGroup(match, "SHour"),
+                GetIntFromGroup(match, "SMinute"),
+                GetIntFromGroup(match, "SSecond"), 0);
 
             DateTime enddate;
 
-            if (mtch.Groups["EYear"].Success)
+            if (match.Groups["EYear"].Success)
             {
                 enddate =
-                    persianCalendar.ToDateTime(GetIntFromGroup(mtch, "EYear"),
-                    GetIntFromGroup(mtch, "EMonth"),
-                    GetIntFromGroup(mtch, "EDay"),
-                    GetIntFromGroup(mtch, "EHour"),
-                    GetIntFromGroup(mtch, "EMinute"),
-                    GetIntFromGroup(mtch, "ESecond"), 0);
+                    persianCalendar.ToDateTime(GetIntFromGroup(match, "EYear"),
+                    GetIntFromGroup(match, "EMonth"),
+                    GetIntFromGroup(match, "EDay"),
+                    GetIntFromGroup(match, "EHour"),
+                    GetIntFromGroup(match, "EMinute"),
+                    GetIntFromGroup(match, "ESecond"), 0);
             }
             else
             {
                 enddate = startdate.Date.Add(new TimeSpan(
-                    GetIntFromGroup(mtch, "EHour"),
-                    GetIntFromGroup(mtch, "EMinute"),
-                    GetIntFromGroup(mtch, "ESecond")));
+                    GetIntFromGroup(match, "EHour"),
+                    GetIntFromGroup(match, "EMinute"),
+                    GetIntFromGroup(match, "ESecond")));
             }
 
             Recorder recorder = GetRequestedRecorder(context);
             if (recorder == null)
                 return null;
 
-            string format = mtch.Groups["Format"].Value;
+            string format = match.Groups["Format"].Value;
 
             Timeline timeline = TimelineCache.GetTimeLine(recorder, startdate, enddate, Helpers.GetRebuildStrategy(recorder.Radio,startdate,enddate));
 
@@ -216,16 +216,16 @@ namespace AudioLogger.Server
                 case RecordFormat.NativeWav:
                     //Get Requested Wave Gormat Type
                     int bytesPerSample;
-                    if (mtch.Groups["BitsPerSample"].Success)
-                        bytesPerSample = int.Parse(mtch.Groups["BitsPerSample"].Value) / 8;
+                    if (match.Groups["BitsPerSample"].Success)
+                        bytesPerSample = int.Parse(match.Groups["BitsPerSample"].Value) / 8;
                     else
                         bytesPerSample = 3;//default is 24 bit
 
-                    int SampleRate;
-                    if (mtch.Groups["SampleRate"].Success)
-                        SampleRate = int.Parse(mtch.Groups["SampleRate"].Value);
+                    int sampleRate;
+                    if (match.Groups["SampleRate"].Success)
+                        sampleRate = int.Parse(match.Groups["SampleRate"].Value);
                     else
-                        SampleRate = 48000;//default is 48kHz
+                        sampleRate = 48000;//default is 48kHz
 
 
                     switch (format)
@@ -233,21 +233,21 @@ namespace AudioLogger.Server
                         case "wav":
                             Stream ret = new WitnessWaveStream(timeline,bytesPerSample,recorder.Radio.Stereo);
 
-                                if (SampleRate != 48000)
-                                    ret = new ResampledStreamWrapper(int.Parse(mtch.Groups["SampleRate"].Value), ret);
+                                if (sampleRate != 48000)
+                                    ret = new ResampledStreamWrapper(int.Parse(match.Groups["SampleRate"].Value), ret);
 
                                 ret.Seek(byteOffset, SeekOrigin.Begin);
                                 mediaFormat = RecordFormat.NativeWav;
                             return ret;
                         case "mp3":
-                            WaveFormat waveFormat = new WaveFormat((short)(recorder.Radio.Stereo?2:1), (short)(bytesPerSample*8), SampleRate);
+                            WaveFormat waveFormat = new WaveFormat((short)(recorder.Radio.Stereo?2:1), (short)(bytesPerSample*8), sampleRate);
 
                             Stream returnStream = new TimeLineStream(timeline.Sections, Helpers.GetWavSilenceStream(waveFormat));
 
-                            if(SampleRate!=48000)
+                            if(sampleRate!=48000)
                             {
                                 WaveFormat originalFormat = new WaveFormat(waveFormat.Channels, 24, 48000);
-                                returnStream=new ResampledSampleStreamWrapper(originalFormat,new WaveFormat(waveFormat.Channels, 24, SampleRate),returnStream);
+                                returnStream=new ResampledSampleStreamWrapper(originalFormat,new WaveFormat(waveFormat.Channels, 24, sampleRate),returnStream);
                             }
 
                             if (bytesPerSample == 2)
@@ -257,7 +257,7 @@ namespace AudioLogger.Server
                             }
 
                             Mp3ConversionSettings settings = new Mp3ConversionSettings();
-                            settings.Bitrate = (Mp3ConversionSettings.Mp3Bitrate)(mtch.Groups["Mp3BitrateRate"].Success ? int.Parse(mtch.Groups["Mp3BitrateRate"].Value) : 128);
+                            settings.Bitrate = (Mp3ConversionSettings.Mp3Bitrate)(match.Groups["Mp3BitrateRate"].Success ? int.Parse(match.Groups["Mp3BitrateRate"].Value) : 128);
                             settings.CopyRight = true;
                             settings.EncodeQuality = Mp3ConversionSettings.Mp3EncodeQuality.Normal;
                             settings.IsOriginal = false;
@@ -274,7 +274,7 @@ namespace AudioLogger.Server
                     switch (format)
                     {
                         case "wav":
-                            ReturnBadRequest(context, "The requested radio is recorded in Mp3 format and no Wav can be provided.");
+                            RejectRequest(context, "The requested radio is recorded in Mp3 format and no Wav can be provided.");
                             return null;
                         case "mp3":
                             //Only native mp3s with native rate are supported.
@@ -291,11 +291,11 @@ namespace AudioLogger.Server
 
         }
 
-        private int GetIntFromGroup(Match mtch,string groupName)
+        private int GetIntFromGroup(Match match,string groupName)
         {
-            return int.Parse(mtch.Groups[groupName].Value);
+            return int.Parse(match.Groups[groupName].Value);
         }
-        private static void ReturnBadRequest(HttpListenerContext context, string description)
+        private static void RejectRequest(HttpListenerContext context, string description)
         {
             context.Response.StatusCode = 406;
             context.Response.StatusDescription = description;
@@ -306,27 +306,27 @@ namespace AudioLogger.Server
         {
             if (context.Request.QueryString["RadioID"] == null)
             {
-                ReturnBadRequest(context, "No RadioID was queried.");
+                RejectRequest(context, "No RadioID was queried.");
                 return null;
             }
 
             int radioID;
             if (!int.TryParse(context.Request.QueryString["RadioID"], out radioID))
             {
-                ReturnBadRequest(context, "Invalid Id for radio.");
+                RejectRequest(context, "Invalid Id for radio.");
                 return null;
             }
 
             Radio r = new RadiosService().GetAllRadios().FirstOrDefault(t => t.ID == radioID);
             if (r == null)
             {
-                ReturnBadRequest(context, "No such radio found.");
+                RejectRequest(context, "No such radio found.");
                 return null;
             }
             Recorder recorder = Recorder.GetRecorder(r,false);
             if (recorder == null)
             {
-                ReturnBadRequest(context, string.Format("No Recorder is association with the radio:{0} in rinf file.", radioID));
+                RejectRequest(context, string.Format("No Recorder is association with the radio:{0} in rinf file.", radioID));
                 return null;
             }
 

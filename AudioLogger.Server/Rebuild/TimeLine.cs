@@ -128,11 +128,11 @@ namespace AudioLogger.Server.Rebuild
 					// rolls into the next day folder using the culture that matched the day name.
 					if (currentIndex == fileList.Length - 1)
 					{
-						string nextFile = Path.GetFileName(lastSection.HourPath);
-						nextFile = ((int.Parse(nextFile) + 1) % 24).ToString("00");
+						string nextHour = Path.GetFileName(lastSection.HourPath);
+						nextHour = ((int.Parse(nextHour) + 1) % 24).ToString("00");
 
 						string hourPath = null;
-						if (nextFile == "00")
+						if (nextHour == "00")
 						{
 							var culture = lastSection.Source.Culture;
 							var date = DateTime.ParseExact(Path.GetFileName(lastSection.DayPath), "yyyy-MM-dd", culture);
@@ -140,24 +140,24 @@ namespace AudioLogger.Server.Rebuild
 
 							var path = Path.Combine(Path.GetDirectoryName(lastSection.DayPath), date.ToString("yyyy-MM-dd", culture));
 							if (Directory.Exists(path))
-								hourPath = Path.Combine(path, nextFile);
+								hourPath = Path.Combine(path, nextHour);
 						}
 						else
-							hourPath = Path.Combine(lastSection.DayPath, nextFile);
+							hourPath = Path.Combine(lastSection.DayPath, nextHour);
 
 
 						if (hourPath != null && Directory.Exists(hourPath))
 						{
-							var fileTemp = Directory.GetFiles(hourPath).Where(p => fileNameRegex.IsMatch(p)).ToArray();
-							if (fileTemp.Length > 0)
+							var nextHourFiles = Directory.GetFiles(hourPath).Where(p => fileNameRegex.IsMatch(p)).ToArray();
+							if (nextHourFiles.Length > 0)
 							{
-								var tempPath = fileTemp[0];
+								var firstFile = nextHourFiles[0];
 								// A following file is accepted only if it starts about one section
 								// length later, so a gap in recording falls back to a search and
 								// becomes silence.
-								if (IsFileAfter(fileName, Path.GetFileName(tempPath)))
+								if (IsFileAfter(fileName, Path.GetFileName(firstFile)))
 								{
-									found = tempPath;
+									found = firstFile;
 								}
 							}
 						}
@@ -383,7 +383,7 @@ namespace AudioLogger.Server.Rebuild
 		/// </summary>
 		InternalTimeSectionInfo FindFileAtTime(DateTime time)
 		{
-			string day,day2, hour, hour2, found;
+			string day,previousHourDay, hour, previousHour, found;
 			InternalTimeSectionInfo result = new InternalTimeSectionInfo();
 			CultureInfo culture;
 			string[] candidates;
@@ -400,21 +400,21 @@ namespace AudioLogger.Server.Rebuild
 					day = Path.Combine(sourceDirectories[i].Path, time.ToString("yyyy-MM-dd", culture));
 					// A file started in the previous hour can still cover the first minutes of
 					// this hour, so the day and hour one hour back are checked first.
-					day2 = Path.Combine(sourceDirectories[i].Path, time.AddHours(-1).ToString("yyyy-MM-dd", culture));
-					if (Directory.Exists(day) || Directory.Exists(day2))
+					previousHourDay = Path.Combine(sourceDirectories[i].Path, time.AddHours(-1).ToString("yyyy-MM-dd", culture));
+					if (Directory.Exists(day) || Directory.Exists(previousHourDay))
 					{
 						var temp = sourceDirectories[i];
 						temp.Culture = culture;
 						sourceDirectories[i] = temp;
 
 						hour = Path.Combine(day, time.Hour.ToString("00"));
-						hour2 = Path.Combine(day2, time.AddHours(-1).Hour.ToString("00"));
+						previousHour = Path.Combine(previousHourDay, time.AddHours(-1).Hour.ToString("00"));
 
 						found = null;
 
-						if (Directory.Exists(hour2))
+						if (Directory.Exists(previousHour))
 						{
-							candidates = Directory.GetFiles(hour2, "*." + Strategy.FileExtension, SearchOption.TopDirectoryOnly)
+							candidates = Directory.GetFiles(previousHour, "*." + Strategy.FileExtension, SearchOption.TopDirectoryOnly)
 								.Where(p => fileNameRegex.IsMatch(p))
 								.OrderBy(p => p)
 								.ToArray();
@@ -437,8 +437,8 @@ namespace AudioLogger.Server.Rebuild
 										break;
 
 									found = candidates[k];
-									hour = hour2;
-									day = day2;
+									hour = previousHour;
+									day = previousHourDay;
 									break;
 								}
 							}
@@ -535,7 +535,7 @@ namespace AudioLogger.Server.Rebuild
 			TimeSpan diff;
 			int min, sec;
 			DateTime foundTime;
-			var foundStamp = new { Source = default(SourceDirectory), FilePath = string.Empty, TimeStamp = DateTime.MaxValue, WaveInf = default(RecordedFileInfo), SamplesAvailable = 0d };
+			var foundStamp = new { Source = default(SourceDirectory), FilePath = string.Empty, TimeStamp = DateTime.MaxValue, Format = default(RecordedFileInfo), SamplesAvailable = 0d };
 
 			while (time < upperLimit)
 			{
@@ -586,7 +586,7 @@ namespace AudioLogger.Server.Rebuild
 										if (samplesUntillEnd <= 0)
 											break;
 
-										foundStamp = new { Source = sourceDirectories[i], FilePath = item, TimeStamp = foundTime, WaveInf = waveFile, SamplesAvailable = samplesUntillEnd };
+										foundStamp = new { Source = sourceDirectories[i], FilePath = item, TimeStamp = foundTime, Format = waveFile, SamplesAvailable = samplesUntillEnd };
 										break;
 									}
 								}
@@ -602,7 +602,7 @@ namespace AudioLogger.Server.Rebuild
 					result.FilePath = foundStamp.FilePath;
 					result.HourPath = Path.GetDirectoryName(result.FilePath);
 					result.DayPath = Path.GetDirectoryName(result.HourPath);
-					var wav =foundStamp.WaveInf;
+					var wav =foundStamp.Format;
 					result.ByteOffsetToFirstSample = wav.FirstSamplePosInStream;
 					result.Format = wav;
 					result.SamplesToRequestAfterFirstSample = (uint)foundStamp.SamplesAvailable;
@@ -630,10 +630,10 @@ namespace AudioLogger.Server.Rebuild
 		/// </summary>
 		bool IsFileAfter(string firstFile, string followingFile)
 		{
-			var file1 = fileNameRegex.Match(firstFile);
-			var file2 = fileNameRegex.Match(followingFile);
-			TimeSpan from = new TimeSpan(0,int.Parse(file1.Groups["Min"].Value), int.Parse(file1.Groups["Sec"].Value));
-			TimeSpan to = new TimeSpan(0, int.Parse(file2.Groups["Min"].Value), int.Parse(file2.Groups["Sec"].Value));
+			var firstMatch = fileNameRegex.Match(firstFile);
+			var followingMatch = fileNameRegex.Match(followingFile);
+			TimeSpan from = new TimeSpan(0,int.Parse(firstMatch.Groups["Min"].Value), int.Parse(firstMatch.Groups["Sec"].Value));
+			TimeSpan to = new TimeSpan(0, int.Parse(followingMatch.Groups["Min"].Value), int.Parse(followingMatch.Groups["Sec"].Value));
 
 			if (to < from)
 				to = to.Add(TimeSpan.FromHours(1));

@@ -64,7 +64,7 @@ namespace AudioLogger.Server.Rebuild
                         continue;
                     }
 
-                    Timeline timeline = item.Item;
+                    Timeline timeline = item.Timeline;
 
                     if (timeline.SourceDirectoryPaths.Length != sourceDirectoryPaths.Length)
                     {
@@ -93,7 +93,7 @@ namespace AudioLogger.Server.Rebuild
             Timeline tl = new Timeline(sourceDirectoryPaths, startDate, endDate, strategy);
             CachedItem cachedItem = new CachedItem();
             cachedItem.DateCached = DateTime.Now;
-            cachedItem.Item = tl;
+            cachedItem.Timeline = tl;
             lock (cachedItems)
             {
                 cachedItems.Add(cachedItem);
@@ -111,7 +111,7 @@ namespace AudioLogger.Server.Rebuild
 
         private struct CachedItem
         {
-            public Timeline Item;
+            public Timeline Timeline;
             public DateTime DateCached;
         }
     }
