@@ -56,11 +56,9 @@ namespace AudioLogger.Server
                 // Recorded files are taken as 24-bit, so one source frame is 3 bytes per channel:
                 // 6 for stereo, 3 for mono.
                 this.sourceBlockAlign = channelCount * 3;
-                this.destinationBlockAlign = bytesPerSample * channelCount;
                 // Samples per channel in one five-minute section at 48000 Hz: 48000 * 5 * 60 =
                 // 14,400,000.
                 this.sectionSampleCount = 48000 * sectionMinuteLength * 60;
-                this.sectionLength = bytesPerSample * this.sectionSampleCount;
             }
             this.toneGen = new TestToneGenerator(24, 48000, true, 1000);
 
@@ -183,7 +181,7 @@ namespace AudioLogger.Server
         /// <summary>
         /// Gets whether stream is readable or not.
         /// </summary>
-        public override bool CanRead { get { return !this.isClosed; } }
+        public override bool CanRead { get { return true; } }
         /// <summary>
         /// Gets whether stream supports seek or not.
         /// False is always returned.
@@ -433,7 +431,7 @@ namespace AudioLogger.Server
         /// <returns></returns>
         private InternalTimeSectionInfo FindNextFileNearestToTime(DateTime time, DateTime upperLimit)
         {
-            string dayDir, hourDir, foundFilePath;
+            string dayDir, hourDir;
             InternalTimeSectionInfo ret = new InternalTimeSectionInfo();
             CultureInfo culture;
             TimeSpan dif = TimeSpan.MinValue;
@@ -464,7 +462,6 @@ namespace AudioLogger.Server
                             sourceTmp.Culture = culture;
                             this.sourceDirectories[i] = sourceTmp;
                             hourDir = Path.Combine(dayDir, time.Hour.ToString("00"));
-                            foundFilePath = null;
 
                             if (Directory.Exists(hourDir))
                             {
@@ -527,7 +524,7 @@ namespace AudioLogger.Server
                     ret.HourPath = Path.GetDirectoryName(ret.FilePath);
                     ret.DayPath = Path.GetDirectoryName(ret.HourPath);
                     var wf = nearestFile.WaveInf;
-                    ret.ByteOffsetToFirstSample = (uint)wf.FirstSamplePosInStream;
+                    ret.ByteOffsetToFirstSample = wf.FirstSamplePosInStream;
                     ret.Format = wf.MediaFormat;
                     ret.SamplesToRequestAfterFirstSample = (uint)nearestFile.SamplesAvailable;
                     ret.Source = nearestFile.Source;
@@ -590,12 +587,9 @@ namespace AudioLogger.Server
         private int sectionSampleCount;
         private int bytesPerSample;
         private int sourceBlockAlign;
-        private int destinationBlockAlign;
         private CultureInfo[] cultures;
-        private bool isClosed;
         private bool isLive;
         private Regex fileNameRegex;
-        private long sectionLength;
         private TestToneGenerator toneGen;
 
         /// <summary>
@@ -736,8 +730,7 @@ namespace AudioLogger.Server
                     var next = FindNextFileNearestToTime(this.foundUptoDate, this.foundUptoDate.AddMinutes(6));
                     if (next.FilePath == null)
                     {
-                        var ts = TimeSpan.FromMinutes(6);
-                        ret.SamplesToRequestAfterFirstSample = (uint)(ts.TotalMilliseconds * (48000.0 / 1000));
+                        ret.SamplesToRequestAfterFirstSample = (uint)(TimeSpan.FromMinutes(6).TotalMilliseconds * (48000.0 / 1000));
                     }
                     else
                     {

@@ -21,7 +21,6 @@ namespace AudioLogger.Server
         {
             this.witnessAdapter = new WitnessSchedulesTableAdapter();
             this.witnessAdapter.Connection.ConnectionString = Program.ConnectionString;
-            this.witnessAdapter.Connection = this.witnessAdapter.Connection;
 
             this.radioID = radioID;
         }
@@ -70,7 +69,7 @@ namespace AudioLogger.Server
             {
                 if (appointment.UniqueID > 0)
                 {
-                    result = (int)this.witnessAdapter.UpdateSchedule(
+                    result = this.witnessAdapter.UpdateSchedule(
                         appointment.Subject,
                         appointment.StartTime, appointment.EndTime,
                         appointment.SampleRate,
@@ -103,7 +102,7 @@ namespace AudioLogger.Server
                     newRow.SampleRate = appointment.SampleRate;
                     newRow.Mp3Bitrate = appointment.Mp3Bitrate;
                     tempDt.Rows.Add(newRow);
-                    result = (int)this.witnessAdapter.Insert(newRow);
+                    result = this.witnessAdapter.Insert(newRow);
                     if (result == 0)
                         savedIds.Add(-1);
                     else

@@ -13,10 +13,10 @@ namespace AudioLogger.Server
     public class UserManagementService : MarshalByRefObject,IUserManagementService
     {
         DbProviderFactory factory = SqlClientFactory.Instance;
-        const long systemUser = (long)0x4000000000000000;
-        const long playManager = (long)0x2000000000000000;
-        const long archiveManager = (long)0x1000000000000000;
-        const long publicUser = (long)0x0800000000000000;
+        const long systemUser = 0x4000000000000000;
+        const long playManager = 0x2000000000000000;
+        const long archiveManager = 0x1000000000000000;
+        const long publicUser = 0x0800000000000000;
         public System.Collections.Generic.IList<User> GetAllUsers()
         {
             return GetUsersByFilter(null,null,null);

@@ -602,9 +602,8 @@ namespace AudioLogger.Server.Rebuild
 					result.FilePath = foundStamp.FilePath;
 					result.HourPath = Path.GetDirectoryName(result.FilePath);
 					result.DayPath = Path.GetDirectoryName(result.HourPath);
-					var wav =foundStamp.Format;
-					result.ByteOffsetToFirstSample = wav.FirstSamplePosInStream;
-					result.Format = wav;
+					result.ByteOffsetToFirstSample = foundStamp.Format.FirstSamplePosInStream;
+					result.Format = foundStamp.Format;
 					result.SamplesToRequestAfterFirstSample = (uint)foundStamp.SamplesAvailable;
 					result.Source = foundStamp.Source;
 					result.TimeSectionStart = foundStamp.TimeStamp;

@@ -57,9 +57,7 @@ namespace AudioLogger.Server.Rebuild
             {
                 foreach (var item in cachedItems)
                 {
-                    DateTime now = DateTime.Now;
-                    TimeSpan diffSpan = now.Subtract(item.DateCached);
-                    if (diffSpan.TotalMilliseconds > TimeoutMilliseconds)
+                    if (DateTime.Now.Subtract(item.DateCached).TotalMilliseconds > TimeoutMilliseconds)
                     {
                         continue;
                     }
