@@ -45,7 +45,7 @@ namespace AudioLogger.Server
                 app.ExportWav = row.IsExportWavNull() ? true : row.ExportWav;
                 app.SampleRate = row.IsSampleRateNull() ? 48000 : row.SampleRate;
                 app.BitsPerSample = row.IsBitsPerSampleNull() ? 24 : row.BitsPerSample;
-                app.Mp3Bitrate = row.IsMp3BitrateNull() ? 128 : row.Mp3Bitrate;
+                app.Mp3Bitrate = row.IsMp3BitrateNull() ? (int)DaldaRa.Mp3ConversionSettings.Mp3Bitrate.Rate128 : row.Mp3Bitrate;
                 app.AutoExported = row.AutoExported;
                 app.RelativeAutoExportedFileName = row.IsLastAutoExportPathNull() ? null : row.LastAutoExportPath;
                 app.MarkerValue = app.AutoExported ? (int)MarkerType.Done : (int)MarkerType.Marked;

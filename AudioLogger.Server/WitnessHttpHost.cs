@@ -145,7 +145,7 @@ namespace AudioLogger.Server
             }
             catch (Exception ex)
             {
-                context.Response.StatusCode = 500;
+                context.Response.StatusCode = (int)HttpStatusCode.InternalServerError;
                 context.Response.StatusDescription = "Audio Logger Server Encountered Error:" + ex.GetType().ToString() + "," + ex.Message.Replace("\r\n", " ");
                 context.Response.Abort();
             }
@@ -257,7 +257,7 @@ namespace AudioLogger.Server
                             }
 
                             Mp3ConversionSettings settings = new Mp3ConversionSettings();
-                            settings.Bitrate = (Mp3ConversionSettings.Mp3Bitrate)(match.Groups["Mp3BitrateRate"].Success ? int.Parse(match.Groups["Mp3BitrateRate"].Value) : 128);
+                            settings.Bitrate = (Mp3ConversionSettings.Mp3Bitrate)(match.Groups["Mp3BitrateRate"].Success ? int.Parse(match.Groups["Mp3BitrateRate"].Value) : (int)Mp3ConversionSettings.Mp3Bitrate.Rate128);
                             settings.CopyRight = true;
                             settings.EncodeQuality = Mp3ConversionSettings.Mp3EncodeQuality.Normal;
                             settings.IsOriginal = false;
@@ -297,7 +297,7 @@ namespace AudioLogger.Server
         }
         private static void RejectRequest(HttpListenerContext context, string description)
         {
-            context.Response.StatusCode = 406;
+            context.Response.StatusCode = (int)HttpStatusCode.NotAcceptable;
             context.Response.StatusDescription = description;
             context.Response.Close();
         }
