@@ -305,33 +305,33 @@ public class ApplicationStartup : MarshalByRefObject, IFirstInstance
 
    private static void InternalLogException(string prefix, object ex)
    {
-      var log = LogException(prefix, ex);
+      var logged = LogException(prefix, ex);
 
-      string normalMessage, unknownMessage, caption;
+      string notLoggedMessage, message, caption;
       MessageBoxOptions messageBoxOptions;
 
 
       switch (CultureInfo.CurrentCulture.Name.Substring(0, 2))
       {
          case "fa":
-            unknownMessage = "خطاي نامشخص در نرم\u200Cافزار. سيستم موفق به ذخيره خطا در فايل لاگ شد. امكان خارج شدن از برنامه وجود دارد.";
-            normalMessage = "خطاي نامشخص در برنامه. سيستم قادر به ذخيره سازي لاگ خطا نمي باشد. لطفاً جزئيات خطا را يادداشت نموده و به اطلاع پشتيباني برسانيد.\r\nامكان بسته شدن برنامه وجود دارد.\r\n" + prefix + "\r\n" + ShortenText(ex.ToString());
+            message = "خطاي نامشخص در نرم\u200Cافزار. سيستم موفق به ذخيره خطا در فايل لاگ شد. امكان خارج شدن از برنامه وجود دارد.";
+            notLoggedMessage = "خطاي نامشخص در برنامه. سيستم قادر به ذخيره سازي لاگ خطا نمي باشد. لطفاً جزئيات خطا را يادداشت نموده و به اطلاع پشتيباني برسانيد.\r\nامكان بسته شدن برنامه وجود دارد.\r\n" + prefix + "\r\n" + ShortenText(ex.ToString());
             caption = "خطا";
             messageBoxOptions = MessageBoxOptions.RightAlign | MessageBoxOptions.RtlReading;
             break;
          default:
-            unknownMessage = "Unknown error in program. Program could log the error.Application may now exit.";
-            normalMessage = "Unknown error in program. Program WAS UNABLE TO LOG THE ERROR.\r\nPlease WRITE DOWN the error and inform the support.\r\nApplication may now exit.\r\n" + prefix + "\r\n" + ShortenText(ex.ToString());
+            message = "Unknown error in program. Program could log the error.Application may now exit.";
+            notLoggedMessage = "Unknown error in program. Program WAS UNABLE TO LOG THE ERROR.\r\nPlease WRITE DOWN the error and inform the support.\r\nApplication may now exit.\r\n" + prefix + "\r\n" + ShortenText(ex.ToString());
             caption = "Error";
             messageBoxOptions = (MessageBoxOptions)0;
             break;
       }
-      if (!log)
-         unknownMessage = normalMessage;
+      if (!logged)
+         message = notLoggedMessage;
 
       MessageBox.Show(
          instance.mainForm,
-         unknownMessage,
+         message,
          caption,
          MessageBoxButtons.OK,
          MessageBoxIcon.Error,

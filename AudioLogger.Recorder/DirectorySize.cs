@@ -13,7 +13,7 @@ namespace AudioLogger.Recorder {
 	/// </summary>
 	public class DirectorySize :IDisposable {
 		FileSystemWatcher watcher;
-		Dictionary<String, Int64> dictionary = new Dictionary<string, long>();
+		Dictionary<String, Int64> fileLengths = new Dictionary<string, long>();
 		long size;
 		List<FileSystemEventArgs> filesToBeProcessed = new List<FileSystemEventArgs>();
 		Timer timer;
@@ -57,12 +57,12 @@ namespace AudioLogger.Recorder {
 				return;
 
 			try {
-				lock(dictionary) {
+				lock(fileLengths) {
 					var info = new FileInfo(e.FullPath);
 					var len = info.Length;
 					// Zero-length files are still recorded so that later Changed events find them
 					// and add their growth.
-					dictionary.Add(e.FullPath, len);
+					fileLengths.Add(e.FullPath, len);
 					if(len == 0)
 						return;
 					Interlocked.Add(ref size, info.Length);
@@ -77,16 +77,16 @@ namespace AudioLogger.Recorder {
 				return;
 
 			try {
-				lock(dictionary) {
+				lock(fileLengths) {
 					var info = new FileInfo(e.FullPath);
 					long replaced;
 					// A rename over a tracked file drops that file's length from the total.
-					if(dictionary.TryGetValue(e.FullPath, out replaced))
+					if(fileLengths.TryGetValue(e.FullPath, out replaced))
 						Interlocked.Add(ref size, -replaced);
 					// The old entry is removed and a fresh length is read, so a renamed file that
-					// is missing from the dictionary is still added.
-					dictionary.Remove(e.OldFullPath);
-					dictionary[e.FullPath] = info.Length;
+					// is missing from fileLengths is still added.
+					fileLengths.Remove(e.OldFullPath);
+					fileLengths[e.FullPath] = info.Length;
 				}
 			} catch {
 			}
@@ -94,13 +94,13 @@ namespace AudioLogger.Recorder {
 
 		void watcher_Deleted(object sender, FileSystemEventArgs e) {
 			long len;
-			lock(dictionary) {
+			lock(fileLengths) {
 				// Files that are missing or of zero length added nothing to size, so nothing is
 				// subtracted for them.
-				if(!dictionary.TryGetValue(e.FullPath, out len) || len == 0)
+				if(!fileLengths.TryGetValue(e.FullPath, out len) || len == 0)
 					return;
 				Interlocked.Add(ref size, -len);
-				dictionary.Remove(e.FullPath);
+				fileLengths.Remove(e.FullPath);
 			}
 			OnSizeChanged(EventArgs.Empty);
 		}
@@ -121,11 +121,11 @@ namespace AudioLogger.Recorder {
 							select f;
 			foreach(FileInfo file in files.ToArray()) {
 				try {
-					lock(dictionary) {
-						if(dictionary.ContainsKey(file.FullName)) {
+					lock(fileLengths) {
+						if(fileLengths.ContainsKey(file.FullName)) {
 							continue;
 						}
-						dictionary.Add(file.FullName, file.Length);
+						fileLengths.Add(file.FullName, file.Length);
 						Interlocked.Add(ref size, file.Length);
 					}
 				} catch {
@@ -151,18 +151,18 @@ namespace AudioLogger.Recorder {
 					continue;
 				processed.Add(fileArgs.FullPath);
 
-				long prevInfo;
-				// Paths not yet in the dictionary are ignored here; Created or the initial scan
+				long previousLength;
+				// Paths not yet in fileLengths are ignored here; Created or the initial scan
 				// adds them.
-				lock(dictionary) {
-					if(!dictionary.TryGetValue(fileArgs.FullPath, out prevInfo) || !File.Exists(fileArgs.FullPath))
+				lock(fileLengths) {
+					if(!fileLengths.TryGetValue(fileArgs.FullPath, out previousLength) || !File.Exists(fileArgs.FullPath))
 						continue;
 					try {
 						var info = new FileInfo(fileArgs.FullPath);
-						long change = info.Length - prevInfo;
+						long change = info.Length - previousLength;
 						if(change == 0)
 							continue;
-						dictionary[fileArgs.FullPath] = info.Length;
+						fileLengths[fileArgs.FullPath] = info.Length;
 						Interlocked.Add(ref size, change);
 					} catch {
 					}
@@ -175,7 +175,7 @@ namespace AudioLogger.Recorder {
 
 		public void Dispose() {
 			timer.Dispose();
-			dictionary.Clear();
+			fileLengths.Clear();
 			watcher.Changed -= watcher_Changed;
 			watcher.Renamed -= watcher_Renamed;
 			watcher.Created -= watcher_Created;

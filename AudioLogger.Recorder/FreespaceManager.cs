@@ -182,9 +182,9 @@ namespace AudioLogger.Recorder {
 				var hourDir = Directory.GetDirectories(dayDirs.Last()).OrderBy(d => d).Reverse().Where(dHour => Regex.IsMatch(dHour, @"[\\/]\d{2}$")).FirstOrDefault();
 				if(hourDir == null) return;
 
-				var lastestDay =
+				var newestFileDate =
 					Directory.GetFiles(hourDir, "*." + fileExtension).OrderBy(f => f).Reverse().Select(f => new { fPath = f, fDate = GetDateFromFile(f) }).Where(c => c.fDate != DateTime.MinValue).Select(c => c.fDate).FirstOrDefault();
-				if(lastestDay == DateTime.MinValue)
+				if(newestFileDate == DateTime.MinValue)
 					return;
 				var dirs = Directory.GetDirectories(dayDirs[0]).OrderBy(d => d);
 				var quotaReached = false;
@@ -197,7 +197,7 @@ namespace AudioLogger.Recorder {
 
 						// Stops at the first file within dailyQuota days of the newest recording;
 						// older files are deleted.
-						if(lastestDay.Subtract(date).TotalDays < dailyQuota) {
+						if(newestFileDate.Subtract(date).TotalDays < dailyQuota) {
 							quotaReached = true;
 							break;
 						}
@@ -256,19 +256,19 @@ namespace AudioLogger.Recorder {
 			if(waveFileCount + mp3FileCount == 0) {
 				waveCountToDelete = mp3CountToDelete = 0;
 			} else {
-				const double waveFileSize = 1;
-				const double mp3FileSize = 10;
+				const double wavWeight = 1;
+				const double mp3Weight = 10;
 
-				const double mp3SrcFSize = 6*1024*1024;
-				const double wavSrcFSize = 14*mp3SrcFSize;
+				const double mp3FileBytes = 6*1024*1024;
+				const double wavFileBytes = 14*mp3FileBytes;
 
 				double spc = spaceToFree;
 				double mp3Count = mp3FileCount;
 				double wavCount = waveFileCount;
-				double divider = (Math.Pow(mp3SrcFSize, 2)*mp3Count*mp3FileSize + Math.Pow(wavSrcFSize, 2)*wavCount*waveFileSize);
+				double divider = (Math.Pow(mp3FileBytes, 2)*mp3Count*mp3Weight + Math.Pow(wavFileBytes, 2)*wavCount*wavWeight);
 
-				mp3CountToDelete = (int)Math.Ceiling((spc*mp3SrcFSize*mp3Count*mp3FileSize) / divider);
-				waveCountToDelete = (int)Math.Round((spc*wavSrcFSize*wavCount*waveFileSize) / divider);
+				mp3CountToDelete = (int)Math.Ceiling((spc*mp3FileBytes*mp3Count*mp3Weight) / divider);
+				waveCountToDelete = (int)Math.Round((spc*wavFileBytes*wavCount*wavWeight) / divider);
 			}
 		}
 

@@ -35,7 +35,7 @@ namespace AudioLogger.Recorder
 
         private List<Recorder> _recorders = new List<Recorder>();
         private bool _isInitialized = false;
-        private FreespaceManager _fMan = new FreespaceManager();
+        private FreespaceManager _freeSpaceManager = new FreespaceManager();
 
         /// <summary>
         /// Creates recorders from the current settings.
@@ -110,7 +110,7 @@ namespace AudioLogger.Recorder
                     continue;
                 }
 
-                recorder = new Recorder(rs, _fMan);
+                recorder = new Recorder(rs, _freeSpaceManager);
                 recorder.PflEnabledChanged += new EventHandler(rec_PflEnabledChanged);
                 builtRecorders.Add(recorder);
             }
@@ -157,15 +157,15 @@ namespace AudioLogger.Recorder
                     removedRecorders.Add(rec);
             }
 
-            foreach (var dr in removedRecorders)
+            foreach (var removed in removedRecorders)
             {
                 // Unsubscribe first so switching pre-listen off does not run the exclusivity
                 // handler for a recorder being dropped.
-                dr.PflEnabledChanged -= rec_PflEnabledChanged;
-                dr.PflEnabled = false;
+                removed.PflEnabledChanged -= rec_PflEnabledChanged;
+                removed.PflEnabled = false;
                 // Removed before the licence recount so dropped recorders do not use up licensed
                 // slots.
-                _recorders.Remove(dr);
+                _recorders.Remove(removed);
             }
 
             if (addedRecorderSettings.Count > 0)

@@ -325,22 +325,22 @@ namespace AudioLogger.Recorder
         /// "1.50 KB" and 5,368,709,120 gives "5.00 GB". Zero gives "0.00 B". Values of 1 TB or more
         /// skip the "0.00" format, and the decimal separator follows the current culture.
         /// </summary>
-        private string FormatSize(long Bytes)
+        private string FormatSize(long bytes)
         {
-            string[] Suffix = {"B", "KB", "MB", "GB", "TB"};
-            int I;
-            float dblBytes;
-            float dblSByte = Bytes;
+            string[] units = {"B", "KB", "MB", "GB", "TB"};
+            int unit;
+            float scaled;
+            float value = bytes;
 
-            for (I = 0; I < 4; I++)
+            for (unit = 0; unit < 4; unit++)
             {
-                dblBytes = dblSByte / 1024f;
-                if (dblBytes < 1f)
-                    return dblSByte.ToString("0.00") + " " + Suffix[I];
-                dblSByte = dblBytes;
+                scaled = value / 1024f;
+                if (scaled < 1f)
+                    return value.ToString("0.00") + " " + units[unit];
+                value = scaled;
             }
 
-            return dblSByte + " " + Suffix[4];
+            return value + " " + units[4];
         }
 
         private void UpdateFreeSpace()

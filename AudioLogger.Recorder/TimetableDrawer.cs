@@ -14,7 +14,7 @@ namespace AudioLogger.Recorder
         /// Column order starts on Saturday; index i here must match item.Days[i] and
         /// WeekRectangles[i].
         /// </summary>
-        private string[] st = new string[]
+        private string[] dayHeaders = new string[]
         {
             "Sa",
             "Su",
@@ -30,8 +30,8 @@ namespace AudioLogger.Recorder
             // Style is seeded from the default brush before subscribing, so these assignments
             // don't trigger the handler.
             Style = TimeTableStyle.Create();
-            Style.HatchStyle = hatchBr.HatchStyle;
-            Style.HatchColor = hatchBr.ForegroundColor;
+            Style.HatchStyle = hatchBrush.HatchStyle;
+            Style.HatchColor = hatchBrush.ForegroundColor;
             Style.PropertyChanged += new PropertyChangedEventHandler(Style_PropertyChanged);
         }
 
@@ -44,8 +44,8 @@ namespace AudioLogger.Recorder
                     // A new brush is built only when a value actually differs, so the
                     // constructor's copy of the default brush settings into Style leaves the
                     // initial brush untouched.
-                    if (Style.HatchStyle != hatchBr.HatchStyle || Style.HatchColor != hatchBr.ForegroundColor)
-                        hatchBr = new HatchBrush(Style.HatchStyle, Style.HatchColor, Color.Transparent);
+                    if (Style.HatchStyle != hatchBrush.HatchStyle || Style.HatchColor != hatchBrush.ForegroundColor)
+                        hatchBrush = new HatchBrush(Style.HatchStyle, Style.HatchColor, Color.Transparent);
                     // Hatch changes don't affect layout, so the mesh cache is kept.
                     return;
                 case "HeaderFont":
@@ -75,19 +75,19 @@ namespace AudioLogger.Recorder
         /// Each weekday column gets 0.6/7 of the width, about 0.0857; with the two 0.2 time columns
         /// the proportions sum to 1.0, so the table spans the full width.
         /// </summary>
-        const float w = (float)1 / 7 * 0.6f;
+        const float weekdayColumnShare = (float)1 / 7 * 0.6f;
 
         float[] columnProportions = new float[] 
         {
             0.2f,
             0.2f,
-            w,
-            w,
-            w,
-            w,
-            w,
-            w,
-            w
+            weekdayColumnShare,
+            weekdayColumnShare,
+            weekdayColumnShare,
+            weekdayColumnShare,
+            weekdayColumnShare,
+            weekdayColumnShare,
+            weekdayColumnShare
         };
 
         public void Draw(TimeTable t, Graphics g, Rectangle bound)
@@ -128,9 +128,9 @@ namespace AudioLogger.Recorder
 
                 g.DrawString("Start", Style.HeaderFont, br, headerRow.Start, sf);
                 g.DrawString("End", Style.HeaderFont, br, headerRow.End, sf);
-                for (int i = 0; i < st.Length; i++)
+                for (int i = 0; i < dayHeaders.Length; i++)
                 {
-                    g.DrawString(st[i], Style.HeaderFont, br, headerRow.WeekRectangles[i], sf);
+                    g.DrawString(dayHeaders[i], Style.HeaderFont, br, headerRow.WeekRectangles[i], sf);
                 }
 
                 List<RectangleF> rects = new List<RectangleF>();
@@ -154,39 +154,39 @@ namespace AudioLogger.Recorder
 
                 // All shaded cells are collected and filled in one call.
                 if (rects.Count > 0)
-                    g.FillRectangles(hatchBr, rects.ToArray());
+                    g.FillRectangles(hatchBrush, rects.ToArray());
 
                 // Grid lines are drawn after the hatch so they stay visible over shaded cells.
                 DrawEmptyTable(mesh, g, size);
             }
         }
 
-        private HatchBrush hatchBr = new HatchBrush(HatchStyle.Percent30,
+        private HatchBrush hatchBrush = new HatchBrush(HatchStyle.Percent30,
                             Color.Green, Color.Transparent);
 
         private void DrawEmptyTable(RowMesh[] mesh, Graphics g, System.Drawing.Size size)
         {
-            Pen pn = Pens.Black;
-            PointF lpt = mesh[0].End.Location;
+            Pen gridPen = Pens.Black;
+            PointF lineStart = mesh[0].End.Location;
 
             // The line after the Start column runs to the full client height rather than the table
             // height.
-            g.DrawLine(pn, lpt, new PointF(lpt.X, size.Height));
+            g.DrawLine(gridPen, lineStart, new PointF(lineStart.X, size.Height));
 
             SizeF tableSize = CalculateTableSize(mesh);
             
 
             for (int j = 0; j < mesh[0].WeekRectangles.Length; j++)
             {
-                lpt = mesh[0].WeekRectangles[j].Location;
-                g.DrawLine(pn, lpt, new PointF(lpt.X, tableSize.Height));
+                lineStart = mesh[0].WeekRectangles[j].Location;
+                g.DrawLine(gridPen, lineStart, new PointF(lineStart.X, tableSize.Height));
             }
 
             for (int i = 1; i < mesh.Length; i++)
             {
-                lpt = mesh[i].Start.Location;
+                lineStart = mesh[i].Start.Location;
                 
-                g.DrawLine(pn, lpt, new PointF(tableSize.Width, lpt.Y));
+                g.DrawLine(gridPen, lineStart, new PointF(tableSize.Width, lineStart.Y));
             }
 
         }

@@ -132,17 +132,17 @@ namespace AudioLogger.Recorder.Setting
 
         private static Setting ReadSetting(string settingFilePath)
         {
-            using (CryptoStream crs = new CryptoStream(File.OpenRead(settingFilePath), cryptoProvider.CreateDecryptor(), CryptoStreamMode.Read))
+            using (CryptoStream cryptoStream = new CryptoStream(File.OpenRead(settingFilePath), cryptoProvider.CreateDecryptor(), CryptoStreamMode.Read))
             {
-                return Deserialize(crs);
+                return Deserialize(cryptoStream);
             }
         }
 
         public static void Save()
         {
-            using (CryptoStream crs = new CryptoStream(File.Create(SettingFilePath), cryptoProvider.CreateEncryptor(), CryptoStreamMode.Write))
+            using (CryptoStream cryptoStream = new CryptoStream(File.Create(SettingFilePath), cryptoProvider.CreateEncryptor(), CryptoStreamMode.Write))
             {
-                Serialize(crs, Current);
+                Serialize(cryptoStream, Current);
             }
         }
 
@@ -176,24 +176,24 @@ namespace AudioLogger.Recorder.Setting
 
             if (Current.EnableShareMechanism)
             {
-                foreach (var r2 in Current.Recorders)
+                foreach (var recorder in Current.Recorders)
                 {
-                    if (r2.IsAssignedRadio)
+                    if (recorder.IsAssignedRadio)
                     {
-                        if (!IsDirectoryShared(r2))
+                        if (!IsDirectoryShared(recorder))
                         {
-                            SharePath(r2, GetShareNameForRecorder(r2));
+                            SharePath(recorder, GetShareNameForRecorder(recorder));
                         }
                     }
                 }
             }
             else
             {
-                foreach (var r2 in Current.Recorders)
+                foreach (var recorder in Current.Recorders)
                 {
-                    if (r2.IsAssignedRadio)
+                    if (recorder.IsAssignedRadio)
                     {
-                        UnsharePath(GetShareNameForRecorder(r2));
+                        UnsharePath(GetShareNameForRecorder(recorder));
                     }
                 }
             }
@@ -212,11 +212,11 @@ namespace AudioLogger.Recorder.Setting
             {
                 if (current.EnableShareMechanism && !setting.EnableShareMechanism)
                 {
-                    foreach (var r2 in Current.Recorders)
+                    foreach (var oldRecorder in Current.Recorders)
                     {
-                        if (r2.IsAssignedRadio)
+                        if (oldRecorder.IsAssignedRadio)
                         {
-                            UnsharePath(GetShareNameForRecorder(r2));
+                            UnsharePath(GetShareNameForRecorder(oldRecorder));
                         }
                     }
                 }
@@ -224,15 +224,15 @@ namespace AudioLogger.Recorder.Setting
                 {
                     //check new sharing
                     var performAction = true;
-                    foreach (var r2 in Current.Recorders)
+                    foreach (var oldRecorder in Current.Recorders)
                     {
-                        if (r2.IsAssignedRadio)
+                        if (oldRecorder.IsAssignedRadio)
                         {
                             performAction = true;
-                            var expectedShareName = GetShareNameForRecorder(r2);
+                            var expectedShareName = GetShareNameForRecorder(oldRecorder);
                             foreach (var r in setting.Recorders)
                             {
-                                if (GetShareNameForRecorder(r) == expectedShareName && r.DestinationDirectory == r2.DestinationDirectory)
+                                if (GetShareNameForRecorder(r) == expectedShareName && r.DestinationDirectory == oldRecorder.DestinationDirectory)
                                 {
                                     performAction = false;
                                     break;
@@ -366,17 +366,17 @@ namespace AudioLogger.Recorder.Setting
             }
         }
 
-        private static string GetSharedPath(RecorderSetting r2)
+        private static string GetSharedPath(RecorderSetting recorder)
         {
-            if (!Directory.Exists(r2.DestinationDirectory))
+            if (!Directory.Exists(recorder.DestinationDirectory))
             {
-                Directory.CreateDirectory(r2.DestinationDirectory);
+                Directory.CreateDirectory(recorder.DestinationDirectory);
             }
 
-            var shareName = GetShareNameForRecorder(r2);
-            if (!IsDirectoryShared(r2))
+            var shareName = GetShareNameForRecorder(recorder);
+            if (!IsDirectoryShared(recorder))
             {
-                if (!SharePath(r2, shareName)) return r2.DestinationDirectory;
+                if (!SharePath(recorder, shareName)) return recorder.DestinationDirectory;
             }
 
             string networkAddress;
@@ -393,15 +393,15 @@ namespace AudioLogger.Recorder.Setting
             return string.Format(@"\\{0}\{1}", networkAddress, shareName);
         }
 
-        private static bool SharePath(RecorderSetting r2, string shareName)
+        private static bool SharePath(RecorderSetting recorder, string shareName)
         {
             // WMI (Win32_Share) is Windows-only: elsewhere nothing is shared and the folder's own path is used.
             if (Type.GetType("Mono.Runtime") != null) return false;
             var inClass = WMIShare.GetMethodParameters("Create");
 
-            inClass["Description"] = "Audio Logger Recorder (" + r2.RadioID + ")";
+            inClass["Description"] = "Audio Logger Recorder (" + recorder.RadioID + ")";
             inClass["Name"] = shareName;
-            inClass["Path"] = r2.DestinationDirectory;
+            inClass["Path"] = recorder.DestinationDirectory;
             inClass["Type"] = 0;
 
             ManagementBaseObject outParams = WMIShare.InvokeMethod("Create", inClass, null);
@@ -409,7 +409,7 @@ namespace AudioLogger.Recorder.Setting
             uint ret = (uint)outParams.Properties["ReturnValue"].Value;
             if (ret != 0)
             {
-                KryptonMessageBox.Show("Unable to share destination folder:\r\n" + r2.DestinationDirectory + "\r\nError Code:" + ret, "Share", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                KryptonMessageBox.Show("Unable to share destination folder:\r\n" + recorder.DestinationDirectory + "\r\nError Code:" + ret, "Share", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 return false;
             }
 
@@ -435,22 +435,22 @@ namespace AudioLogger.Recorder.Setting
             return false;
         }
 
-        private static string GetShareNameForRecorder(RecorderSetting r2)
+        private static string GetShareNameForRecorder(RecorderSetting recorder)
         {
-            return "ALRecord(" + r2.RadioID + ")";
+            return "ALRecord(" + recorder.RadioID + ")";
         }
 
-        private static bool IsDirectoryShared(RecorderSetting r2)
+        private static bool IsDirectoryShared(RecorderSetting recorder)
         {
             // WMI (Win32_Share) is Windows-only: elsewhere nothing is shared and the folder's own path is used.
             if (Type.GetType("Mono.Runtime") != null) return false;
-            var expectedShareName = GetShareNameForRecorder(r2);
+            var expectedShareName = GetShareNameForRecorder(recorder);
 
             var instances = WMIShare.GetInstances();
 
             foreach (ManagementObject instance in instances)
             {
-                if (instance["Name"].ToString() == expectedShareName && instance["Path"].ToString() == r2.DestinationDirectory && Convert.ToInt32(instance["Type"]) == 0)
+                if (instance["Name"].ToString() == expectedShareName && instance["Path"].ToString() == recorder.DestinationDirectory && Convert.ToInt32(instance["Type"]) == 0)
                 {
                     return true;
                 }

@@ -31,7 +31,7 @@ namespace AudioLogger.Tests.Recorder
             if (builder != null)
             {
                 builder.DisposeAllRecorders();
-                StopTimer((FreespaceManager)typeof(RecorderBuilder).GetField("_fMan", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(builder));
+                StopTimer((FreespaceManager)typeof(RecorderBuilder).GetField("_freeSpaceManager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(builder));
             }
             // As in a new process: no builder listens to settings updates or reads the settings
             // from its free-space timer any more; Main reads them first and makes the next builder.
