@@ -323,7 +323,7 @@ public class ApplicationStartup : MarshalByRefObject, IFirstInstance
             message = "Unknown error in program. Program could log the error.Application may now exit.";
             notLoggedMessage = "Unknown error in program. Program WAS UNABLE TO LOG THE ERROR.\r\nPlease WRITE DOWN the error and inform the support.\r\nApplication may now exit.\r\n" + prefix + "\r\n" + ShortenText(ex.ToString());
             caption = "Error";
-            messageBoxOptions = (MessageBoxOptions)0;
+            messageBoxOptions = 0;
             break;
       }
       if (!logged)

@@ -117,9 +117,7 @@ namespace AudioLogger.Recorder {
 		/// </summary>
 		private void InitializeFiles(object dummy) {
 			var dir = new DirectoryInfo(DirectoryPath);
-			var files = from f in dir.GetFiles("*", SearchOption.AllDirectories)
-							select f;
-			foreach(FileInfo file in files.ToArray()) {
+			foreach(FileInfo file in dir.GetFiles("*", SearchOption.AllDirectories)) {
 				try {
 					lock(fileLengths) {
 						if(fileLengths.ContainsKey(file.FullName)) {

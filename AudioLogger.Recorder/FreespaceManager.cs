@@ -36,7 +36,6 @@ namespace AudioLogger.Recorder {
 		readonly List<DriveInfo> _autoCleanupInProgressDrives = new List<DriveInfo>();
 		readonly List<string> _dailyQuotaInProgressDirectories = new List<string>();
 
-		readonly List<DriveInfo> _drives = new List<DriveInfo>();
 		readonly Regex _regDayDirectory = new Regex(@"(?<Y>\d{4})-(?<M>\d{2})-(?<D>\d{2})", RegexOptions.IgnoreCase);
 		readonly Regex _regHourDirectory = new Regex(@"\d{2}", RegexOptions.IgnoreCase);
 		readonly Regex _dayDirectoryNameRegex = new Regex(@"\d{4}-\d{2}-\d{2}$", RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.Singleline);
@@ -183,7 +182,7 @@ namespace AudioLogger.Recorder {
 				if(hourDir == null) return;
 
 				var newestFileDate =
-					Directory.GetFiles(hourDir, "*." + fileExtension).OrderBy(f => f).Reverse().Select(f => new { fPath = f, fDate = GetDateFromFile(f) }).Where(c => c.fDate != DateTime.MinValue).Select(c => c.fDate).FirstOrDefault();
+					Directory.GetFiles(hourDir, "*." + fileExtension).OrderBy(f => f).Reverse().Select(GetDateFromFile).Where(fDate => fDate != DateTime.MinValue).FirstOrDefault();
 				if(newestFileDate == DateTime.MinValue)
 					return;
 				var dirs = Directory.GetDirectories(dayDirs[0]).OrderBy(d => d);
@@ -262,13 +261,10 @@ namespace AudioLogger.Recorder {
 				const double mp3FileBytes = 6*1024*1024;
 				const double wavFileBytes = 14*mp3FileBytes;
 
-				double spc = spaceToFree;
-				double mp3Count = mp3FileCount;
-				double wavCount = waveFileCount;
-				double divider = (Math.Pow(mp3FileBytes, 2)*mp3Count*mp3Weight + Math.Pow(wavFileBytes, 2)*wavCount*wavWeight);
+				double divider = (Math.Pow(mp3FileBytes, 2)*mp3FileCount*mp3Weight + Math.Pow(wavFileBytes, 2)*waveFileCount*wavWeight);
 
-				mp3CountToDelete = (int)Math.Ceiling((spc*mp3FileBytes*mp3Count*mp3Weight) / divider);
-				waveCountToDelete = (int)Math.Round((spc*wavFileBytes*wavCount*wavWeight) / divider);
+				mp3CountToDelete = (int)Math.Ceiling((spaceToFree*mp3FileBytes*mp3FileCount*mp3Weight) / divider);
+				waveCountToDelete = (int)Math.Round((spaceToFree*wavFileBytes*waveFileCount*wavWeight) / divider);
 			}
 		}
 

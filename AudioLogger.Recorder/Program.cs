@@ -24,8 +24,7 @@ namespace AudioLogger.Recorder
             // in effect.
             if (Setting.Setting.Current.Calendar == CalendarMode.Persian)
             {
-                CultureInfo ci =
-                    Thread.CurrentThread.CurrentCulture = Thread.CurrentThread.CurrentUICulture = 
+                Thread.CurrentThread.CurrentCulture = Thread.CurrentThread.CurrentUICulture = 
                     new PersianCulture("en-US", true);
             }
             // Culture is set on the current thread before the main window is created, so forms and

@@ -512,14 +512,12 @@ namespace AudioLogger.Recorder
 
 		void freeSpaceManager_NoFreeSpace(object sender, DriveSpaceEventArgs e)
 		{
-			var dr = e.DriveInfo;
-			ApplyDriveInfoForNoSpace(dr);
+			ApplyDriveInfoForNoSpace(e.DriveInfo);
 		}
 
 		void freeSpaceManager_DriveSpaceWarning(object sender, DriveSpaceEventArgs e)
 		{
-			var dr = e.DriveInfo;
-			ApplyDriveInfoForWarning(dr);
+			ApplyDriveInfoForWarning(e.DriveInfo);
 		}
 
 		void freeSpaceManager_NormalDriveSpace(object sender, DriveSpaceEventArgs e)

@@ -215,32 +215,31 @@ namespace AudioLogger.Recorder
                 prgWavFreeSpace.Color1 = Color.Red;
             }
 
-            string message;
             if (
                 _recorder.HasDetail(RecorderStateDetail.InsufficientWavDiskSpace |
                                     RecorderStateDetail.InsufficientMp3DiskSpace))
             {
-                lblDeadMessage.Text = lblWarningMessage.Text = message = "No free space to start recording.";
+                lblDeadMessage.Text = lblWarningMessage.Text = "No free space to start recording.";
             }
 
             if (_recorder.HasDetail(RecorderStateDetail.InvalidRecordChannel))
             {
-                lblDeadMessage.Text = lblWarningMessage.Text = message = "Invalid sound card channel.";
+                lblDeadMessage.Text = lblWarningMessage.Text = "Invalid sound card channel.";
             }
 
             if (_recorder.HasDetail(RecorderStateDetail.LicenseProblem))
             {
-                lblDeadMessage.Text = lblWarningMessage.Text = message = "Problem with license.";
+                lblDeadMessage.Text = lblWarningMessage.Text = "Problem with license.";
             }
 
             if (_recorder.HasDetail(RecorderStateDetail.ProblemInMp3Directory))
             {
-                lblDeadMessage.Text = lblWarningMessage.Text = message = "Problem with Mp3 destination.";
+                lblDeadMessage.Text = lblWarningMessage.Text = "Problem with Mp3 destination.";
             }
 
             if (_recorder.HasDetail(RecorderStateDetail.ProblemInWavDirectory))
             {
-                lblDeadMessage.Text = lblWarningMessage.Text = message = "Problem with Wav destination.";
+                lblDeadMessage.Text = lblWarningMessage.Text = "Problem with Wav destination.";
             }
 
             // All three bar colors are set to Color1, so the bar shows one state color over its
@@ -370,7 +369,7 @@ namespace AudioLogger.Recorder
                     // SecondaryValue is this recorder's folder as a share of the drive. A 12 GB folder
                     // on a 100 GB drive gives 12.
                     prgWavFreeSpace.SecondaryValue = (int) Math.Ceiling((double) _wavDirectorySize.Size/
-                                                                        (double) totalSize*100.0);
+                                                                        totalSize*100.0);
 
                     toolTip1.SetToolTip(prgWavFreeSpace,
                                         string.Format("Total Used: {0}\r\nRecorder Wav Usage: {1}\r\nFree Space: {2}",
@@ -398,7 +397,7 @@ namespace AudioLogger.Recorder
                 {
                     prgMp3FreeSpace.Value = (int) Math.Ceiling((1.0 - (double) freeSpace/totalSize)*100.0);
                     prgMp3FreeSpace.SecondaryValue = (int) Math.Ceiling((double) _mp3DirectorySize.Size/
-                                                                        (double) totalSize*100.0);
+                                                                        totalSize*100.0);
 
                     toolTip1.SetToolTip(prgMp3FreeSpace,
                                         string.Format("Total Used: {0}\r\nRecorder Mp3 Usage: {1}\r\nFree Space: {2}",

@@ -72,8 +72,7 @@ namespace AudioLogger.Recorder {
                 editor.SetDataSource(t);
                 var result = editor.ShowDialog(owner);
                 if (result == DialogResult.Cancel) return null;
-                var modifiedTable = editor.GetDataSource();
-                return modifiedTable;
+                return editor.GetDataSource();
             }
         }
 

@@ -239,8 +239,6 @@ namespace AudioLogger.Recorder
 
             float[] widths = columnProportions.Select((c) => c * size.Width).ToArray();
 
-            row = new RowMesh();
-
             // One extra row is built for the header, which uses the header font height; e.g. 3
             // items give 4 rows.
             for (int i = 0; i < rowCount + 1; i++)
