@@ -416,7 +416,7 @@ namespace AudioLogger.Recorder
 			// Application.OpenForms[0] has to exist here. The monitor output is bound to the first
 			// open form's window handle.
 			if (!_internalRecorder.MonitorChannel.Equals(AudioLogger.Recorder.Setting.Setting.Current.MonitorChannel))
-				_internalRecorder.SetMonitorParameters(AudioLogger.Recorder.Setting.Setting.Current.MonitorChannel, 65536, Application.OpenForms[0].Handle);
+				_internalRecorder.SetMonitorParameters(AudioLogger.Recorder.Setting.Setting.Current.MonitorChannel, DaldaRa.Monitor.DefaultBufferSize, Application.OpenForms[0].Handle);
 			ReflectSettingInStreams();
 
 			StartRecordingIfMidTime();
@@ -475,7 +475,7 @@ namespace AudioLogger.Recorder
 			// This is the byte count of five minutes of PCM at 48 kHz and 24 bits. For stereo:
 			// 48000 * 3 * 2 * 300 = 86,400,000 bytes. It is used as the WAV header length and as
 			// the non-aligned split size.
-			var sampleLength = 48000 * 24 / 8*channels * 60 * 5;
+			var sampleLength = 48000 * 24 / 8*channels * 60 * _splitMinuteLength;
 
 			if (reCreateWav)
 			{
@@ -503,7 +503,7 @@ namespace AudioLogger.Recorder
 				if (_recorderSetting.Mp3FiveMinAlign)
 					_mp3Stream = new TimeAlignedFileLengthSplitterFileStream(_recorderSetting.Mp3DestinationDirectory, _recorderSetting.FileName, "mp3", new byte[0], mp3ChunkLength, cf);
 				else
-					_mp3Stream = new FileLengthSplitterFileStream(_recorderSetting.Mp3DestinationDirectory, _recorderSetting.FileName, "mp3", mp3ChunkLength * 60 * 5, new byte[0], cf);
+					_mp3Stream = new FileLengthSplitterFileStream(_recorderSetting.Mp3DestinationDirectory, _recorderSetting.FileName, "mp3", mp3ChunkLength * 60 * _splitMinuteLength, new byte[0], cf);
 				_latestMp3SettingApplied = _recorderSetting.Mp3Settings;
 				_mp3StreamConvertor = new WavToMp3StreamWriter(new WaveFormat((short)channels, 24, 48000), mp3Settings, _mp3Stream);
 				_destinationStream.AttachStream(_mp3StreamConvertor);
@@ -554,7 +554,7 @@ namespace AudioLogger.Recorder
 				_internalRecorder = new DirectSoundRecorder(98304, 8,
 					(DirectSoundChannel)_recorderSetting.RecordChannel, Application.OpenForms[0]);
 				_internalRecorder.StatusChanged += new EventHandler<StatusChangedEventArgs>(internalRecorder_StatusChanged);
-				_internalRecorder.SetMonitorParameters(AudioLogger.Recorder.Setting.Setting.Current.MonitorChannel, 65536,
+				_internalRecorder.SetMonitorParameters(AudioLogger.Recorder.Setting.Setting.Current.MonitorChannel, DaldaRa.Monitor.DefaultBufferSize,
 					Application.OpenForms[0].Handle);
 				OnInternalRecorderChanged(EventArgs.Empty);
 			}
