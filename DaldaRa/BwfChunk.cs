@@ -180,9 +180,9 @@ namespace DaldaRa
                 version = (short)Helper.ExtractNumberFromRange(chunk, 354, 2);
                 // Coding history runs to the chunk end, any pad byte trimmed; its length after trimming
                 // becomes the new reserved length.
-                dtString = Helper.ExtractString(chunk, 610, chunk.Length - 610).Trim('\0');
-                codingHistoryLength = dtString.Length;
-                codingHistory = dtString;
+                string codingHistoryText = Helper.ExtractString(chunk, 610, chunk.Length - 610).Trim('\0');
+                codingHistoryLength = codingHistoryText.Length;
+                codingHistory = codingHistoryText;
             }
             catch
             {

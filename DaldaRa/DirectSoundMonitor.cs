@@ -17,7 +17,7 @@ namespace DaldaRa
         int bufferHalfLength;
         byte[] buffer;
         volatile bool disposed;
-        AutoResetEvent[] aResetEvent = new AutoResetEvent[] { new AutoResetEvent(false), new AutoResetEvent(false) };
+        AutoResetEvent[] halfDoneEvents = new AutoResetEvent[] { new AutoResetEvent(false), new AutoResetEvent(false) };
 
         public DirectSoundMonitor(Channel channel, WaveFormat format, int bufferSize, IntPtr ownerHandle)
             : base(channel, format, bufferSize, ownerHandle)
@@ -78,8 +78,8 @@ namespace DaldaRa
             PositionNotify[] positionNotify = new PositionNotify[] { new PositionNotify(), new PositionNotify() };
             positionNotify[0].dwOffset = bufferHalfLength - 1;
             positionNotify[1].dwOffset = bufferHalfLength * 2 - 1;
-            positionNotify[0].hEventNotify = aResetEvent[0].SafeWaitHandle.DangerousGetHandle();
-            positionNotify[1].hEventNotify = aResetEvent[1].SafeWaitHandle.DangerousGetHandle();
+            positionNotify[0].hEventNotify = halfDoneEvents[0].SafeWaitHandle.DangerousGetHandle();
+            positionNotify[1].hEventNotify = halfDoneEvents[1].SafeWaitHandle.DangerousGetHandle();
             secondaryBuffer.SetNotificationPositions(positionNotify);
 
             Thread fillThread = new Thread(FillSecondaryBuffer);
@@ -93,7 +93,7 @@ namespace DaldaRa
             byte[] half = new byte[bufferHalfLength];
             while (true)
             {
-                int h = WaitHandle.WaitAny(aResetEvent);
+                int signaledIndex = WaitHandle.WaitAny(halfDoneEvents);
                 if (disposed)
                 {
                     return;
@@ -101,7 +101,7 @@ namespace DaldaRa
                 // What the input has not delivered yet plays as silence.
                 Array.Clear(half, 0, bufferHalfLength);
                 ReadBytes(half, 0, bufferHalfLength);
-                secondaryBuffer.Write(h * bufferHalfLength, half, 0, bufferHalfLength);
+                secondaryBuffer.Write(signaledIndex * bufferHalfLength, half, 0, bufferHalfLength);
             }
         }
 
@@ -115,7 +115,7 @@ namespace DaldaRa
             }
             dxDevice.Dispose();
             // Wakes the fill thread so it can see it is disposed and end.
-            aResetEvent[0].Set();
+            halfDoneEvents[0].Set();
         }
     }
 }

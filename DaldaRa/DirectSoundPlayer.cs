@@ -333,8 +333,8 @@ namespace DaldaRa
             positionNotify[1].dwOffset = bufferHalfLength * 2 - 1;
             // The raw handles stay valid because the events are fields that live as long as the
             // player.
-            positionNotify[0].hEventNotify = aResetEvent[0].SafeWaitHandle.DangerousGetHandle();
-            positionNotify[1].hEventNotify = aResetEvent[1].SafeWaitHandle.DangerousGetHandle();
+            positionNotify[0].hEventNotify = halfDoneEvents[0].SafeWaitHandle.DangerousGetHandle();
+            positionNotify[1].hEventNotify = halfDoneEvents[1].SafeWaitHandle.DangerousGetHandle();
             secondaryBuffer.SetNotificationPositions(positionNotify);
 
             // The current volume is reapplied because a newly created buffer does not carry the
@@ -345,13 +345,13 @@ namespace DaldaRa
 
         private void FillSecondaryBuffer(object dummy)
         {
-            int h;
+            int signaledIndex;
             int starveCount = 0;
             while (true)
             {
                 // The return value is 0 or 1, which is the index of the signaled event and so of
                 // the half to refill.
-                h = WaitHandle.WaitAny(aResetEvent);
+                signaledIndex = WaitHandle.WaitAny(halfDoneEvents);
                 lock (bufferLock)
                 {
                     // Clearing first means halves written while not playing contain silence.
@@ -372,7 +372,7 @@ namespace DaldaRa
                             secondaryBuffer.Stop();
                         }
                     }
-                    secondaryBuffer.Write(h * bufferHalfLength, buffer, 0, bufferHalfLength);
+                    secondaryBuffer.Write(signaledIndex * bufferHalfLength, buffer, 0, bufferHalfLength);
                 }
             }
         }
@@ -439,7 +439,7 @@ namespace DaldaRa
         /// <summary>
         /// There is one event per buffer half, and each event's index matches its half.
         /// </summary>
-        AutoResetEvent[] aResetEvent = new AutoResetEvent[] { new AutoResetEvent(false), new AutoResetEvent(false) };
+        AutoResetEvent[] halfDoneEvents = new AutoResetEvent[] { new AutoResetEvent(false), new AutoResetEvent(false) };
 
         #endregion
     }

@@ -25,7 +25,7 @@ namespace DaldaRa
 		int bufferHalfLength;
 		byte[] buffer;
 
-		AutoResetEvent[] aResetEvent = new AutoResetEvent[] { new AutoResetEvent(false), new AutoResetEvent(false) };
+		AutoResetEvent[] halfDoneEvents = new AutoResetEvent[] { new AutoResetEvent(false), new AutoResetEvent(false) };
 
 		readonly object captureLock = new object();
 
@@ -47,9 +47,9 @@ namespace DaldaRa
 
 			ProcessDataSampleCount = bufferHalfSampleSize;
 
-			Thread waiterThread = new Thread(DrainSecondaryBuffer);
-			waiterThread.IsBackground = true;
-			waiterThread.Start();
+			Thread drainThread = new Thread(DrainCaptureBuffer);
+			drainThread.IsBackground = true;
+			drainThread.Start();
 		}
 
 		public DirectSoundRecorder(int bufferDrainBlockSize, int bufferDrainBlockCount, ISynchronizeInvoke eventSynchronizer)
@@ -99,7 +99,7 @@ namespace DaldaRa
 			}
 
 			// Wakes the drain thread so it can see IsDisposed and exit.
-			aResetEvent[0].Set();
+			halfDoneEvents[0].Set();
 		}
 
 		private void ProcessStatusChanged(StatusChangedEventArgs e)
@@ -173,10 +173,10 @@ namespace DaldaRa
 			positionNotifies[0].dwOffset = bufferHalfLength - 1;
 			positionNotifies[1].dwOffset = bufferHalfLength * 2 - 1;
 
-			// The raw handles stay valid only while aResetEvent lives; the events are never
+			// The raw handles stay valid only while halfDoneEvents lives; the events are never
 			// replaced.
-			positionNotifies[0].hEventNotify = aResetEvent[0].SafeWaitHandle.DangerousGetHandle();
-			positionNotifies[1].hEventNotify = aResetEvent[1].SafeWaitHandle.DangerousGetHandle();
+			positionNotifies[0].hEventNotify = halfDoneEvents[0].SafeWaitHandle.DangerousGetHandle();
+			positionNotifies[1].hEventNotify = halfDoneEvents[1].SafeWaitHandle.DangerousGetHandle();
 
 			captureBuffer.SetNotificationPositions(positionNotifies);
 		}
@@ -185,13 +185,13 @@ namespace DaldaRa
 		/// WaitAny returns the index of the half that just completed; that half is then read from
 		/// offset index * bufferHalfLength.
 		/// </summary>
-		private void DrainSecondaryBuffer(object dummy)
+		private void DrainCaptureBuffer(object dummy)
 		{
 			int signaledIndex;
 
 			while (true)
 			{
-				signaledIndex = WaitHandle.WaitAny(aResetEvent);
+				signaledIndex = WaitHandle.WaitAny(halfDoneEvents);
 
 				lock (captureLock)
 				{
@@ -229,11 +229,11 @@ namespace DaldaRa
 		{
 			DeviceInfo[] devInfos = CaptureDevice.GetDeviceNames();
 
-			DirectSoundChannel[] asioCrs;
+			DirectSoundChannel[] channels;
 
 			// Index 0 of the device list is skipped when the primary driver is excluded.
 			int k = includePrimary ? 0 : 1; // Check if include primary driver
-			asioCrs = new DirectSoundChannel[devInfos.Length - k];
+			channels = new DirectSoundChannel[devInfos.Length - k];
 
 			System.Collections.Generic.Dictionary<string, int> descriptionFrequencyMap
 				= new System.Collections.Generic.Dictionary<string, int>();
@@ -258,10 +258,10 @@ namespace DaldaRa
 					description += "(" + descriptionFrequencyMap[description] + ")";
 				}
 
-				asioCrs[i - k] = new DirectSoundChannel(devInfos[i].Guid, true, description);
+				channels[i - k] = new DirectSoundChannel(devInfos[i].Guid, true, description);
 			}
 
-			return asioCrs;
+			return channels;
 		}
 
 		#endregion

@@ -55,7 +55,7 @@ namespace DaldaRa
             internalBuffer.SetLength(0);
         }
 
-        private ProcessSamplesEventArgs e = new ProcessSamplesEventArgs();
+        private ProcessSamplesEventArgs processSamplesArgs = new ProcessSamplesEventArgs();
 
         /// <summary>
         /// Holds the bytes left after a write, which are then moved to the front; it only grows.
@@ -372,7 +372,7 @@ namespace DaldaRa
             if (!bypass)
             {
                 #region Write with filtering
-                e.IsBypassed = false;
+                processSamplesArgs.IsBypassed = false;
                 if (filter == null)
                 {
                     baseStream.Write(buffer, offset, count);
@@ -415,14 +415,14 @@ namespace DaldaRa
             else
             {
                 // Write without filtering
-                e.IsBypassed = true;
+                processSamplesArgs.IsBypassed = true;
             }
             // Listeners are notified for both filtered and bypassed writes, with the caller's
             // original buffer.
-            e.Count = count;
-            e.Samples = buffer;
-            e.StartPos = offset;
-            OnProcessSamples(e);
+            processSamplesArgs.Count = count;
+            processSamplesArgs.Samples = buffer;
+            processSamplesArgs.StartPos = offset;
+            OnProcessSamples(processSamplesArgs);
         }
 
         /// <summary>
@@ -464,12 +464,12 @@ namespace DaldaRa
                 } while (internalBuffer.Length != 0);
                 #endregion
             }
-            e.Count = totalBytesRead;
-            e.Samples = buffer;
-            e.StartPos = offset;
+            processSamplesArgs.Count = totalBytesRead;
+            processSamplesArgs.Samples = buffer;
+            processSamplesArgs.StartPos = offset;
             if (processSampleEvent != null)
             {
-                processSampleEvent(this, e);
+                processSampleEvent(this, processSamplesArgs);
             }
             return totalBytesRead;
         }

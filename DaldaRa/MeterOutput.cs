@@ -178,16 +178,16 @@ namespace DaldaRa
 			WriteToBufferHalf(samples, offset, sampleCount, 1, this.bytesPerSample);
 		}
 
-		public void WriteToBufferHalf(byte[] samples, int offset, int sampleCount, int multiplier)
+		public void WriteToBufferHalf(byte[] samples, int offset, int sampleCount, int stride)
 		{
-			WriteToBufferHalf(samples, offset, sampleCount, multiplier, this.bytesPerSample);
+			WriteToBufferHalf(samples, offset, sampleCount, stride, this.bytesPerSample);
 		}
 
 		/// <summary>
-		/// nonPureLength is the source sample width and multiplier the stride in samples, so only
-		/// the top bytesPerSample bytes of every multiplier-th sample are taken.
+		/// sourceBytesPerSample is the source sample width and stride the step in samples, so only
+		/// the top bytesPerSample bytes of every stride-th sample are taken.
 		/// </summary>
-		public void WriteToBufferHalf(byte[] samples, int offset, int sampleCount, int multiplier, int nonPureLength)
+		public void WriteToBufferHalf(byte[] samples, int offset, int sampleCount, int stride, int sourceBytesPerSample)
 		{
 			if(!enabled)
 			{
@@ -201,7 +201,7 @@ namespace DaldaRa
 			for (int i = 0; i < sampleCount; i++)
 			{
 				// Copy the most significant bytes of each sample into the internal buffer.
-				System.Array.Copy(samples, offset + i * nonPureLength * multiplier + (nonPureLength - this.bytesPerSample), this.internalBuffer, iWrite, this.bytesPerSample);
+				System.Array.Copy(samples, offset + i * sourceBytesPerSample * stride + (sourceBytesPerSample - this.bytesPerSample), this.internalBuffer, iWrite, this.bytesPerSample);
 
 				if (volumeFactor < 1)
 				{

@@ -140,10 +140,10 @@ namespace DaldaRa
 		/// </summary>
 		private void FadeInOutThreadActions()
 		{
-			TimeSpan elapsed, endOfFadeOutTS;
+			TimeSpan elapsed, fadeOutStart;
 			// Stays -1 when the position is outside both fade ranges or the position read threw.
-			float fd = -1; // fadeFactor.
-			float oldf = float.NaN;
+			float fade = -1; // fadeFactor.
+			float lastVolume = float.NaN;
 
 			while (true)
 			{
@@ -154,34 +154,34 @@ namespace DaldaRa
 					{
 						elapsed = player.GetPositionDuration(); // Throws exception during change of status or while loading new media.
 
-						fd = -1;
+						fade = -1;
 					
 						// fade-in.
 						if (elapsed < currentPlayItem.FadeInDuration)
 						{
 							// Linear ramp, e.g. 500ms into a 2000ms fade-in gives 0.25.
-							fd = (float)(elapsed.TotalMilliseconds / currentPlayItem.FadeInDuration.TotalMilliseconds);
+							fade = (float)(elapsed.TotalMilliseconds / currentPlayItem.FadeInDuration.TotalMilliseconds);
 						}
 						// Evaluated after the fade-in, so where the two ranges overlap the
 						// fade-out factor wins.
-						endOfFadeOutTS = currentPlayItem.Duration - currentPlayItem.FadeOutDuration;
+						fadeOutStart = currentPlayItem.Duration - currentPlayItem.FadeOutDuration;
 						// fade-out.
-						if (elapsed > endOfFadeOutTS)
+						if (elapsed > fadeOutStart)
 						{
 							// Linear ramp down, e.g. Duration 60s with FadeOut 4s starts at 56s;
 							// at 57s the factor is 1 - 1000/4000 = 0.75.
-							fd = 1.0f - (float)((elapsed - endOfFadeOutTS).TotalMilliseconds / currentPlayItem.FadeOutDuration.TotalMilliseconds);
+							fade = 1.0f - (float)((elapsed - fadeOutStart).TotalMilliseconds / currentPlayItem.FadeOutDuration.TotalMilliseconds);
 						}
 
-						fadeFactor = fd < 0 ? 1.0f : fd;
+						fadeFactor = fade < 0 ? 1.0f : fade;
 
 						float volume = GetDeviceVolume();
-						// Only changed volumes are sent to the player; NaN for oldf forces the
+						// Only changed volumes are sent to the player; NaN for lastVolume forces the
 						// first value through.
-						if (oldf != volume)
+						if (lastVolume != volume)
 						{
 							player.DeviceVolumeUpdated(volume);
-							oldf = volume;
+							lastVolume = volume;
 						}
 
 					}
@@ -198,9 +198,9 @@ namespace DaldaRa
 				// Check for completion for every 100ms.
 				Thread.Sleep(100);
 
-				// fd<0 means no fade is in progress at the current position, so the
+				// fade<0 means no fade is in progress at the current position, so the
 				// thread waits for a signal instead of polling.
-				if ((player.Status != AudioUnitStatus.Playing) || (fd < 0))
+				if ((player.Status != AudioUnitStatus.Playing) || (fade < 0))
 				{
 					fadeInOutEvent.WaitOne();
 				}

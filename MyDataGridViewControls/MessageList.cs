@@ -38,15 +38,15 @@ namespace MyDataGridViewControls {
             try {
                 // Matches are collected first and removed afterwards, because removing from the
                 // list while enumerating it would invalidate the enumerator.
-                List<MessageListItem> itemsCopy=new List<MessageListItem>();
+                List<MessageListItem> itemsToRemove=new List<MessageListItem>();
                 foreach (MessageListItem item in items) {
                     // Keys are compared by reference, so two boxed values that are equal but
                     // separate objects count as different keys.
                     if (item.Key==key) {
-                        itemsCopy.Add(item);
+                        itemsToRemove.Add(item);
                     } // if
                 } // foreach item
-                foreach (MessageListItem deleteItem in itemsCopy) {
+                foreach (MessageListItem deleteItem in itemsToRemove) {
                     items.Remove(deleteItem);
                 } // foreach item to remove
             } finally {

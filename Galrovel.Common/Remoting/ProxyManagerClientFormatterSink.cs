@@ -53,7 +53,7 @@ namespace Galrovel.Common.Remoting
             object[] outArgs = null;
             // CheckAndModifyObjectGraph rewrites objects in place while testing them. Any stops at
             // the first hit, so the loop below still visits every argument.
-            if (rm.OutArgs.Any(p => p != null && (IsProx(p) || CheckAndModifyObjectGraph(p))))
+            if (rm.OutArgs.Any(p => p != null && (IsUnwrappedProxy(p) || CheckAndModifyObjectGraph(p))))
             {
                 outArgs = new object[mcm.ArgCount];
                 var parameterInfos = mcm.MethodBase.GetParameters();
@@ -68,7 +68,7 @@ namespace Galrovel.Common.Remoting
                     {
                         if (argEnumerator.Current != null)
                         {
-                            if (IsProx(argEnumerator.Current))
+                            if (IsUnwrappedProxy(argEnumerator.Current))
                             {
                                 outArgs[i] = Wrap(argEnumerator.Current);
                             }
@@ -85,7 +85,7 @@ namespace Galrovel.Common.Remoting
 
             if (rm.ReturnValue != null)
             {
-                if (IsProx(rm.ReturnValue))
+                if (IsUnwrappedProxy(rm.ReturnValue))
                 {
                     returnValue = Wrap(rm.ReturnValue);
                 }
@@ -142,7 +142,7 @@ namespace Galrovel.Common.Remoting
             if (!firstTime)
                 return false;
 
-            var bingo = false;
+            var modified = false;
             object v;
 
             var fields = p.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
@@ -151,17 +151,17 @@ namespace Galrovel.Common.Remoting
                 v = field.GetValue(p);
                 if (v != null)
                 {
-                    if (IsProx(v))
+                    if (IsUnwrappedProxy(v))
                     {
                         field.SetValue(p, Wrap(v));
-                        bingo = true;
+                        modified = true;
                     }
                     else if (CheckAndModifyObjectGraph(v, visited))
-                        bingo = true;
+                        modified = true;
                 }
             }
 
-            return bingo;
+            return modified;
         }
 
         static object Wrap(object p)
@@ -169,7 +169,7 @@ namespace Galrovel.Common.Remoting
             return new ProxyWrapper(p).GetTransparentProxy();
         }
 
-        static bool IsProx(object value)
+        static bool IsUnwrappedProxy(object value)
         {
             // Proxies already backed by ProxyWrapper are excluded, so nothing is wrapped twice.
             return (value != null) && (RemotingServices.IsTransparentProxy(value)) && (!RemotingServices.GetRealProxy(value).GetType().Equals(typeof(ProxyWrapper)));

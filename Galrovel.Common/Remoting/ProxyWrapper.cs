@@ -112,16 +112,16 @@ namespace Galrovel.Common.Remoting
                         case ServerUnavailableAction.ReplaceRecoveredProxyAndRetry:
                             // A null recovered proxy also falls through and returns the failure.
                             if (e.RecoveredPoxy == null) break;
-                            RealProxy urp = RemotingServices.GetRealProxy(e.RecoveredPoxy);
-                            ProxyWrapper p = urp as ProxyWrapper;
+                            RealProxy recoveredRealProxy = RemotingServices.GetRealProxy(e.RecoveredPoxy);
+                            ProxyWrapper wrapper = recoveredRealProxy as ProxyWrapper;
                             // A recovered ProxyWrapper is unwrapped so wrappers never nest.
-                            if (p == null)
+                            if (wrapper == null)
                             {
-                                _underlyingProxy = urp;
+                                _underlyingProxy = recoveredRealProxy;
                             }
                             else
                             {
-                                _underlyingProxy = p._underlyingProxy;
+                                _underlyingProxy = wrapper._underlyingProxy;
                             }
                             msg = CloneMessage(origMsg);
                             mc = (IMethodCallMessage)msg;
