@@ -336,7 +336,7 @@ namespace DaldaRa
             // Any channel count other than 1 is reported as Stereo, and the duration-like argument
             // is passed as a fixed 1.
             _mediaInfo = new WaveFormatInfo((format.Channels == 1 ? Channels.Mono : Channels.Stereo),
-                (int)format.BitsPerSample,
+                format.BitsPerSample,
                           format.SamplesPerSecond,
                 1,
                 new Chunk[] { });
@@ -440,7 +440,7 @@ namespace DaldaRa
                 }
                 else
                 {
-                    return (uint)(filters.QueryOutputSampleCount((uint)(filteredSampleStream.BaseStream.Length / filters.InputFormat.BlockAlign)));
+                    return filters.QueryOutputSampleCount((uint)(filteredSampleStream.BaseStream.Length / filters.InputFormat.BlockAlign));
                 }
             }
         }
@@ -506,7 +506,7 @@ namespace DaldaRa
                 // Uses the filtered byte length over the output byte rate, so the length follows
                 // the filter chain. Example: 9,600,000 output bytes at 192,000 bytes per second
                 // gives 50 seconds. The mark points are not taken into account.
-                return TimeSpan.FromSeconds((double)filteredSampleStream.TranslateBaseStreamLen(filteredSampleStream.BaseStream.Length) / (double)filters.OutputFormat.ByteRate);
+                return TimeSpan.FromSeconds((double)filteredSampleStream.TranslateBaseStreamLen(filteredSampleStream.BaseStream.Length) / filters.OutputFormat.ByteRate);
             }
         }
 

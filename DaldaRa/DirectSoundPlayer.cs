@@ -75,7 +75,7 @@ namespace DaldaRa
             {
                 // This ratio is relative to the output rate. If the device allows 96000 and the
                 // output is 48000 samples per second, MaxSpeed is 2.0.
-                return (float)dxDevice.GetCaps().MaxSecondarySampleRate / (float)OutStreamBufferFilter.OutputFormat.SamplesPerSecond;
+                return (float)dxDevice.GetCaps().MaxSecondarySampleRate / OutStreamBufferFilter.OutputFormat.SamplesPerSecond;
             }
         }
 
@@ -90,7 +90,7 @@ namespace DaldaRa
         {
             get
             {
-                return (float) dxDevice.GetCaps().MinSecondarySampleRate / (float) OutStreamBufferFilter.OutputFormat.SamplesPerSecond;
+                return (float) dxDevice.GetCaps().MinSecondarySampleRate / OutStreamBufferFilter.OutputFormat.SamplesPerSecond;
             }
         }
 

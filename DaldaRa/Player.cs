@@ -525,9 +525,9 @@ namespace DaldaRa
             OutBufferStream.SetBaseStream(ringBuffer);
             if (!currentItem.IsLive)
             {
-                currentItem.SampleStream.Position = (long)samplePosition * SoundCardFeedSampleFormat.BlockAlign;
+                currentItem.SampleStream.Position = samplePosition * SoundCardFeedSampleFormat.BlockAlign;
             }
-            writtenBytes = (long)samplePosition * SoundCardFeedSampleFormat.BlockAlign;
+            writtenBytes = samplePosition * SoundCardFeedSampleFormat.BlockAlign;
             fillEvent.Set();
         }
 
@@ -643,7 +643,7 @@ namespace DaldaRa
                     {
                         continue;
                     }
-                    long left = (long)item.MarkOutSamplePos * blockAlign - writtenBytes;
+                    long left = item.MarkOutSamplePos * blockAlign - writtenBytes;
                     if (left < toRead)
                     {
                         toRead = (int)Math.Max(0, left);
@@ -664,8 +664,8 @@ namespace DaldaRa
                     {
                         if (item.Loop)
                         {
-                            item.SampleStream.Position = (long)item.MarkInSamplePos * blockAlign;
-                            writtenBytes = (long)item.MarkInSamplePos * blockAlign;
+                            item.SampleStream.Position = item.MarkInSamplePos * blockAlign;
+                            writtenBytes = item.MarkInSamplePos * blockAlign;
                         }
                         else
                         {

@@ -106,12 +106,12 @@ namespace DaldaRa
 
             for (int i = 0; i < totalBytesRead; i += inputFormat.BlockAlign * 2)
             { 
-                output.Write(internalBuffer, i, (int)inputFormat.BlockAlign);
+                output.Write(internalBuffer, i, inputFormat.BlockAlign);
             }
 
             // A trailing odd frame at end of stream is written out but not counted, e.g. 5 frames
             // read writes 3 and returns 2.
-            return totalBytesRead / (2 * (int)inputFormat.BlockAlign);
+            return totalBytesRead / (2 * inputFormat.BlockAlign);
         }
 
         public long QueryOutputLength(long inputByteLength)

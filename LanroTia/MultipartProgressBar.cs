@@ -69,7 +69,7 @@ namespace LanroTia
             // previous GDI+ pen.
             if (borderDrawPen != null)
                 borderDrawPen.Dispose();
-            borderDrawPen = new Pen(borderColor, (float)borderWidth);
+            borderDrawPen = new Pen(borderColor, borderWidth);
             borderDrawPen.Alignment = PenAlignment.Inset;
         }
 
@@ -193,7 +193,7 @@ namespace LanroTia
             set
             {
                 borderWidth = value;
-                borderDrawPen.Width = (float)borderWidth;
+                borderDrawPen.Width = borderWidth;
 
                 PropertyChangedActions(false);
             }
@@ -317,7 +317,7 @@ namespace LanroTia
             RectangleF FullValueRectangle = CalculateFullValueRectangle();
             // At Value 50 of 0–100 on a 571.8-pixel rectangle, the current value lies 285.9 pixels
             // from its left edge.
-            float currentValueRightMargin = FullValueRectangle.Width * (float)(((double)value - (double)MinValue) / (double)(MaxValue - MinValue));
+            float currentValueRightMargin = FullValueRectangle.Width * (float)(((double)value - MinValue) / (MaxValue - MinValue));
             float currentValueRight = FullValueRectangle.Left + currentValueRightMargin;
             //These values are constant, so they are calculated before loop
             //Each loop, we save current clipping region and the intended rectangle per

@@ -285,7 +285,7 @@ namespace LanroTia
 
                if (this.isItemLoaded)
                {
-                  this.cpbPlaying.SetMarkPos(value < TimeSpan.MaxValue ? TimeSpanToSamplePos(value) : (UInt32)this.cpbPlaying.MaxValue, MarkType.Out);
+                  this.cpbPlaying.SetMarkPos(value < TimeSpan.MaxValue ? TimeSpanToSamplePos(value) : this.cpbPlaying.MaxValue, MarkType.Out);
                }
             }
 
@@ -368,7 +368,7 @@ namespace LanroTia
 
       public virtual void Initialize()
       {
-         this.Initialize((Channel)DirectSoundPlayer.GetOutputChannels(true)[0]);
+         this.Initialize(DirectSoundPlayer.GetOutputChannels(true)[0]);
       }
 
       public virtual void Initialize(Channel channel)

@@ -153,7 +153,7 @@ namespace LanroTia
 		private void UpdateRectangles()
 		{
 			// Example: width 150 with 20 blocks gives 7.5-pixel slots, each drawn 5.5 wide.
-			blockWidth = (float)Width / (float)blockCount;
+			blockWidth = (float)Width / blockCount;
 
 			path = new GraphicsPath();
 			rects = new RectangleF[blockCount];

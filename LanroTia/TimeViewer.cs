@@ -75,7 +75,7 @@ namespace LanroTia
                 }
 
                 // Example: a height of 30 gives a scale of 30 / 81.02, about 0.37.
-                float scaleFactor = (float) digitHeight / originalDigitSize.Height;
+                float scaleFactor = digitHeight / originalDigitSize.Height;
 
                 Matrix transform = new Matrix();
                 transform.Scale(scaleFactor, scaleFactor);
