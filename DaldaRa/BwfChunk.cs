@@ -131,9 +131,6 @@ namespace DaldaRa
 
         public override byte[] CreateChunk()
         {
-            // Named per day but holds samples per second; multiplied by seconds since midnight
-            // below.
-            long samplesInDay = sampleRate;
             byte[] buffer = new byte[ChunkSize];
 
             Helper.WriteString(buffer, 0, "bext");
@@ -146,7 +143,7 @@ namespace DaldaRa
             Helper.WriteString(buffer, 328, origination.ToString("yyyy-MM-dd"));
             Helper.WriteString(buffer, 338, origination.ToString("HH-mm-ss"));
             // Time reference is samples since midnight, e.g. 01:00:00 at 48000 Hz gives 172800000.
-            Helper.WriteNumber(buffer, 346, 8, (long)(samplesInDay * origination.TimeOfDay.TotalSeconds)); // time reference
+            Helper.WriteNumber(buffer, 346, 8, (long)(sampleRate * origination.TimeOfDay.TotalSeconds)); // time reference
             Helper.WriteNumber(buffer, 354, 2, version); // version (must be 1). Not anymore at version 2 now.
 
             Helper.WriteString(buffer, 610, codingHistory);

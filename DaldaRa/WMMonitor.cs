@@ -14,7 +14,6 @@ namespace DaldaRa
         /// of this size.
         /// </summary>
         const int bufferHalfSampleSize = 4096;
-        private ManagedDirectX.SecondaryBuffer secondaryBuffer;
         private WaveFormat formatOfWaveoutDevice;
         private WaveOutDevice waveOutDevice;
 

@@ -246,7 +246,6 @@ namespace DaldaRa
     {
         private LameEncoder encoder;
         private Stream pcmStream;
-        private WaveFormat format;
         private int bytesPerSecond;
         private long length;
         private long position;
@@ -257,7 +256,6 @@ namespace DaldaRa
         public WavToMp3StreamReader(Stream pcmStream, WaveFormat format, long byteOffset, Mp3ConversionSettings settings)
         {
             this.pcmStream = pcmStream;
-            this.format = format;
             encoder = new LameEncoder(format, settings);
             bytesPerSecond = (int)settings.Bitrate * 1000 / 8;
             length = (long)((double)(pcmStream.Length / format.BlockAlign) / format.SamplesPerSecond * bytesPerSecond);

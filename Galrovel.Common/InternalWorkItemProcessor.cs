@@ -6,7 +6,6 @@ namespace Galrovel.Common
     public abstract class InternalWorkItemProcessor<T, TResult>
     {
         // Fields...
-        private readonly AutoResetEvent syncActionARE = new AutoResetEvent(false);
         private readonly string threadName;
         private readonly Func<T, TResult> action;
 
@@ -26,10 +25,9 @@ namespace Galrovel.Common
         /// </summary>
         public void QueueWorkItem(T workItem)
         {
-            var tempThreadName = this.threadName; 
             var workItemWrapper = new WorkItemWrapper { WorkItem = workItem, IsSync = false };
 
-            TopLevelWorkItemProcessor.QueueWorkItem(tempThreadName, workItemWrapper, ProcessWorkItem);
+            TopLevelWorkItemProcessor.QueueWorkItem(this.threadName, workItemWrapper, ProcessWorkItem);
         }
 
         /// <summary>
@@ -38,8 +36,7 @@ namespace Galrovel.Common
         /// </summary>
         public TResult QueueWorkItemAndWait(T workItem)
         {
-            var workItemWrapper = new WorkItemWrapper { WorkItem = workItem, IsSync = false };
-            workItemWrapper.IsSync = true;
+            var workItemWrapper = new WorkItemWrapper { WorkItem = workItem, IsSync = true };
 
             // Holding the lock from queueing until Wait keeps the worker out of its lock block
             // until this thread is waiting, so the worker's Pulse cannot arrive early and be lost.

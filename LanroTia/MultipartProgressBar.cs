@@ -435,8 +435,6 @@ namespace LanroTia
         public event EventHandler<ValueChangeRequestedEventArgs> ValueChangeRequested;
         public event EventHandler<MouseMoveOnProgressEventArgs> MouseMoveOnProgress;
 
-        bool mouseEntered;
-
         /// <summary>
         /// Left empty so MouseEnter is raised only from OnMouseMove, once the pointer is inside the
         /// curved outline rather than the rectangle.

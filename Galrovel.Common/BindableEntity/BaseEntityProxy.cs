@@ -140,7 +140,6 @@ namespace Galrovel.Common.BindableEntity
                 if (returnType != null)
                 {
                     var callingMethodName = mcm.MethodName.SubstringAfter('_');
-                    var resType = res.GetType();
                     // An IList<T> of a BaseEntity inheritor gets a cached generic wrapper. A plain
                     // IList gets a new wrapper on every call.
                     if (IsSpecificGenericOfBaseEntity(typeof(IList<>), returnType))

@@ -103,7 +103,6 @@ namespace Galrovel.Common.Remoting
                         // Loops for as long as handlers keep choosing Retry.
                         case ServerUnavailableAction.Retry:
                             msg = CloneMessage(origMsg);
-                            mc = (IMethodCallMessage)msg;
                             continue;
                         case ServerUnavailableAction.ReplaceReturnMessage:
                             // A null replacement falls through and returns the original failure.
@@ -124,7 +123,6 @@ namespace Galrovel.Common.Remoting
                                 _underlyingProxy = wrapper._underlyingProxy;
                             }
                             msg = CloneMessage(origMsg);
-                            mc = (IMethodCallMessage)msg;
                             continue;
                     }
                 }
