@@ -381,7 +381,7 @@ namespace DaldaRa
         private volatile AudioUnitStatus status = AudioUnitStatus.Stopped;
 
         private Channel monitorChannel;
-        private int monitorBufferSize = 65536;
+        private int monitorBufferSize = Monitor.DefaultBufferSize;
         private IntPtr monitorOwnerHandle;
         private volatile bool monitorEnabled;
         private Monitor monitor;
