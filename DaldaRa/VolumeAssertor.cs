@@ -69,14 +69,11 @@ namespace DaldaRa
 			// Live items have no fade-internal watching dynamics.
 			if (e.CurrentItem.IsLive)
 			{
-				// With no current item the fade thread skips computing, so fadeFactor is reset
-				// here once the thread has finished its current pass.
+				// With no current item the fade thread's next pass restores full volume.
 				currentPlayItem = null;
 				assertedFlag = false;
 				this.fadeInOutEvent.Set();
 				while (!assertedFlag) { }
-				fadeFactor = 1;
-				player.DeviceVolumeUpdated(GetDeviceVolume());
 				return;
 			}
 
@@ -188,6 +185,14 @@ namespace DaldaRa
 					catch
 					{
 					}
+				}
+				else if (currentPlayItem == null && fadeFactor != 1.0f)
+				{
+					// A live feed has no fades, so a fade left from the item before it ends here.
+					fade = -1;
+					fadeFactor = 1.0f;
+					lastVolume = GetDeviceVolume();
+					player.DeviceVolumeUpdated(lastVolume);
 				}
 
 
