@@ -340,12 +340,8 @@ namespace AudioLogger.Client {
     }
 
     private void Save() {
-      try {
-        scheduleControl1.DataSource.CommitChanges();
-        mnuSave.Enabled = btnSave.Enabled = scheduleControl1.DataSource.IsDirty;
-      } catch (ServiceCallCancelledException) {
-        throw;
-      }
+      scheduleControl1.DataSource.CommitChanges();
+      mnuSave.Enabled = btnSave.Enabled = scheduleControl1.DataSource.IsDirty;
     }
 
     private void btnRefresh_Click(object sender, EventArgs e) {
