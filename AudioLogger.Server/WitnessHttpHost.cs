@@ -234,7 +234,7 @@ namespace AudioLogger.Server
                             Stream ret = new WitnessWaveStream(timeline,bytesPerSample,recorder.Radio.Stereo);
 
                                 if (sampleRate != 48000)
-                                    ret = new ResampledStreamWrapper(int.Parse(match.Groups["SampleRate"].Value), ret);
+                                    ret = new ResampledStreamWrapper(sampleRate, ret);
 
                                 ret.Seek(byteOffset, SeekOrigin.Begin);
                                 mediaFormat = RecordFormat.NativeWav;
