@@ -71,7 +71,6 @@ namespace AudioLogger.Server
 
                         user.Type = GetUserType(Convert.ToInt64(reader["Roles"]));
                         user.UserName = reader["UserName"].ToString();
-                        user.Password = reader["Password"].ToString();
 
                         users.Add(user);
                         userId = user.UserID;
@@ -142,9 +141,9 @@ namespace AudioLogger.Server
                     DbCommand command = c.CreateCommand();
                     command.Transaction = t;
                     command.CommandText =
-                        "UPDATE  Character SET UserName=@userName, Password=@password, FirstName=@firstName, LastName=@lastName, Sex=@sex, [Enable]=@enabled, Roles=@roles WHERE ID=@id";
+                        "UPDATE  Character SET UserName=@userName, Password=COALESCE(NULLIF(@password,''), Password), FirstName=@firstName, LastName=@lastName, Sex=@sex, [Enable]=@enabled, Roles=@roles WHERE ID=@id";
                     string[] paramNames = new string[]  {"id","userName","password","firstName","lastName","sex","enabled","roles" };
-                    object[] paramValues = new object[] { user.UserID, user.UserName,user.Password,user.FirstName,user.LastName,user.Gender==Gender.Male?0:1,user.Enabled,GetRoles(user.Type)};
+                    object[] paramValues = new object[] { user.UserID, user.UserName,(object)user.Password ?? DBNull.Value,user.FirstName,user.LastName,user.Gender==Gender.Male?0:1,user.Enabled,GetRoles(user.Type)};
                     
                     for (int i = 0; i < paramNames.Length; i++)
                     {

@@ -65,7 +65,6 @@ namespace Witness.Server
                         user.LastName = reader["LastName"].ToString();
                         user.Type = GetUserType(Convert.ToInt64(reader["Roles"]));
                         user.UserName = reader["UserName"].ToString();
-                        user.Password = reader["Password"].ToString();
                         users.Add(user);
                         lastUserID = user.UserID;
                     }
@@ -119,9 +118,9 @@ namespace Witness.Server
                     InsertUserRadios(connection, trans, user);
                     DbCommand command = connection.CreateCommand();
                     command.Transaction = trans;
-                    command.CommandText = @"UPDATE  Character SET UserName=@userName, Password=@password, FirstName=@firstName, LastName=@lastName, Sex=@sex, [Enable]=@enabled, Roles=@roles WHERE ID=@id";
+                    command.CommandText = @"UPDATE  Character SET UserName=@userName, Password=COALESCE(NULLIF(@password,''), Password), FirstName=@firstName, LastName=@lastName, Sex=@sex, [Enable]=@enabled, Roles=@roles WHERE ID=@id";
                     string[] paramNames = new string[] { "id", "userName", "password", "firstName", "lastName", "sex", "enabled", "roles" };
-                    object[] values = new object[] { user.UserID, user.UserName, user.Password, user.FirstName, user.LastName, user.Gender == Gender.Female ? 0 : 1, user.Enabled, GetUserType(user.Type) };
+                    object[] values = new object[] { user.UserID, user.UserName, (object)user.Password ?? DBNull.Value, user.FirstName, user.LastName, user.Gender == Gender.Female ? 0 : 1, user.Enabled, GetUserType(user.Type) };
                     for (int i = 0; i < paramNames.Length; i++)
                     {
                         DbParameter p = command.CreateParameter();

@@ -105,6 +105,7 @@ namespace AudioLogger.Tests.Server
             User admin = users.PerformLogin(User.AdminUserName, "admin").User;
             User listed = users.GetRelativeRadioUsers(admin).Single(u => u.UserID == user.UserID);
             Assert.Equal(user.UserName, listed.UserName);
+            Assert.Null(listed.Password);
             Assert.Equal(server.RadioIDs.OrderBy(i => i), listed.Radios.Select(r => r.ID).OrderBy(i => i));
 
             User same = users.CreateDefaultUser();
