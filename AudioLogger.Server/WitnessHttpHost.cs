@@ -90,6 +90,8 @@ namespace AudioLogger.Server
                         totalBytes = stream.Length - byteOffset;
                     else
                         totalBytes = Math.Min( long.Parse(bytes[2]) + 1,stream.Length)-byteOffset;
+                    context.Response.StatusCode = (int)HttpStatusCode.PartialContent;
+                    context.Response.AddHeader("Content-Range", string.Format("bytes {0}-{1}/{2}", byteOffset, byteOffset + totalBytes - 1, stream.Length));
                 }
                 else
                 {

@@ -135,6 +135,11 @@ namespace AudioLogger.Tests.ServerAudio
             using (WebResponse response = request.GetResponse())
             using (MemoryStream body = new MemoryStream())
             {
+                if (to >= 0 || from > 0)
+                {
+                    Assert.Equal(HttpStatusCode.PartialContent, ((HttpWebResponse)response).StatusCode);
+                    Assert.StartsWith("bytes " + from + "-", response.Headers["Content-Range"]);
+                }
                 response.GetResponseStream().CopyTo(body);
                 return body.ToArray();
             }
