@@ -416,6 +416,7 @@ namespace DaldaRa
             {
                 // Write without filtering
                 processSamplesArgs.IsBypassed = true;
+                baseStream.Write(buffer, offset, count);
             }
             // Listeners are notified for both filtered and bypassed writes, with the caller's
             // original buffer.

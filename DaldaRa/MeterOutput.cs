@@ -43,6 +43,8 @@ namespace DaldaRa
 		private AutoResetEvent enabledAutoRE = new AutoResetEvent(false);
 
 		private bool requestReset = false;
+		// Guards the ring buffer indexes, which the writer and the updater thread both move.
+		private readonly object indexLock = new object();
 
 		private float volumeFactor = 1.0f;
 
@@ -195,8 +197,10 @@ namespace DaldaRa
 			}
 
 			int value;
+			lock (indexLock)
+			{
 			// Drops the oldest unread bytes when the new block would not fit, so writers never
-			// block.
+			// wait for space.
 			OpenSpaceInInternalBuffer(sampleCount * bytesPerSample);
 			for (int i = 0; i < sampleCount; i++)
 			{
@@ -245,6 +249,7 @@ namespace DaldaRa
 				iWrite = (iWrite + bytesPerSample) % internalBufferLength;
 
 				iAvailableBytesToRead += this.bytesPerSample;
+			}
 			}
 
 			if (lastWindowUpdate == DateTime.MinValue)
@@ -315,11 +320,15 @@ namespace DaldaRa
 				if (requestReset)
 				{
 					// The reset is handled here and not in Reset() so that it runs on the only
-					// thread that reads the indexes.
-					Array.Clear(this.window, 0, this.window.Length);
+					// thread that reads the indexes. Before SetParameters there is no window yet.
+					if (this.window != null)
+						Array.Clear(this.window, 0, this.window.Length);
 
+					lock (indexLock)
+					{
 					this.iRead = this.iWrite = 0;
 					this.iAvailableBytesToRead = 0;
+					}
 
 					this.requestReset = false;
 				}
@@ -344,6 +353,8 @@ namespace DaldaRa
 					// for which there is no need to do anything.
 					if (samplesToRead >= 0)
 					{
+						lock (indexLock)
+						{
 						// Do not read unneeded buffer part.
 						if (samplesToRead > iAvailableBytesToRead)
 						{
@@ -390,6 +401,7 @@ namespace DaldaRa
 							{
 								this.lowPeakValue = sample;
 							}
+						}
 						}
 					}
 				}

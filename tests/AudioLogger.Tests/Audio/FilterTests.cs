@@ -36,11 +36,27 @@ namespace AudioLogger.Tests.Audio
         }
 
         [Fact]
+        public void BypassedWriteReachesTheBaseStreamUnfiltered()
+        {
+            var filters = new FilterCollection();
+            filters.SetInputFormat(new WaveFormat(1, 16, 48000));
+            filters.Add(new VolumeFilter { Volume = 0.5f });
+            byte[] input = WaveTests.Samples16(4000, -4000);
+            var output = new MemoryStream();
+            var stream = new FilteredStream(filters, output, false) { Bypass = true };
+            stream.Write(input, 0, input.Length);
+            Assert.Equal(input, output.ToArray());
+        }
+
+        [Fact]
         public void MeterOutputReportsRmsAndPeakOfKnownSamples()
         {
             var meter = new MeterOutput();
             try
             {
+                // A reset before the parameters are set has no window to clear yet.
+                meter.Reset();
+                Thread.Sleep(100);
                 meter.SetParameters(2, 48000, 1024, 100);
                 meter.Enabled = true;
                 var values = new short[1024];
