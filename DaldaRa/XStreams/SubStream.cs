@@ -114,9 +114,9 @@ namespace XStreams
                     baseStream.Seek(baseStream.Position + offset, SeekOrigin.Begin);
                     break;
                 case SeekOrigin.End:
-                    // End-relative offsets count backward from the end: length 100 with offset 30
+                    // End-relative offsets are added to the end: length 100 with offset -30
                     // lands at 70.
-                    offset = length - offset;
+                    offset = length + offset;
                     if (offset < 0) throw new ArgumentOutOfRangeException();
                     BaseStream.Seek(startIndex + offset, SeekOrigin.Begin);
                     break;

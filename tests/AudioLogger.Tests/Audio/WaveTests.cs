@@ -124,6 +124,10 @@ namespace AudioLogger.Tests.Audio
             Assert.Equal(buffer.Length, s.Read(buffer, 0, buffer.Length));
             Assert.Equal((short)(96 - 500), BitConverter.ToInt16(buffer, 0));
             Assert.Equal((short)(191 - 500), BitConverter.ToInt16(buffer, buffer.Length - 2));
+            // As for any stream, an offset from the end is added to it: -2 is the last sample.
+            s.Seek(-blockAlign, SeekOrigin.End);
+            Assert.Equal(blockAlign, s.Read(buffer, 0, blockAlign));
+            Assert.Equal((short)499, BitConverter.ToInt16(buffer, 0));
             item.CloseMedia();
         }
     }
