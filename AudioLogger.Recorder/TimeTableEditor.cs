@@ -63,15 +63,21 @@ namespace AudioLogger.Recorder {
         }
 
         /// <summary>
-        /// Throws on null. Returns null on Cancel, or else the same instance passed in, since the
-        /// grid binds straight to t and its Items.
+        /// Throws on null. Returns null on Cancel, after t is put back as it was, or else the same
+        /// instance passed in, since the grid binds straight to t and its Items.
         /// </summary>
         public static TimeTable Edit(IWin32Window owner, TimeTable t) {
             if (t == null) throw new ArgumentNullException("TimeTable is null. It cannot be edited.");
+            TimeTable saved = t.Clone();
             using (TimeTableEditor editor = new TimeTableEditor()) {
                 editor.SetDataSource(t);
                 var result = editor.ShowDialog(owner);
-                if (result == DialogResult.Cancel) return null;
+                if (result == DialogResult.Cancel) {
+                    t.TwentyFourHour = saved.TwentyFourHour;
+                    t.Items.Clear();
+                    foreach (TimeTableItem item in saved.Items) t.Items.Add(item);
+                    return null;
+                }
                 return editor.GetDataSource();
             }
         }

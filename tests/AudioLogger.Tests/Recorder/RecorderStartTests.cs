@@ -228,6 +228,18 @@ namespace AudioLogger.Tests.Recorder
         }
 
         [Fact]
+        public void CancelledTimetableEditLeavesTheTableAsItWas()
+        {
+            var table = new TimeTable { TwentyFourHour = false };
+            table.Items.Add(new TimeTableItem { Start = TimeSpan.FromHours(8), End = TimeSpan.FromHours(9), Monday = true });
+            using (new UiScript(
+                () => Click(OpenForm<TimeTableEditor>(), "btnAdd"),
+                () => Click(OpenForm<TimeTableEditor>(), "btnCancel")))
+                Assert.Null(TimeTableEditor.Edit(null, table));
+            Assert.Equal(TimeSpan.FromHours(8), Assert.Single(table.Items).Start);
+        }
+
+        [Fact]
         public void BadTimeTypedInTheTimetableGetsTheFormsMessageAndKeepsTheCellEdited()
         {
             var table = new TimeTable { TwentyFourHour = false };
