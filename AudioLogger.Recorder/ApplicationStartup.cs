@@ -21,7 +21,7 @@ public class ApplicationStartup : MarshalByRefObject, IFirstInstance
 {
    [DllImport("user32.dll")]
    private static extern void SetWindowPlacement(IntPtr handle,
-      WindowPlacement param);
+      ref WindowPlacement param);
    private static WindowPlacement wpParam;
 
    static ApplicationStartup()
@@ -247,7 +247,7 @@ public class ApplicationStartup : MarshalByRefObject, IFirstInstance
                   {
                      // Restore it to its previous size/position
                      formToBringToTop.WindowState = FormWindowState.Normal;
-                     if (Type.GetType("Mono.Runtime") == null) SetWindowPlacement(formToBringToTop.Handle, wpParam);
+                     if (Type.GetType("Mono.Runtime") == null) SetWindowPlacement(formToBringToTop.Handle, ref wpParam);
 
                      formToBringToTop.TopMost = true;
                      formToBringToTop.TopMost = false;
