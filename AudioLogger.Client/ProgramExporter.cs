@@ -211,9 +211,9 @@ namespace AudioLogger.Client {
 						proc.WaitForExit();
 					}
 
-					// When only MP3 is wanted, the WAV is removed after conversion and the
-					// returned path points to the MP3.
-					if (!appointment.ExportWav && File.Exists(realFileName)) {
+					// When only MP3 is wanted, the WAV is removed once the conversion has made the
+					// MP3, and the returned path points to the MP3.
+					if (!appointment.ExportWav && File.Exists(realFileName) && File.Exists(realFileName.Replace(".wav", ".mp3"))) {
 						File.Delete(realFileName);
 						realFileName = realFileName.Replace(".wav", ".mp3");
 					}

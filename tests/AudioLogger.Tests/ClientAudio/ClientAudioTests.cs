@@ -168,6 +168,29 @@ namespace AudioLogger.Tests.ClientAudio
         }
 
         [Fact]
+        public void Mp3OnlyRebuildWithoutTheConverterKeepsTheWave()
+        {
+            using (Recordings recordings = new Recordings(true))
+            {
+                recordings.Record(0, 2, 1);
+                string script = Path.Combine(Path.GetDirectoryName(typeof(ProgramExporter).Assembly.Location), "Wav2Mp3.sh");
+                if (File.Exists(script))
+                    File.Move(script, script + ".off");
+                try
+                {
+                    DbScheduleAppointment programme = new DbScheduleAppointment() { Subject = "Mp3Only", StartTime = Recordings.Start, EndTime = Recordings.Start.AddSeconds(2), Radio = recordings.Radio, SampleRate = 48000, BitsPerSample = 24, ExportWav = false, ExportMP3 = true };
+                    ProgramExportResult result = new ProgramExporter("127.0.0.1", recordings.Radio, Culture, null).ExportProgram(programme);
+                    Assert.True(File.Exists(result.FileName), result.FileName);
+                }
+                finally
+                {
+                    if (File.Exists(script + ".off"))
+                        File.Move(script + ".off", script);
+                }
+            }
+        }
+
+        [Fact]
         public void StopEndsALongRebuild()
         {
             using (Recordings recordings = new Recordings(true))
